@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public class DifficultySettings {
+	/// <summary>
+	/// Tints the ambient light for this difficulty.
+	/// </summary>
+	public Color AmbientLightColor;
+}
