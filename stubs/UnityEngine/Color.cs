@@ -1,0 +1,9 @@
+// Stand-in for the engine's UnityEngine.Color.
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r,g,b,a;
+        public Color(float r,float g,float b,float a) { this.r=r;this.g=g;this.b=b;this.a=a; }
+    }
+}

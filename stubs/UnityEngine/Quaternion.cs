@@ -1,0 +1,9 @@
+// Stand-in for the engine's UnityEngine.Quaternion.
+namespace UnityEngine
+{
+    public struct Quaternion
+    {
+        public float x,y,z,w;
+        public Quaternion(float x,float y,float z,float w) { this.x=x;this.y=y;this.z=z;this.w=w; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the engine's UnityEngine.Transform: position, rotation, scale and the hierarchy.
+namespace UnityEngine
+{
+    public class Transform : Component
+    {
+    }
+}

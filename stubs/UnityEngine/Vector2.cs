@@ -1,0 +1,9 @@
+// Stand-in for the engine's UnityEngine.Vector2.
+namespace UnityEngine
+{
+    public struct Vector2
+    {
+        public float x,y;
+        public Vector2(float x,float y) { this.x=x;this.y=y; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the engine's UnityEngine.Vector4.
+namespace UnityEngine
+{
+    public struct Vector4
+    {
+        public float x,y,z,w;
+        public Vector4(float x,float y,float z,float w) { this.x=x;this.y=y;this.z=z;this.w=w; }
+    }
+}
