@@ -1,0 +1,2 @@
+// Stand-in for the ColorGrading namespace: the game only imports it.
+namespace ColorGrading { internal static class Imported { } }
