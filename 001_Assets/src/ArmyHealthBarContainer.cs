@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnitSystem;
+using static UnitSystem;
 
 /// <summary>
 /// Shows one health bar per army; the bar is a separate object created in Start and destroyed here

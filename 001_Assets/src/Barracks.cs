@@ -446,7 +446,7 @@ public class Barracks : Tickable, IEmployer, IOutputInfo, Assets.Interface.IReso
             //is valid?
             if (c.OccupyingStructure.Count==0 || c.StructureFindByCategory(World.pathHash))
             {
-                if (c.Type == Cell.CellType.Land && !NPCAllies.Contains(c))
+                if (c.Type == ResourceType.None && !NPCAllies.Contains(c))
                 {
                     return c.Center;
                 }

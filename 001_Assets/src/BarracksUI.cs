@@ -59,8 +59,8 @@ public class BarracksUI : MonoBehaviour
 
         // Available armament counts both the barracks' stock and the landmass stockpile, while
         // Tick only spends the barracks' stock.
-        scratchHave.Set(Assets.Code.FreeResourceType.Armament, selectedBarracks.resourcesStored.Get(Assets.Code.FreeResourceType.Armament) + Player.inst.resourcesPerLandmass[selectedBarracks.LandMass()].Get(Assets.Code.FreeResourceType.Armament));
-        scratchHave.Set(Assets.Code.FreeResourceType.Gold, World.GetLandmassOwner(selectedBarracks.LandMass()).Gold);
+        scratchHave.Set(FreeResourceType.Armament, selectedBarracks.resourcesStored.Get(FreeResourceType.Armament) + Player.inst.resourcesPerLandmass[selectedBarracks.LandMass()].Get(FreeResourceType.Armament));
+        scratchHave.Set(FreeResourceType.Gold, World.GetLandmassOwner(selectedBarracks.LandMass()).Gold);
         footmanCost.toolTipText = Assets.Code.ResourceAmount.ExtraCostHelper(currentUnits, Barracks.SquadSize, "<sprite name=icon_person>")
             + "\n" + selectedBarracks.footmanCost.NeedCost(scratchHave, "\n");
 

@@ -355,7 +355,7 @@ public class CreativeModeOptions : MonoBehaviour
 
 					break;
 				case GameUI.CursorBrushes.Trees:
-					if (cell.Type == ResourceType.Plains) {
+					if (cell.Type == ResourceType.None) {
 						if (cell.TopMostStructure == null) { // spawn trees
 							for (int i = 0; i < 4; ++i) {
 								TreeSystem.inst.GrowTree (cell);

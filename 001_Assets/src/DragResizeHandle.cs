@@ -151,7 +151,7 @@ public class DragResizeHandle : MonoBehaviour
         }
         // Arrow and slide animation follow whichever half of the range the panel is in.
         bool b = rectTransform.sizeDelta.y.Remap(minSize, maxSize, 0f, 1f) > 0.5f;
-        anim.Play(b ? SlideAnim.PlayMode.Forwards : SlideAnim.PlayMode.Backwards);
+        anim.Play(b ? SlideAnim.PlayMode.Forward : SlideAnim.PlayMode.Reverse);
         int num = (b ? 180 : 0);
         arrow.rotation = Quaternion.RotateTowards(arrow.rotation, Quaternion.Euler(num, 0f, -90f), Time.unscaledDeltaTime * 360f * 2f);
     }

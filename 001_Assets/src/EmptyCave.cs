@@ -34,7 +34,7 @@ public class EmptyCave : MonoBehaviour
                     var dist = Mathff.DistXZ(Player.inst.keep.transform.position, transform.position);
                     // Caves within 20 units of the keep, or any on Easy, stay caves; either way
                     // hadKeep stops further checks.
-                    if (dist > 20 && Player.inst.difficulty != Difficulty.Easy)
+                    if (dist > 20 && Player.inst.difficulty != Player.Difficulty.Easy)
                     {
                         // Destroy takes effect at the end of the frame, so the position is still
                         // valid for the den below.

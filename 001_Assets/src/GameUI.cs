@@ -681,7 +681,7 @@ public class GameUI : MonoBehaviour {
     }
 
     public void SelectShip(ShipBase ship) {
-        if (ship.type == ShipBase.ShipType.Normal) {
+        if (ship.type == ShipBase.ShipType.Transport) {
             shipUI.SetSelectedShip(ship);
             shipUI.SetVisible(true);
             SfxSystem.inst.PlayFromBank("TransportShipSelect", ship.GetPos());

@@ -1,6 +1,6 @@
 using Assets;
 using TMPro;
-using UnitSystem;
+using static UnitSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using System.Text;
 using TMPro;
-using UnitSystem;
+using static UnitSystem;
 using UnityEngine;
 
 /// <summary>

@@ -249,11 +249,11 @@ public class KingdomLog : MonoBehaviour {
 
     public static void SetVisible(bool v)
     {
-        inst.animator.Play(v ? SlideAnim.PlayMode.VisibleOnScreenOnly : SlideAnim.PlayMode.Offscreen);
+        inst.animator.Play(v ? SlideAnim.PlayMode.Forward : SlideAnim.PlayMode.Reverse);
     }
 
     public static void SetVisibleInstant(bool v)
     {
-        inst.animator.SetInstant(v ? SlideAnim.PlayMode.VisibleOnScreenOnly : SlideAnim.PlayMode.Offscreen);
+        inst.animator.SetInstant(v ? SlideAnim.PlayMode.Forward : SlideAnim.PlayMode.Reverse);
     }
 }

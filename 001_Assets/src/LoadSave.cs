@@ -8,6 +8,7 @@ using UnityEngine.Events;
 
 public class LoadSave
 {
+    public const string autosaveBaseId = "autosave";
     [System.Serializable]
     public class WorldSummaryData
     {
@@ -125,7 +126,7 @@ public class LoadSave
 
     public static void AutoSave()
     {
-        Save(GetSaveDir() + "/autosave");
+        Save(GetSaveDir() + "/" + autosaveBaseId);
     }
 
     public static void Save(string pathOverride = "", UnityAction onCompleteCallback = null)

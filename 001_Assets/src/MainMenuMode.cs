@@ -271,7 +271,7 @@ public class MainMenuMode : GameMode
         {
             MapEdit.Validation val = mapEditUI.GetComponent<MapEdit>().Validate();
 
-            if (val != MapEdit.Validation.Okay)
+            if (val != MapEdit.Validation.NoError)
             {
                 confirm.transform.GetChild(1).GetChild(0).GetComponent<Localize>().Term = "Creative Mode Edit Bad Map";
                 confirm.ShowConfirmation(() => { TransitionTo(State.NameAndBanner); SfxSystem.PlayUiSelect(); }, () => { });

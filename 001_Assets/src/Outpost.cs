@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets;
 using Assets.Code;
 using Assets.Code.Interface;
 using Assets.Interface;
@@ -20,7 +21,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     /// Indexed by FreeResourceType. Awake gives only wheat, tree and stone a stack, so every other
     /// slot stays null, and each accessor below checks for that.
     /// </summary>
-    private ResourceStack[] stacks = new ResourceStack[(int)FreeResourceType.NumResources];
+    private ResourceStack[] stacks = new ResourceStack[(int)FreeResourceType.NumTypes];
 
     private new void Awake()
     {
@@ -125,7 +126,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
             ResourceAmount storages = new ResourceAmount();
             ResourceAmount storeage = storage.StoredPublicResources();
             // what type of resource can this storage provide
-            for (int typeIDX = 0; typeIDX < (int)FreeResourceType.NumResources; typeIDX++)
+            for (int typeIDX = 0; typeIDX < (int)FreeResourceType.NumTypes; typeIDX++)
             {
                 // A type owing zero or less takes nothing.
                 storages.Set((FreeResourceType)typeIDX, Mathf.Clamp(RemainingCost.Get((FreeResourceType)typeIDX), 0, storeage.Get((FreeResourceType)typeIDX)));
@@ -157,7 +158,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     /// </summary>
     public void Deposit(ref ResourceAmount resources)
     {
-        for (int i = 0; i < (int)FreeResourceType.NumResources; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             if (stacks[i] != null && resources.Get((FreeResourceType)i) > 0)
             {
@@ -172,7 +173,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     /// </summary>
     bool IResourceStorage.HasResources(ResourceAmount amount)
     {
-        for (int i = 0; i < (int)FreeResourceType.NumResources; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             var type = (FreeResourceType)i;
             if (type == FreeResourceType.Tree || type == FreeResourceType.Stone || type == FreeResourceType.Wheat) continue;// output only
@@ -190,7 +191,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     /// </summary>
     void IResourceStorage.RemoveResources(ResourceAmount amount)
     {
-        for (int i = 0; i < (int)FreeResourceType.NumResources; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             if (stacks[i] != null)
             {
@@ -202,7 +203,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     ResourceAmount IResourceStorage.MaxStorage()
     {
         ResourceAmount amounts = new ResourceAmount();
-        for (int i = 0; i < (int)FreeResourceType.NumResources; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             if (stacks[i] != null)
             {
@@ -218,7 +219,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     public ResourceAmount SpaceAvailable()
     {
         ResourceAmount amounts = new ResourceAmount();
-        for (int i = 0; i < (int)FreeResourceType.NumResources; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             if (stacks[i] != null)
             {
@@ -243,7 +244,7 @@ public class Outpost : Tickable, IResourceProvider, IResourceStorage
     ResourceAmount IResourceStorage.StoredPublicResources()
     {
         ResourceAmount amounts = new ResourceAmount();
-        for (int i = 0; i < (int)FreeResourceType.NumResources; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             var type = (FreeResourceType) i;
             if (stacks[i] != null)

@@ -32,9 +32,9 @@ public class ResourceEntryUI : MonoBehaviour
     public void RefreshDropdown(Transform firstEntry)
     {
         List<Dropdown.OptionData> allOptions = new List<Dropdown.OptionData>();
-        // Stops one short of COUNT, so the last resource type never gets an option. Null textures
+        // Stops one short of NumTypes, so the last resource type never gets an option. Null textures
         // get none either.
-        for (int i = 0; i < (int)FreeResourceType.COUNT-1; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes-1; i++)
         {
             if (Player.inst.resourceTextures[i] != null)
             {
@@ -63,7 +63,7 @@ public class ResourceEntryUI : MonoBehaviour
             }
         }
         // Falls back to Wood when the sprite isn't found.
-        return (FreeResourceType)(foundIndex != -1 ? (FreeResourceType)foundIndex : FreeResourceType.Wood);
+        return (FreeResourceType)(foundIndex != -1 ? (FreeResourceType)foundIndex : FreeResourceType.Tree);
     }
 
     public void AddAmountToLoadUnload(ref ResourceAmount toLoad, ref ResourceAmount toUnload)

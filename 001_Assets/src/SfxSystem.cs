@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Audio;
+using Assets;
 
 [System.Serializable]
 public class SfxGroup

@@ -93,7 +93,7 @@ public class ShipSystem : MonoBehaviour
 					if(ships.data[i].type == ShipType.Merchant)
 					{
 						MerchantShip ship = ships.data[i].GetComponent<MerchantShip>();
-						if(ship.status == MerchantShip.Status.Sailing || ship.status == MerchantShip.Status.Waiting)
+						if(ship.status == MerchantShip.Status.SailingToDock || ship.status == MerchantShip.Status.Waiting)
 						{
 							if (ship.GetCurrentDock() == validatedDocks[dockIndex])
 							{

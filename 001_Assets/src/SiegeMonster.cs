@@ -284,7 +284,7 @@ public class SiegeMonster : MonoBehaviour, IProjectileHitable, ISelectable, IMov
 
             // Arrival needs a successful path and being within 0.25 units of the destination;
             // OnOgreArrived fires only on the first frame of each arrival.
-            if ((deferredPath.status == GamePath.Status.Success && Mathff.DistSqrdXZ(pos, GetDestPos()) < 0.25f * 0.25f))
+            if ((deferredPath.status == GamePath.Status.Complete && Mathff.DistSqrdXZ(pos, GetDestPos()) < 0.25f * 0.25f))
             {
                 if (!arrived)
                 {

@@ -12,10 +12,10 @@ public class TreeGrowth : MonoBehaviour
 	/// </summary>
 	public int MaxTreesOnMap = 1200; // 12 trees per tile on board of 100
 
-	[Tooltip("% to grow a tree in a cell with trees, from min-max (0-max trees)")]
+	[UnityEngine.Tooltip("% to grow a tree in a cell with trees, from min-max (0-max trees)")]
 	public MinMax FillTileChance = new MinMax(0.4f, 0.8f);
 
-	[Tooltip("% to grow a tree in a new cell, from min-max (0-4 neighboring cells with trees)")]
+	[UnityEngine.Tooltip("% to grow a tree in a new cell, from min-max (0-4 neighboring cells with trees)")]
 	public MinMax GrowToNewTileChance = new MinMax(0, 0.2f);
 
 	bool growTrees = false;
@@ -128,7 +128,7 @@ public class TreeGrowth : MonoBehaviour
 
 		// Trees only spread when the weather is not clear; during clear weather the budget still
 		// builds up.
-		if (Weather.inst.currentWeather != WeatherType.Clear)
+		if (Weather.inst.currentWeather != Weather.WeatherType.Clear)
 		{
 			while (cellsPerTick > 0)
 			{

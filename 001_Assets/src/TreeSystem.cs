@@ -234,7 +234,7 @@ public class TreeSystem : MonoBehaviour {
     public void PlaceTree(Cell cell) {
         TryInit();
 
-        if (cell.Type != ResourceType.Nothing)
+        if (cell.Type != ResourceType.None)
             return;
         float sxz = SRand.Range(0, 10) > 3 ? SRand.Range(-.2f, -.1f) : .1f;
         Vector3 scale = new Vector3(1 + sxz, 1 + yScale.Rand(), 1 + sxz);

@@ -424,7 +424,7 @@ public class Villager : PooledObject, IResourceCarrier, ICamTrackable, IProjecti
             thought.SetImage(ThoughtBubble.ThoughtImage.House);
             thought.SetVisible(true);
         }
-        else if (thought.gameObject.activeSelf && thought.GetImage() != ThoughtBubble.ThoughtImage.Empty)
+        else if (thought.gameObject.activeSelf && thought.GetImage() != ThoughtBubble.ThoughtImage.Satisfied)
         {
             thought.SetImage(ThoughtBubble.ThoughtImage.Satisfied);
             happyThought = 2f;
@@ -1057,7 +1057,7 @@ public class Villager : PooledObject, IResourceCarrier, ICamTrackable, IProjecti
     /// </summary>
     public bool MoveTo(Vector3 newPos)
     {
-        if (deferredPath.status != GamePath.Status.Empty)
+        if (deferredPath.status != GamePath.Status.Uninitialized)
         {
             ignoreDeferred = true;
         }

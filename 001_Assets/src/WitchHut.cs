@@ -116,6 +116,8 @@ public class WitchHut : MonoBehaviour
     /// cooling down. Gold is checked before cooldown, so a spell that is both too costly and
     /// cooling down returns 1.
     /// </summary>
+    public static class TryActivateResult { public const int Ok = 0; }
+
     public int TryActivate(Spells spell, out SpellData outSpell)
         {
         outSpell = null;

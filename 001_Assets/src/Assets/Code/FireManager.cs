@@ -75,9 +75,9 @@ namespace Assets.Code
 			{
 				// A job on the cell is cancelled: its worker dies and clear-cutting jobs are
 				// removed.
-				if (cell.busyObj != null && cell.busyObj is Assets.Code.Jobs.Job)
+				if (cell.busyObj != null && cell.busyObj is Job)
 				{
-					Job cellBusyJob = cell.busyObj as Assets.Code.Jobs.Job;
+					Job cellBusyJob = cell.busyObj as Job;
 
 					if (cellBusyJob.Employee != null)
 						Player.inst.DestroyPerson(cellBusyJob.Employee, true);

@@ -24,7 +24,7 @@ namespace Assets.Code.Jobs {
 		float animDelay = 0;
 
 		public BaseCutterJob(IEmployer e) : base(e) {
-			workingIcon = Instantiate( Resources.Load("scaledaxe") ) as GameObject;
+			workingIcon = Object.Instantiate( Resources.Load("scaledaxe") ) as GameObject;
 			workingIcon.SetActive(false);
 		}
 
@@ -39,7 +39,7 @@ namespace Assets.Code.Jobs {
 		}
 
 		public override void OnJobRemoved(){
-			Destroy(workingIcon);
+			Object.Destroy(workingIcon);
 			workingIcon = null;
 			// Releases the busy claim so other cutters can pick this cell again once the job is
 			// gone.

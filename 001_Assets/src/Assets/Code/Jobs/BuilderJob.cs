@@ -75,7 +75,7 @@ namespace Assets.Code.Jobs
 
 						// Takes the last needed non-gold type in enum order; gold is never
 						// fetched.
-						for (int i = 0; i < (int)FreeResourceType.NUM; i++)
+						for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 						{
 							var type = (FreeResourceType)i;
 
@@ -212,7 +212,7 @@ namespace Assets.Code.Jobs
 
 						bool stillNeeded = false;
 
-						for (int i = 0; i < (int)FreeResourceType.NUM; i++)
+						for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 						{
 							if (needed.Get((FreeResourceType)i) > 0)
 							{
