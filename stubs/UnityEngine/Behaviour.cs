@@ -3,6 +3,19 @@ namespace UnityEngine
 {
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        bool _enabled = true;
+        internal override bool On => _enabled;
+        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
+        public bool enabled
+        {
+            get => _enabled;
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                if (!awoken || !gameObject.inScene || !gameObject.activeInHierarchy) return;
+                if (value) Wake(); else if (onEnabled) { onEnabled = false; Host.Call(this, "OnDisable"); }
+            }
+        }
     }
 }

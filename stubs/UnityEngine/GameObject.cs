@@ -1,8 +1,84 @@
 // Stand-in for the engine's UnityEngine.GameObject: a named object holding components and children.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
     public class GameObject : Object
     {
-        public Transform transform;
+        internal readonly List<Component> comps = new List<Component>();
+        internal bool inScene = true, active = true;
+        public Transform transform { get; internal set; }
+        public string tag = "Untagged";
+        public int layer;
+        public GameObject gameObject => this;
+        public bool activeSelf => active;
+        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        public GameObject() : this(null) { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name ?? "New Game Object";
+            transform = (Transform)Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
+            Host.objects.Add(this);
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal Component Attach(Component c) { c.gameObject = this; comps.Add(c); return c; }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+            if (type == typeof(RectTransform)) return transform is RectTransform rt ? rt : transform.SwapTo(new RectTransform());
+            if (type == typeof(Transform)) return transform;
+            Component c = Attach((Component)Activator.CreateInstance(type, true));
+            if (inScene && activeInHierarchy) c.Wake();
+            return c;
+        }
+
+        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
+        public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(comps.OfType<T>()); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+            => (includeInactive || activeInHierarchy ? Tree(includeInactive) : new GameObject[0]).SelectMany(g => g.comps.OfType<T>()).ToArray();
+        public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>()); }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+                foreach (T c in t.gameObject.comps.OfType<T>()) return c;
+            return default;
+        }
+
+        // This object and its descendants, depth first; children not active themselves skipped unless asked for.
+        internal IEnumerable<GameObject> Tree(bool includeInactive)
+        {
+            yield return this;
+            foreach (Transform c in transform.children.ToArray())
+                if (includeInactive || c.gameObject.active)
+                    foreach (GameObject g in c.gameObject.Tree(includeInactive)) yield return g;
+        }
+
+        public void SetActive(bool value)
+        {
+            if (value == active) return;
+            bool was = activeInHierarchy;
+            active = value;
+            if (inScene && was != activeInHierarchy) Host.Activate(this, value);
+        }
+
+        public bool CompareTag(string t) => tag == t;
+        public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g && g.inScene && g.name == name && g.activeInHierarchy);
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+            => Host.Send(comps.ToArray(), methodName, value, options, name);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+            => Host.Send(GetComponentsInChildren<Component>(), methodName, parameter, options, name);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
     }
 }

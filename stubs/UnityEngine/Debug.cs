@@ -1,0 +1,15 @@
+// Stand-in for the engine's UnityEngine.Debug: logs to standard output; lines are drawn nowhere.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.WriteLine("Error: " + message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogException(Exception exception) => Host.LogException(exception);
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
+    }
+}

@@ -1,0 +1,148 @@
+// The host's entry into the engine stand-in: runs frames and the life cycle, feeds input, wires the scene, resets it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        internal static List<GameObject> objects = new List<GameObject>();
+        internal static List<(Object obj, float time)> destroys = new List<(Object, float)>();
+        internal static List<(MonoBehaviour mb, string name, float time)> invokes = new List<(MonoBehaviour, string, float)>();
+        internal static List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
+
+        /// <summary>True once the game called Application.Quit.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>One frame of dt seconds: Start, Update, invokes, coroutines, LateUpdate, then the destroys due.</summary>
+        public static void Frame(float dt)
+        {
+            Time.Advance(dt);
+            Component[] all = Live(typeof(MonoBehaviour), false).Cast<Component>().ToArray();
+            foreach (MonoBehaviour mb in all)
+                if (!mb.started && Runs(mb)) { mb.started = true; if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e); }
+            foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Call(mb, "Update");
+            foreach (var inv in invokes.Where(i => i.time <= Time.time).ToArray())
+            {
+                invokes.Remove(inv);
+                if (inv.mb) Call(inv.mb, inv.name);
+            }
+            foreach (Coroutine c in coroutines.ToArray())
+                if (!c.done && c.frame != Time.frameCount && c.owner && c.owner.gameObject.activeInHierarchy) c.Step();
+            coroutines.RemoveAll(c => c.done || !c.owner);
+            foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
+            foreach (var d in destroys.Where(d => d.time <= Time.time).ToArray()) { destroys.Remove(d); DestroyNow(d.obj); }
+            objects.RemoveAll(g => g.destroyed);
+            Input.EndFrame();
+        }
+        static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy;
+
+        /// <summary>Destroys the whole scene (OnDisable/OnDestroy run) and clears the engine's static state, for a fresh scene.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
+            objects.Clear(); destroys.Clear(); invokes.Clear(); coroutines.Clear();
+            QuitRequested = false;
+            Time.Reset(); Input.Reset();
+        }
+
+        /// <summary>Makes g (and its children) an asset kept outside the scene, like a prefab: no life cycle until instantiated.</summary>
+        public static GameObject MakeAsset(GameObject g) { SetInScene(g, false); return g; }
+
+        // Key and mouse input for the next frame. PressKey/Click go down now and come up after the next frame.
+        public static void Key(KeyCode key, bool down) => Input.Set(key, down);
+        public static void PressKey(KeyCode key) { Input.Set(key, true); Input.release.Add(key); }
+        public static void SetMouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
+        public static void MouseButton(int button, bool down) => Input.Set(KeyCode.Mouse0 + button, down);
+        public static void Click(int button) => PressKey(KeyCode.Mouse0 + button);
+
+        internal static void SetInScene(GameObject g, bool inScene)
+        {
+            foreach (GameObject o in g.Tree(true)) o.inScene = inScene;
+            if (inScene && g.activeInHierarchy) Activate(g, true);
+        }
+
+        // The active subtree of g woke up (Awake/OnEnable) or went to sleep (OnDisable, coroutines stop).
+        internal static void Activate(GameObject g, bool on)
+        {
+            foreach (GameObject o in g.Tree(false).ToArray())
+                foreach (Component c in o.comps.ToArray()) if (on) c.Wake(); else c.Sleep();
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (!obj) return;
+            if (obj is GameObject g)
+            {
+                GameObject[] tree = g.Tree(true).ToArray();
+                foreach (GameObject o in tree) foreach (Component c in o.comps.ToArray()) DestroyNow(c);
+                foreach (GameObject o in tree) o.destroyed = o.transform.destroyed = true;
+                g.transform.parent?.children.Remove(g.transform);
+            }
+            else if (obj is Transform) return;
+            else if (obj is Component c)
+            {
+                if (c.gameObject.destroyed) return;
+                c.Sleep();
+                if (c.awoken) Call(c, "OnDestroy");
+                c.gameObject.comps.Remove(c);
+            }
+            obj.destroyed = true;
+        }
+
+        // The live components (or GameObjects) of a type in the scene.
+        internal static IEnumerable<Object> Live(Type type, bool includeInactive)
+        {
+            foreach (GameObject g in objects.ToArray())
+            {
+                if (!g || !g.inScene || !includeInactive && !g.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(g)) yield return g;
+                foreach (Component c in g.comps) if (type.IsInstanceOfType(c)) yield return c;
+            }
+        }
+
+        // The methods of a name on a type and its bases, private ones too, most derived first; by parameter count if given.
+        internal static MethodInfo Find(Type type, string name, int args) => Methods(type, name).FirstOrDefault(m => args < 0 || m.GetParameters().Length == args);
+        static MethodInfo[] Methods(Type type, string name)
+        {
+            if (methods.TryGetValue((type, name), out MethodInfo[] ms)) return ms;
+            List<MethodInfo> l = new List<MethodInfo>();
+            for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
+                l.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(m => m.Name == name && !m.IsGenericMethodDefinition && !l.Any(o => o.GetBaseDefinition() == m.GetBaseDefinition())));
+            return methods[(type, name)] = l.ToArray();
+        }
+
+        internal static object Call(Component c, string name)
+        {
+            MethodInfo m = Find(c.GetType(), name, 0);
+            return m == null ? null : Invoke(m, c, null);
+        }
+        static object Invoke(MethodInfo m, object target, object[] args)
+        {
+            try { return m.Invoke(target, args); }
+            catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
+        }
+        internal static void LogException(Exception e) => Console.Error.WriteLine(e);
+
+        // SendMessage/BroadcastMessage: each receiver's method of that name, given the value if it takes one.
+        internal static void Send(Component[] targets, string name, object value, SendMessageOptions options, string sender)
+        {
+            bool received = false;
+            foreach (Component c in targets)
+            {
+                if (!(c is MonoBehaviour) || c.destroyed) continue;
+                MethodInfo m = value == null ? Find(c.GetType(), name, 0) ?? Find(c.GetType(), name, 1)
+                    : Methods(c.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(value)) ?? Find(c.GetType(), name, 0);
+                if (m == null) continue;
+                received = true;
+                Invoke(m, c, m.GetParameters().Length == 1 ? new[] { value } : null);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver! (" + sender + ")");
+        }
+    }
+}

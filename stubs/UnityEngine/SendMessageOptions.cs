@@ -1,0 +1,5 @@
+// Stand-in for the engine's UnityEngine.SendMessageOptions.
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+}
