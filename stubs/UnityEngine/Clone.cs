@@ -26,7 +26,7 @@ namespace UnityEngine
             foreach (var kv in map.ToArray()) if (kv.Key is Component c) CopyFields(c, kv.Value, map, 0);
             root.name = src.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
-            if (place) { root.transform.localPosition = position; root.transform.localRotation = rotation; }
+            if (place) { root.transform.position = position; root.transform.rotation = rotation; }
             Host.SetInScene(root, true);
             return (Object)map[original];
         }

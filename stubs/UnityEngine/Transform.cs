@@ -15,6 +15,49 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
+        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+        public Vector3 position
+        {
+            get => _parent == null ? lp : _parent.TransformPoint(lp);
+            set => lp = _parent == null ? value : _parent.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => _parent == null ? lr : _parent.rotation * lr;
+            set => lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            p = lr * Vector3.Scale(ls, p) + lp;
+            return _parent == null ? p : _parent.TransformPoint(p);
+        }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (_parent != null) p = _parent.InverseTransformPoint(p);
+            p = Quaternion.Inverse(lr) * (p - lp);
+            return new Vector3(p.x / ls.x, p.y / ls.y, p.z / ls.z);
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
+        public void Rotate(float xAngle, float yAngle, float zAngle) => lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle);
+        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+
         // Hierarchy.
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
@@ -46,9 +89,17 @@ namespace UnityEngine
             if (p == _parent) return;
             GameObject g = gameObject;
             bool was = g.activeInHierarchy;
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
             _parent?.children.Remove(this);
             _parent = p;
             p?.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos; rotation = rot;
+                Vector3 s = p == null ? new Vector3(1, 1, 1) : p.lossyScale;
+                ls = new Vector3(scale.x / s.x, scale.y / s.y, scale.z / s.z);
+            }
             if (p != null && p.gameObject.inScene != g.inScene) { Host.SetInScene(g, p.gameObject.inScene); was = false; }
             if (g.inScene && was != g.activeInHierarchy) Host.Activate(g, !was);
         }
