@@ -8,7 +8,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
-        internal bool inScene = true, active = true;
+        internal bool inScene = true, active = true, keep;
         public Transform transform { get; internal set; }
         public string tag = "Untagged";
         public int layer;
@@ -35,7 +35,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform)) return transform is RectTransform rt ? rt : transform.SwapTo(new RectTransform());
             if (type == typeof(Transform)) return transform;
             Component c = Attach((Component)Activator.CreateInstance(type, true));
-            if (inScene && activeInHierarchy) c.Wake();
+            if (inScene && activeInHierarchy && !Host.loading) c.Wake();
             return c;
         }
 

@@ -13,10 +13,13 @@ namespace UnityEngine
         internal static List<(Object obj, float time)> destroys = new List<(Object, float)>();
         internal static List<(MonoBehaviour mb, string name, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
+        internal static List<(AsyncOperation op, string name)> loads = new List<(AsyncOperation, string)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
+        /// <summary>Builds a scene by name when the game loads one (SceneManager.LoadSceneAsync); set by the start.</summary>
+        public static Action<string> SceneBuilder;
 
         /// <summary>One frame of dt seconds: Start, Update, invokes, coroutines, LateUpdate, then the destroys due.</summary>
         public static void Frame(float dt)
@@ -36,8 +39,18 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done || !c.owner);
             foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
             foreach (var d in destroys.Where(d => d.time <= Time.time).ToArray()) { destroys.Remove(d); DestroyNow(d.obj); }
+            foreach (var l in loads.Where(l => l.op.allowSceneActivation).ToArray()) SwitchScene(l.op, l.name);
             objects.RemoveAll(g => g.destroyed);
             Input.EndFrame();
+        }
+        // A scene load: every root object not kept (DontDestroyOnLoad) goes, the new scene is built.
+        static void SwitchScene(AsyncOperation op, string name)
+        {
+            loads.Remove((op, name));
+            foreach (GameObject g in objects.ToArray()) if (g.inScene && g.transform.parent == null && !g.keep) DestroyNow(g);
+            if (SceneBuilder != null) LoadScene(() => SceneBuilder(name));
+            Time.levelLoad = Time.time;
+            op.isDone = true;
         }
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy;
 
@@ -45,9 +58,73 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-            objects.Clear(); destroys.Clear(); invokes.Clear(); coroutines.Clear();
+            objects.Clear(); destroys.Clear(); invokes.Clear(); coroutines.Clear(); loads.Clear();
             QuitRequested = false;
-            Time.Reset(); Input.Reset();
+            Time.Reset(); Input.Reset(); Camera.Reset(); Resources.Reset();
+        }
+
+        /// <summary>Builds a scene as the engine loads one: the objects made in build stay dormant, then the inspector
+        /// fields are wired (WireInspectorFields), then every active object wakes (Awake, OnEnable); Start comes with the next frame.</summary>
+        public static void LoadScene(Action build)
+        {
+            loading = true;
+            try { build(); } finally { loading = false; }
+            WireInspectorFields();
+            foreach (GameObject g in objects.ToArray()) if (g && g.inScene && g.transform.parent == null && g.active) Activate(g, true);
+        }
+        internal static bool loading;
+
+        /// <summary>Fills the null public or [SerializeField] engine-object fields of the game's components, in the scene
+        /// and in assets: a component type gets the scene's one live component of that type, else a shared placeholder asset
+        /// (a GameObject holding that component, itself wired); a GameObject field gets a blank asset GameObject; another
+        /// asset type a new blank one. As the engine's loading leaves them, null strings become "", null lists and arrays
+        /// empty, null [Serializable] objects new.</summary>
+        public static void WireInspectorFields()
+        {
+            var made = new Dictionary<Type, Object>();
+            var todo = new Queue<Component>(objects.Where(g => g).SelectMany(g => g.comps));
+            while (todo.Count > 0)
+            {
+                Component c = todo.Dequeue();
+                if (c.GetType().Assembly != typeof(Host).Assembly) Wire(c, made, todo, 0);
+            }
+        }
+        static void Wire(object target, Dictionary<Type, Object> made, Queue<Component> todo, int depth)
+        {
+            foreach (FieldInfo f in Clone.Serialized(target.GetType()))
+            {
+                Type t = f.FieldType;
+                object v = f.GetValue(target);
+                if (t.IsValueType || v is Object) continue;
+                if (v == null && depth < 10)
+                {
+                    v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, made, todo) : Activator.CreateInstance(t, true);
+                    f.SetValue(target, v);
+                }
+                if (v != null && !(v is Object) && !(v is string) && !(v is IList) && depth < 10) Wire(v, made, todo, depth + 1);
+            }
+        }
+        static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo)
+        {
+            if (t == typeof(GameObject)) return MakeAsset(new GameObject(name));
+            if (t.IsAbstract) return null;
+            if (made.TryGetValue(t, out Object o)) return o;
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                Object[] live = Live(t, true).Take(2).ToArray();
+                if (live.Length == 1) return made[t] = live[0];
+                GameObject g = MakeAsset(new GameObject(t.Name));
+                o = g.AddComponent(t);
+                foreach (Component c in g.comps) todo.Enqueue(c);
+                return made[t] = o;
+            }
+            ConstructorInfo k = t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+            if (k == null) return null;
+            o = (Object)k.Invoke(k.GetParameters().Select(p => p.ParameterType == typeof(int) ? 1 : p.ParameterType.IsArray ? Array.CreateInstance(p.ParameterType.GetElementType(), 0)
+                : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+            o.name = name;
+            return o;
         }
 
         /// <summary>Makes g (and its children) an asset kept outside the scene, like a prefab: no life cycle until instantiated.</summary>
@@ -69,6 +146,7 @@ namespace UnityEngine
         // The active subtree of g woke up (Awake/OnEnable) or went to sleep (OnDisable, coroutines stop).
         internal static void Activate(GameObject g, bool on)
         {
+            if (loading) return;
             foreach (GameObject o in g.Tree(false).ToArray())
                 foreach (Component c in o.comps.ToArray()) if (on) c.Wake(); else c.Sleep();
         }
