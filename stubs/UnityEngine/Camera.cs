@@ -12,7 +12,7 @@ namespace UnityEngine
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main => live.Find(c => c.CompareTag("MainCamera"));
+        public static Camera main => live.Find(c => c.gameObject.tag == "MainCamera");
         /// <summary>The camera rendering now: none, as nothing renders.</summary>
         public static Camera current => null;
         public static Camera[] allCameras => live.ToArray();

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal bool awoken, onEnabled, started;
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         internal virtual bool On => true;
 
         // Awake once, then OnEnable if enabled: the object has come alive in the scene.
@@ -21,8 +20,6 @@ namespace UnityEngine
         }
         internal virtual void Sleep() { if (onEnabled) { onEnabled = false; Host.Call(this, "OnDisable"); } }
 
-        public bool CompareTag(string t) => gameObject.tag == t;
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);

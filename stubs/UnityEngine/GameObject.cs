@@ -71,7 +71,6 @@ namespace UnityEngine
             if (inScene && was != activeInHierarchy) Host.Activate(this, value);
         }
 
-        public bool CompareTag(string t) => tag == t;
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g && g.inScene && g.name == name && g.activeInHierarchy);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
