@@ -12,6 +12,7 @@ namespace TMPro
         public class OptionData
         {
             public string text;
+            public Sprite image;
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }

@@ -10,6 +10,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position, pressPosition, scrollDelta;
+        public Camera pressEventCamera;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 }

@@ -32,6 +32,7 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
+            public Sprite image;
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
