@@ -6,6 +6,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
+        public static RenderTexture active; // the target ReadPixels reads
         public int depth;
         public RenderTextureFormat format;
         public RenderTextureReadWrite readWrite;

@@ -31,6 +31,14 @@ namespace UnityEngine
         public Color[] GetPixels() => (Color[])px.Clone();
         public void SetPixels(Color[] colors) => Array.Copy(colors, px, px.Length);
 
+        // Copies a block of the active render target, which nothing draws into here: the block turns black.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    if (destX + x < width && destY + y < height) px[(destY + y) * width + destX + x] = Color.black;
+        }
+
         // Uploads to the GPU in the engine; the pixels here are already in use.
         public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
