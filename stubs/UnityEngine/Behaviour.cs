@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class Behaviour : Component
     {
-        bool _enabled = true;
+        [SerializeField] bool _enabled = true;
         internal override bool On => _enabled;
         public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
         public bool enabled
