@@ -8,8 +8,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogException(Exception exception) => Host.LogException(exception);
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
     }
 }
