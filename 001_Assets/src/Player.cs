@@ -193,6 +193,7 @@ public class Player : MonoBehaviour
     List<HappinessMod> happinessMods = new List<HappinessMod>();
 
     Dictionary<Building, Entry> entries = new Dictionary<Building, Entry>(ReferenceEqualityComparer.Instance);
+    List<Building> tracked = new List<Building>();
     List<LandMassBuildings> landMassBuildings = new List<LandMassBuildings>();
     Dictionary<int, ArrayExt<Building>> buildingsByName = new Dictionary<int, ArrayExt<Building>>();
     static readonly ArrayExt<Building> noBuildings = new ArrayExt<Building>(0);
@@ -264,20 +265,20 @@ public class Player : MonoBehaviour
     #region Buildings
 
     /// <summary>
-    /// Placement and demolition happen in World and in the buildings themselves, so the lists are
-    /// kept in step here: a building counts from the frame it is placed until it is destroyed.
+    /// World.Place puts each placed building into Buildings and demolition destroys it, so the
+    /// lists follow: a building counts from the frame after its placement until it is destroyed.
     /// </summary>
     void SyncBuildings()
     {
-        for (int i = Buildings.Count - 1; i >= 0; i--)
+        for (int i = tracked.Count - 1; i >= 0; i--)
         {
-            Building b = Buildings[i];
+            Building b = tracked[i];
             if (!b || !b.gameObject.activeInHierarchy || !b.IsPlaced())
                 RemoveBuilding(b);
         }
-        foreach (Building b in FindObjectsOfType<Building>())
-            if (b.IsPlaced() && !entries.ContainsKey(b))
-                AddBuilding(b);
+        for (int i = 0; i < Buildings.Count; i++)
+            if (Buildings[i].IsPlaced() && !entries.ContainsKey(Buildings[i]))
+                AddBuilding(Buildings[i]);
     }
 
     LandMassBuildings L(int landMass)
@@ -304,7 +305,9 @@ public class Player : MonoBehaviour
             return;
         Entry e = new Entry { landMass = b.LandMass(), storages = b.GetComponents<IResourceStorage>(), wagePayer = b.GetComponent<WagePayer>(), residence = b.GetComponent<IResidence>() };
         entries[b] = e;
-        Buildings.Add(b);
+        tracked.Add(b);
+        if (!Buildings.Contains(b))
+            Buildings.Add(b);
         ListFor(buildingsByName, b.uniqueNameHash, true).Add(b);
         if (e.landMass >= 0)
         {
@@ -328,7 +331,8 @@ public class Player : MonoBehaviour
         if (!entries.TryGetValue(b, out e))
             return;
         entries.Remove(b);
-        Buildings.Remove(b);
+        tracked.RemoveAll(x => ReferenceEquals(x, b));
+        Buildings.RemoveAll(x => ReferenceEquals(x, b));
         ListFor(buildingsByName, b.uniqueNameHash, false).Remove(b);
         L(e.landMass).all.Remove(b);
         ListFor(L(e.landMass).byName, b.uniqueNameHash, false).Remove(b);
@@ -1031,6 +1035,7 @@ public class Player : MonoBehaviour
         while (Workers.Count > 0)
             DestroyPerson(Workers.data[Workers.Count - 1]);
         Buildings.Clear();
+        tracked.Clear();
         entries.Clear();
         Homeless.Clear();
         Residentials.Clear();
