@@ -76,7 +76,8 @@ public class World : MonoBehaviour
     public List<Texture2D> screenshotTextures = new List<Texture2D>();
 
     public ThreadedPathing threadedPather = new ThreadedPathing();
-    public Pather pather = new Pather();
+    /// <summary>Pathfinder for one-off searches on the main thread.</summary>
+    public Pathfinder pather = new Pathfinder();
     /// <summary>Cells whose path costs are recomputed at the end of the frame (filled by Building.CompleteBuild).</summary>
     public List<Cell> rebakeCells = new List<Cell>();
     public float timeLastPlaced = float.NegativeInfinity;
@@ -89,17 +90,6 @@ public class World : MonoBehaviour
     List<EmptyCave> caves = new List<EmptyCave>();
     List<WitchHut> witchHuts = new List<WitchHut>();
     static readonly int[] sizes = { 96, 128, 160 };
-
-    /// <summary>Synchronous pathfinder for one-off searches on the main thread.</summary>
-    public class Pather
-    {
-        public Pathfinder pathfinder = new Pathfinder();
-
-        public void FindPathRaw(Vector3 start, Vector3 end, ref List<Vector3> path, Func<Cell, int, bool> blocks, Func<Cell, int, int> cost)
-        {
-            pathfinder.FindPath(start, false, end, false, ref path, (c, t) => blocks(c, t), (c, t) => blocks(c, t), (c, t) => cost(c, t), 0, false, false, false);
-        }
-    }
 
     void Awake()
     {
@@ -115,7 +105,7 @@ public class World : MonoBehaviour
         float dt = Time.deltaTime * Player.inst.timeScale;
         Tickable.TickAll(dt);
         for (int i = 0; i < Player.inst.Workers.Count; i++)
-            Player.inst.Workers[i].UpdateMind(dt);
+            Player.inst.Workers.data[i].UpdateMind(dt);
         ThoughtBubble.TickThoughts(dt);
     }
 
@@ -231,12 +221,9 @@ public class World : MonoBehaviour
                 villagerGrid[i] = new VillagerGrid();
             }
         }
-        TerrainChunk chunk = FindObjectOfType<TerrainChunk>();
-        if (chunk)
-            chunk.Generate(w, h);
         TreeSystem.inst.Reset();
         threadedPather.Reset(w, h);
-        pather.pathfinder.InitGrid(w, h);
+        pather.InitGrid(w, h);
     }
 
     /// <summary>Textures, stone models, waves and path costs once the cells hold the map.</summary>
@@ -497,14 +484,15 @@ public class World : MonoBehaviour
         return (int)t.position.x == c.x && (int)t.position.z == c.z;
     }
 
-    public EmptyCave AddEmptyCave(int x, int z)
+    /// <summary>An empty cave object: its EmptyCave may turn it into a wolf den, its Cave is what the editor sets.</summary>
+    public Cave AddEmptyCave(int x, int z)
     {
         Cell c = GetCellData(x, z);
         TreeSystem.inst.DeleteTreesAt(c);
         c.Type = ResourceType.EmptyCave;
         EmptyCave cave = Spawn(emptyCavePrefab, c);
         caves.Add(cave);
-        return cave;
+        return cave.GetComponent<Cave>() ?? cave.gameObject.AddComponent<Cave>();
     }
 
     public WolfDen AddWolfDen(int x, int z)
@@ -1195,15 +1183,15 @@ public class World : MonoBehaviour
     }
 
     /// <summary>A search between two cells with the caller's block and cost tests, on the main thread.</summary>
-    public void FindPath(Cell start, Cell end, ref List<Vector3> path, Func<Cell, int, bool> blocksStart, Func<Cell, int, bool> blocks, Func<Cell, int, int> cost, int teamId, bool useDiagonals, bool allowBlockedEnds)
+    public void FindPath(Cell start, Cell end, ref List<Vector3> path, Func<Cell, int, bool> blocksStart, Func<Cell, int, bool> blocks, Func<Cell, int, int> cost, int teamId, bool useDiagonals, bool passBlocked)
     {
-        pather.pathfinder.FindPath(start.Center, false, end.Center, false, ref path, (c, t) => blocksStart(c, t), (c, t) => blocks(c, t), (c, t) => cost(c, t), teamId, useDiagonals, allowBlockedEnds, false);
+        pather.FindPath(start.Center, false, end.Center, false, ref path, (c, t) => blocksStart(c, t), (c, t) => blocks(c, t), (c, t) => cost(c, t), teamId, useDiagonals, passBlocked, false);
     }
 
     /// <summary>A villager's walk, searched at once on the main thread.</summary>
     public void FindFootPath(Vector3 start, Vector3 end, ref List<Vector3> path)
     {
-        pather.pathfinder.FindPath(start, false, end, false, ref path, GetBlocksFootPath, GetBlocksFootPath, GetFootPathCost, 0, true, false, false);
+        pather.FindPath(start, false, end, false, ref path, GetBlocksFootPath, GetBlocksFootPath, GetFootPathCost, 0, true, false, false);
     }
 
     /// <summary>Cuts the path short at its first waypoint on a blocked cell.</summary>
@@ -1223,24 +1211,30 @@ public class World : MonoBehaviour
 
     #region Screenshots and saving
 
-    /// <summary>What the main camera sees, as a w x h texture.</summary>
+    /// <summary>
+    /// A w x h picture of the map from above: water by depth, land by fertility, trees, rock and
+    /// buildings.
+    /// </summary>
     public Texture2D CaptureCameraShot(int w, int h)
     {
-        Camera cam = Camera.main;
-        RenderTexture rt = new RenderTexture(w, h, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
-        Texture2D shot = new Texture2D(w, h, TextureFormat.RGB24, false);
-        cam.targetTexture = rt;
-        cam.Render();
-        RenderTexture.active = rt;
-        shot.ReadPixels(new Rect(0, 0, w, h), 0, 0);
+        Texture2D shot = new Texture2D(w, h, TextureFormat.ARGB32, false);
+        for (int y = 0; y < h; y++)
+        {
+            for (int x = 0; x < w; x++)
+            {
+                Cell c = cellsData[(y * GridHeight / h) * GridWidth + x * GridWidth / w];
+                Color col = c.TopMostStructure != null ? new Color(0.6f, 0.45f, 0.3f)
+                    : c.Type == ResourceType.Water ? (c.deepWater ? new Color(0.1f, 0.25f, 0.5f) : new Color(0.2f, 0.45f, 0.7f))
+                    : c.Type == ResourceType.None ? (c.TreeAmount > 0 ? new Color(0.1f, 0.3f, 0.1f) : new Color(0.55f - c.fertile * 0.12f, 0.5f + c.fertile * 0.03f, 0.3f - c.fertile * 0.06f))
+                    : new Color(0.5f, 0.5f, 0.5f);
+                shot.SetPixel(x, y, col);
+            }
+        }
         shot.Apply();
-        cam.targetTexture = null;
-        RenderTexture.active = null;
-        Destroy(rt);
         return shot;
     }
 
-    /// <summary>At the end of the frame, writes the camera's view as a PNG to path (the save's cover) and then calls onComplete.</summary>
+    /// <summary>On the next frame, writes the picture of the map as a PNG to path (the save's cover) and then calls onComplete.</summary>
     public void TakeScreenshot(string path, UnityAction onComplete)
     {
         StartCoroutine(Screenshot(path, onComplete));
@@ -1248,7 +1242,7 @@ public class World : MonoBehaviour
 
     IEnumerator Screenshot(string path, UnityAction onComplete)
     {
-        yield return new WaitForEndOfFrame();
+        yield return null;
         Texture2D shot = CaptureCameraShot(ScreenshotWidth, ScreenshotHeight);
         File.WriteAllBytes(path, shot.EncodeToPNG());
         screenshotTextures.Add(shot);
