@@ -13,6 +13,8 @@ namespace UnityEngine
         Material holder; // whom the dictionaries belong to: an Instantiate copy takes its own before its first change
 
         public Material(Shader shader) { this.shader = shader; holder = this; }
+        // A blank material (the start's placeholder for missing art): like every material, it has a shader.
+        Material() : this(new Shader { name = "" }) { }
 
         public Material(Material source)
         {
