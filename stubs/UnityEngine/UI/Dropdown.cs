@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 
         public DropdownEvent onValueChanged = new DropdownEvent();
         public List<TOption> options = new List<TOption>();
-        int m_Value;
+        [SerializeField] int m_Value;
 
         // Kept within the options; raises onValueChanged when it changes.
         public int value

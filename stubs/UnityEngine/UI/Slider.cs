@@ -10,8 +10,7 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue, maxValue = 1f;
-        public bool wholeNumbers;
-        float m_Value;
+        [SerializeField] float m_Value;
 
         public float value
         {
@@ -19,7 +18,6 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
                 if (m_Value == v) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);

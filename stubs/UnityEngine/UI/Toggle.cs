@@ -10,7 +10,7 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        bool m_IsOn;
+        [SerializeField] bool m_IsOn;
 
         public bool isOn
         {
