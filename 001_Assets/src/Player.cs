@@ -496,9 +496,9 @@ public class Player : MonoBehaviour
     /// <summary>A natural death leaves a body that must be buried.</summary>
     void Die(Villager v, string logTerm)
     {
-        Assets.FreeResource body = FreeResourceManager.inst.GetPrefabFor(FreeResourceType.DeadVillager).CreateResource(v.pos, v.landMass);
-        DeadVillager dv = body.GetComponent<DeadVillager>();
-        if (dv) dv.CopyDataFromPerson(v);
+        Assets.FreeResource prefab = FreeResourceManager.inst.GetPrefabFor(FreeResourceType.DeadVillager);
+        if (prefab)
+            prefab.CreateResource(v.pos, v.landMass).GetComponent<DeadVillager>().CopyDataFromPerson(v);
         if (logTerm != null && IsOnPlayerLandMass(v.landMass))
             KingdomLog.TryLog(logTerm, string.Format(LocalizationManager.GetTranslation(logTerm), v.name), KingdomLog.LogStatus.Warning, 20f, v.pos);
         DestroyPerson(v);
@@ -706,7 +706,6 @@ public class Player : MonoBehaviour
 
     void UpdateResources()
     {
-        InitLandMassData();
         resourcesTotal = new ResourceAmount();
         for (int lm = 0; lm < resourcesPerLandmass.Length; lm++)
         {
@@ -885,7 +884,6 @@ public class Player : MonoBehaviour
 
     public void SetJobPriorityOrder(int landMass, int[] order, bool[] enabled)
     {
-        InitLandMassData();
         JobPriorityOrder[landMass] = order;
         jobEnabled[landMass] = enabled;
     }
