@@ -158,7 +158,7 @@ public class Player : MonoBehaviour
     public Difficulty difficulty = Difficulty.Easy;
     public bool creativeMode;
     public bool hazardPay;
-    public Timer hazardPayWarmup = new Timer(30f);
+    public Timer hazardPayWarmup = new Timer(30f) { Enabled = false };
     public bool forestersCanUseTools = true, quarriesCanUseTools = true, minesCanUseTools = true;
     public int bannerIdx;
     public bool usingCustomBanner;
@@ -236,8 +236,8 @@ public class Player : MonoBehaviour
     {
         float dt = Time.deltaTime * timeScale;
         SyncBuildings();
-        if (Cam.inst)
-            FocusedLandMass = World.inst.GetCellDataClamped(Cam.inst.TrackingPos).landMassIdx;
+        Cell focus = Cam.inst ? World.inst.GetCellData(Cam.inst.TrackingPos) : null;
+        FocusedLandMass = focus != null ? focus.landMassIdx : -1;
         UpdateResources();
         buildingDamageAnimator.Tick(dt);
         if ((irrigationTime += dt) > 1f)
@@ -249,7 +249,7 @@ public class Player : MonoBehaviour
         for (int i = happinessMods.Count - 1; i >= 0; i--)
             if ((happinessMods[i].timeLeft -= dt) <= 0f)
                 happinessMods.RemoveAt(i);
-        if (hazardPayWarmup.Enabled && hazardPayWarmup.Update(dt))
+        if (hazardPayWarmup.Update(dt))
         {
             hazardPayWarmup.Enabled = false;
             hazardPay = true;
@@ -315,10 +315,10 @@ public class Player : MonoBehaviour
                 landMassBuildings.Add(new LandMassBuildings());
             landMassBuildings[e.landMass].all.Add(b);
             ListFor(landMassBuildings[e.landMass].byName, b.uniqueNameHash, true).Add(b);
+            foreach (IResourceStorage s in e.storages)
+                if (!FreeResourceManager.inst.GetResourceStorageListFor(e.landMass).Contains(s))
+                    FreeResourceManager.inst.AddResourceStorage(s);
         }
-        foreach (IResourceStorage s in e.storages)
-            if (!FreeResourceManager.inst.GetResourceStorageListFor(s.LandMass()).Contains(s))
-                FreeResourceManager.inst.AddResourceStorage(s);
         if (e.wagePayer) WagePayers.Add(e.wagePayer);
         if (e.residence != null) Residentials.Add(e.residence);
         buildingAddRemove?.Invoke(this, new OnBuildingAddRemove { targetBuilding = b, added = true });
@@ -336,8 +336,9 @@ public class Player : MonoBehaviour
         ListFor(buildingsByName, b.uniqueNameHash, false).Remove(b);
         L(e.landMass).all.Remove(b);
         ListFor(L(e.landMass).byName, b.uniqueNameHash, false).Remove(b);
-        foreach (IResourceStorage s in e.storages)
-            FreeResourceManager.inst.RemoveResourceStorage(s);
+        if (e.landMass >= 0)
+            foreach (IResourceStorage s in e.storages)
+                FreeResourceManager.inst.RemoveResourceStorage(s);
         if (e.wagePayer != null) WagePayers.Remove(e.wagePayer);
         if (e.residence != null)
         {
@@ -348,8 +349,6 @@ public class Player : MonoBehaviour
                 Homeless.Add(v);
             }
         }
-        if (keep && ReferenceEquals(keep.GetComponent<Building>(), b))
-            keep = null;
         CalcMaxResources();
         buildingAddRemove?.Invoke(this, new OnBuildingAddRemove { targetBuilding = b, added = false });
     }
