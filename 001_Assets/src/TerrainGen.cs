@@ -436,7 +436,7 @@ public class TerrainGen : MonoBehaviour
 
     void LateUpdate()
     {
-        if (World.inst.GridWidth <= 0 || World.inst.GridHeight <= 0)
+        if (World.inst == null || World.inst.GridWidth <= 0 || World.inst.GridHeight <= 0)
         {
             return;
         }
