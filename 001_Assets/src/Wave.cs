@@ -23,6 +23,10 @@ public class Wave : MonoBehaviour
     void Update()
     {
         SetTime(time + Time.deltaTime);
-        GetComponent<Renderer>().material.SetFloat("_WaveTime", time / period);
+        Renderer r = GetComponent<Renderer>();
+        if (r)
+        {
+            r.material.SetFloat("_WaveTime", time / period);
+        }
     }
 }
