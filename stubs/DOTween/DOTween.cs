@@ -54,6 +54,7 @@ namespace DG.Tweening
         {
             if (runner == null)
             {
+                playing.Clear();
                 var go = new GameObject("[DOTween]");
                 Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<Runner>();
