@@ -1,7 +1,6 @@
 // Stand-in for I2 Localization's LocalizationManager: terms and languages read from the CSV language source.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text;
 using UnityEngine;
 
@@ -44,7 +43,7 @@ namespace I2.Loc
         static void Load()
         {
             if (terms != null) return;
-            var rows = ParseCsv(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "I2Languages.csv")));
+            var rows = ParseCsv(Resources.Load<TextAsset>("I2Languages").text);
             languages = rows[0].GetRange(1, rows[0].Count - 1);
             terms = new Dictionary<string, string[]>();
             for (int r = 1; r < rows.Count; r++)
