@@ -74,6 +74,8 @@ namespace UnityEngine
             if ((target-cur > 0f) == (r > target)) { r = target; vel = 0f; }
             return r;
         }
+        public static float SmoothDamp(float cur,float target,ref float vel,float smoothTime,float maxSpeed) => SmoothDamp(cur,target,ref vel,smoothTime,maxSpeed,Time.deltaTime);
+        public static float SmoothDamp(float cur,float target,ref float vel,float smoothTime) => SmoothDamp(cur,target,ref vel,smoothTime,Infinity,Time.deltaTime);
 
         // 2D gradient noise (improved Perlin) in [0,1], deterministic; permutation from a fixed LCG shuffle.
         static readonly int[] perm = MakePerm();

@@ -77,6 +77,8 @@ namespace UnityEngine
             if (Dot(target-cur,r-target) > 0) { r = target; vel = zero; }
             return r;
         }
+        public static Vector3 SmoothDamp(Vector3 cur,Vector3 target,ref Vector3 vel,float smoothTime,float maxSpeed) => SmoothDamp(cur,target,ref vel,smoothTime,maxSpeed,Time.deltaTime);
+        public static Vector3 SmoothDamp(Vector3 cur,Vector3 target,ref Vector3 vel,float smoothTime) => SmoothDamp(cur,target,ref vel,smoothTime,Mathf.Infinity,Time.deltaTime);
 
         public static Vector3 operator +(Vector3 a,Vector3 b) => new Vector3(a.x+b.x,a.y+b.y,a.z+b.z);
         public static Vector3 operator -(Vector3 a,Vector3 b) => new Vector3(a.x-b.x,a.y-b.y,a.z-b.z);
