@@ -98,7 +98,11 @@ public class World : MonoBehaviour
             mapGen = gameObject.AddComponent<MapGenTest>();
     }
 
-    void Update()
+    /// <summary>
+    /// After every Update: the tickables (buildings, jobs, AI...), the villagers' minds and the
+    /// thought bubbles advance by the game's time, then the path workers get the frame's requests.
+    /// </summary>
+    void LateUpdate()
     {
         if (cellsData == null)
             return;
@@ -107,10 +111,6 @@ public class World : MonoBehaviour
         for (int i = 0; i < Player.inst.Workers.Count; i++)
             Player.inst.Workers.data[i].UpdateMind(dt);
         ThoughtBubble.TickThoughts(dt);
-    }
-
-    void LateUpdate()
-    {
         for (int i = 0; i < rebakeCells.Count; i++)
             UpdatePathCost(rebakeCells[i]);
         rebakeCells.Clear();
@@ -154,8 +154,9 @@ public class World : MonoBehaviour
         if (mapGen.riverRadiusPunch == null) mapGen.riverRadiusPunch = new MinMax(1, 3);
         if (mapGen.edgeHoleRadius == null) mapGen.edgeHoleRadius = new MinMax(3, 7);
         bool island = mapBias == MapBias.Island;
-        int islands = island ? SRand.Range(3, 6) + (int)mapSize : SRand.Range(1, 3);
-        mapGen.GenerateNewMap(size, size, ref water, ref landmass, (int)(size * size * (island ? 0.4f : 0.5f)), islands);
+        // Island bias asks for more, smaller islands (more on bigger maps); land bias for one or two big ones.
+        int islands = island ? 3 + 2 * (int)mapSize : SRand.Range(1, 3);
+        mapGen.GenerateNewMap(size, size, ref water, ref landmass, (int)(size * size * (island ? 0.6f : 1f)), islands);
 
         float ox = SRand.Range(0f, 100f), oz = SRand.Range(0f, 100f);
         for (int i = 0; i < cellsData.Length; i++)
@@ -180,7 +181,8 @@ public class World : MonoBehaviour
         TreeGrowth.inst.GenerateTrees();
         for (int i = 0; i < cellsData.Length; i++)
             cellsData[i].StorePostGenerationType();
-        FinishMap();
+        UpscaleFeatures();
+        FindValidStartLandmasses();
     }
 
     void SetWater(Cell c, bool deep)
@@ -224,16 +226,6 @@ public class World : MonoBehaviour
         TreeSystem.inst.Reset();
         threadedPather.Reset(w, h);
         pather.InitGrid(w, h);
-    }
-
-    /// <summary>Textures, stone models, waves and path costs once the cells hold the map.</summary>
-    void FinishMap()
-    {
-        CombineStone();
-        TerrainGen.inst.UpdateTextures();
-        Water.inst.UpdateWaterTexture();
-        WavePlacer.inst.PlaceWaves();
-        SetupInitialPathCosts();
     }
 
     /// <summary>Removes the caves, dens, witch huts and rock models of the previous map.</summary>
@@ -317,7 +309,7 @@ public class World : MonoBehaviour
     /// Numbers the landmasses 0..NumLandMasses-1: 4-connected land and shallow water, where two
     /// cells that already carry different landmass ids stay apart (Water keeps close islands'
     /// shallows separate). Cells outside any landmass get -1. With reset, owners and per-landmass
-    /// villager lists start over and the valid start landmasses are found again.
+    /// villager lists start over.
     /// </summary>
     public void GenerateLandMassIds(bool reset)
     {
@@ -366,10 +358,7 @@ public class World : MonoBehaviour
                 villagersPerLandMass[i] = new ArrayExt<Villager>(32);
         }
         if (reset)
-        {
             LandMassOwnerLookup.Clear();
-            FindValidStartLandmasses();
-        }
     }
 
     bool IsLandMassCell(Cell c)
@@ -455,7 +444,6 @@ public class World : MonoBehaviour
     public void ClearRocksDuringEdit(Cell c)
     {
         ClearModels(c);
-        Vector3 p = c.Position;
         for (int i = caves.Count - 1; i >= 0; i--)
         {
             if (caves[i] && OnCell(caves[i].transform, c))
@@ -526,7 +514,7 @@ public class World : MonoBehaviour
         return null;
     }
 
-    /// <summary>After a load: the rock models, tree models, textures and path costs from the restored cells and buildings.</summary>
+    /// <summary>Rock models, textures, waves and path costs from the cells and buildings, once a map is generated or loaded.</summary>
     public void UpscaleFeatures()
     {
         CombineStone();
@@ -953,8 +941,6 @@ public class World : MonoBehaviour
         // Other stackable pieces go on top of castle blocks.
         if (b.Stackable && top.Stackable && top.categoryHash == castleblockHash)
             return PlacementValidationResult.Valid;
-        if (b.categoryHash != castleblockHash && top.categoryHash == castleblockHash && !b.Stackable)
-            return PlacementValidationResult.CastleBlockNoSupport;
         return PlacementValidationResult.ExistingStructure;
     }
 
@@ -988,7 +974,7 @@ public class World : MonoBehaviour
         if (b == null || b.uniqueNameHash == keepHash)
             return false;
         bool covered = false;
-        ForEachFootprintCell(b, c => covered |= c.GetBuildingAbove(b) != null);
+        b.ForEachTileInBounds((x, z, c) => covered |= c.GetBuildingAbove(b) != null);
         return !covered;
     }
 
@@ -1030,7 +1016,7 @@ public class World : MonoBehaviour
             return;
         }
         List<Cell> cells = new List<Cell>();
-        ForEachFootprintCell(b, c => cells.Add(c));
+        b.ForEachTileInBounds((x, z, c) => cells.Add(c));
         List<Rubble.BuildingState> states = new List<Rubble.BuildingState> { Rubble.MakeBuildingState(b) };
         b.SendMessage("OnWrecked", SendMessageOptions.DontRequireReceiver);
         RemoveBuilding(b);
@@ -1076,7 +1062,7 @@ public class World : MonoBehaviour
 
     void RemoveBuilding(Building b)
     {
-        ForEachFootprintCell(b, c =>
+        b.ForEachTileInBounds((x, z, c) =>
         {
             c.OccupyingStructure.Remove(b);
             c.SubStructure.Remove(b);
@@ -1084,13 +1070,6 @@ public class World : MonoBehaviour
         });
         Player.inst.Buildings.Remove(b);
         Destroy(b.gameObject);
-    }
-
-    /// <summary>The cells of the footprint baked at placement.</summary>
-    void ForEachFootprintCell(Building b, Action<Cell> func)
-    {
-        b.GetBoundingFootprint(out int minX, out int minZ, out int maxX, out int maxZ);
-        ForEachTile(minX, minZ, maxX, maxZ, (x, z, c) => func(c));
     }
 
     #endregion
@@ -1306,7 +1285,6 @@ public class World : MonoBehaviour
                 else
                     w.SetLand(c, s.fertile);
                 c.Type = s.type;
-                c.fertile = s.fertile;
                 c.saltWater = s.saltWater;
                 c.landMassIdx = landMassIds[i];
                 c.StorePostGenerationType();
@@ -1314,6 +1292,7 @@ public class World : MonoBehaviour
                     TreeSystem.inst.PlaceTree(c);
             }
             w.GenerateLandMassIds(true);
+            w.FindValidStartLandmasses();
             for (int i = 0; i < caveX.Length; i++)
                 w.AddEmptyCave(caveX[i], caveZ[i]).replaceOnKeepPlacement = caveReplaceOnKeep[i];
             foreach (WolfDen.WolfDenSaveData d in wolfDens)
@@ -1323,8 +1302,6 @@ public class World : MonoBehaviour
                 w.AddWitchHut(h.x, h.z);
                 h.Unpack(w.witchHuts[w.witchHuts.Count - 1]);
             }
-            w.CombineStone();
-            w.SetupInitialPathCosts();
         }
     }
 
