@@ -31,6 +31,7 @@ namespace TMPro
 
         public void ActivateInputField()
         {
+            if (!IsActive() || !IsInteractable()) return;
             if (EventSystem.current.currentSelectedGameObject != gameObject) Select();
             m_Editing = true;
         }
