@@ -49,7 +49,8 @@ public class Player : MonoBehaviour
 
     /// <summary>
     /// The aqueduct network: water users joined through neighbouring cells are connected when a
-    /// noria is among them, and have water while that noria is built, open and staffed.
+    /// noria is among them, and have water while that noria is built, open and staffed. Reservoirs
+    /// flag their coverage changes, which are passed on once a frame.
     /// </summary>
     public class Irrigation
     {
@@ -96,7 +97,6 @@ public class Player : MonoBehaviour
                     });
                 }
             }
-            wasReservoirIrrigationUpdated = true;
         }
 
         internal void Tick()
@@ -151,6 +151,7 @@ public class Player : MonoBehaviour
     public int dragonThoughtCount = 25;
     public int hazardPayMult = 2;
     public int maxMissedMeals = 3;
+    public int UnhappyBelow = 35;
 
     // Game state.
     public float timeScale = 1f;
@@ -222,6 +223,8 @@ public class Player : MonoBehaviour
         if (e.season != Weather.Season.Spring || !keep)
             return;
         CurrYear++;
+        if (IsCreativeModeOptionOn(CreativeOptions.VillagersLeaveIfUnhappy))
+            UnhappyLeave();
         KingdomLog.TryLog("year", string.Format(ScriptLocalization.LogGameUIYear, CurrYear), KingdomLog.LogStatus.Neutral, 0f, null, true);
         for (int i = 0; i < currProduction.Length; i++)
         {
@@ -844,35 +847,47 @@ public class Player : MonoBehaviour
             AddHappinessMod(id, duration, amount, description, owned.data[i], false);
     }
 
-    public int GetHappinessMods(int landMass)
+    /// <summary>The residents' mean home happiness on the matching landmasses with the mods there, 0..100; 0 while nobody lives there.</summary>
+    int HappinessOf(Predicate<int> onLandMass)
     {
-        int n = 0;
+        float sum = 0f;
+        int people = 0, mods = 0;
+        foreach (IResidence r in Residentials)
+            if (onLandMass(r.LandMass()))
+            {
+                int n = r.GetResidents().Count;
+                sum += r.GetHappiness() * n;
+                people += n;
+            }
+        if (people == 0)
+            return 0;
         foreach (HappinessMod m in happinessMods)
-            if (m.landMass == landMass)
-                n += m.amount;
-        return n;
+            if (onLandMass(m.landMass))
+                mods += m.amount;
+        return Mathf.Clamp(Mathf.RoundToInt(sum / people) + mods, 0, 100);
     }
 
-    /// <summary>The residents' mean home happiness on the player's landmasses with the mods there, 0..100; 0 while nobody lives there.</summary>
     public int KingdomHappiness
     {
-        get
+        get { return HappinessOf(IsOnPlayerLandMass); }
+    }
+
+    /// <summary>Once a year a tenth of the villagers of an unhappy landmass of the player's leave it.</summary>
+    void UnhappyLeave()
+    {
+        ArrayExt<int> owned = PlayerLandmassOwner.ownedLandMasses;
+        for (int o = 0; o < owned.Count; o++)
         {
-            float sum = 0f;
-            int people = 0, mods = 0;
-            foreach (IResidence r in Residentials)
-                if (IsOnPlayerLandMass(r.LandMass()))
+            int lm = owned.data[o], h = HappinessOf(x => x == lm);
+            if (h <= 0 || h >= UnhappyBelow)
+                continue;
+            int leave = (TotalWorkersForLandMass(lm) + 9) / 10;
+            for (int i = Workers.Count - 1; i >= 0 && leave > 0; i--)
+                if (Workers.data[i].landMass == lm)
                 {
-                    int n = r.GetResidents().Count;
-                    sum += r.GetHappiness() * n;
-                    people += n;
+                    DestroyPerson(Workers.data[i]);
+                    leave--;
                 }
-            if (people == 0)
-                return 0;
-            ArrayExt<int> owned = PlayerLandmassOwner.ownedLandMasses;
-            for (int i = 0; i < owned.Count; i++)
-                mods += GetHappinessMods(owned.data[i]);
-            return Mathf.Clamp(Mathf.RoundToInt(sum / people) + mods, 0, 100);
         }
     }
 
