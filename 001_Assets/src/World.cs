@@ -991,12 +991,25 @@ public class World : MonoBehaviour
             DemolishBuilding(b, true);
     }
 
-    /// <summary>Tears b down (OnDemolished). With reclaimResources, the gold for an unfinished building goes back to the landmass's owner.</summary>
+    /// <summary>
+    /// Tears b down (OnDemolished). With reclaimResources, the materials delivered for its
+    /// construction are left in piles where it stood, and the gold for an unfinished building goes
+    /// back to the landmass's owner.
+    /// </summary>
     public void DemolishBuilding(Building b, bool reclaimResources)
     {
-        LandmassOwner owner = GetLandmassOwner(b.LandMass());
-        if (reclaimResources && owner != null && !b.IsBuilt())
-            owner.Gold += b.GetCost().Get(FreeResourceType.Gold);
+        if (reclaimResources)
+        {
+            for (int t = 0; t < 9; t++)
+            {
+                int amt = b.CollectedForBuild.Get((FreeResourceType)t);
+                if (amt > 0 && t != (int)FreeResourceType.Gold)
+                    FreeResourceManager.inst.GetAutoStackFor((FreeResourceType)t, amt).transform.position = b.Center();
+            }
+            LandmassOwner owner = GetLandmassOwner(b.LandMass());
+            if (owner != null && !b.IsBuilt())
+                owner.Gold += b.GetCost().Get(FreeResourceType.Gold);
+        }
         b.SendMessage("OnDemolished", SendMessageOptions.DontRequireReceiver);
         RemoveBuilding(b);
     }
