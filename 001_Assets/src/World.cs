@@ -59,8 +59,9 @@ public class World : MonoBehaviour
 
     public MapGenTest mapGen;
     public Villager personModel;
-    public Material[] villagerColors;
-    public Material[] villagerSkin;
+    /// <summary>Villagers pick their clothes and skin from these (one slot each until the scene fills them).</summary>
+    public Material[] villagerColors = new Material[1];
+    public Material[] villagerSkin = new Material[1];
     public Material villagerLegs;
     /// <summary>Building material for landmasses without an owner.</summary>
     public Material uniMaterial;
@@ -150,9 +151,9 @@ public class World : MonoBehaviour
 
         bool[] water = new bool[size * size];
         int[] landmass = new int[size * size];
-        // The generator's tuning is inspector data; these are its defaults.
-        if (mapGen.riverRadiusPunch == null) mapGen.riverRadiusPunch = new MinMax(1, 3);
-        if (mapGen.edgeHoleRadius == null) mapGen.edgeHoleRadius = new MinMax(3, 7);
+        // The generator's tuning is inspector data; unset, it gets these.
+        if (mapGen.riverRadiusPunch == null || mapGen.riverRadiusPunch.Max <= 0) mapGen.riverRadiusPunch = new MinMax(1, 3);
+        if (mapGen.edgeHoleRadius == null || mapGen.edgeHoleRadius.Max <= 0) mapGen.edgeHoleRadius = new MinMax(3, 7);
         bool island = mapBias == MapBias.Island;
         // Island bias asks for more, smaller islands (more on bigger maps); land bias for one or two big ones.
         int islands = island ? 3 + 2 * (int)mapSize : SRand.Range(1, 3);
