@@ -166,8 +166,8 @@ public class Player : MonoBehaviour
     public Texture2D customBannerTexture2D;
     public string[] LandMassNames = new string[0];
     public int FocusedLandMass = -1;
-    public Keep keep;
-    public LandmassOwner PlayerLandmassOwner;
+    [NonSerialized] public Keep keep;
+    [NonSerialized] public LandmassOwner PlayerLandmassOwner;
     public BuildingDamageAnimator buildingDamageAnimator = new BuildingDamageAnimator();
     public Irrigation irrigation = new Irrigation();
 
@@ -207,6 +207,8 @@ public class Player : MonoBehaviour
     void Awake()
     {
         inst = this;
+        // The player's own owner (team 0) sits beside it in the scene.
+        PlayerLandmassOwner = GetComponent<LandmassOwner>();
         if (!PlayerLandmassOwner)
             PlayerLandmassOwner = gameObject.AddComponent<LandmassOwner>();
         SetDefaultCreativeOptions();
