@@ -202,7 +202,7 @@ public class Player : MonoBehaviour
     event EventHandler<OnBuildingAddRemove> buildingAddRemove;
     float housingTime, irrigationTime;
 
-    public const float MinTaxRate = 0f, MaxTaxRate = 3f, TaxRateStep = 0.5f, DefaultTaxRate = 1f;
+    const float MinTaxRate = 0f, MaxTaxRate = 3f, TaxRateStep = 0.5f, DefaultTaxRate = 1f;
 
     void Awake()
     {
@@ -304,7 +304,7 @@ public class Player : MonoBehaviour
 
     /// <summary>Adds a placed building to the lists, registers its storages, residence and wages,
     /// then tells the listeners. A building already listed is left as it is.</summary>
-    public void AddBuilding(Building b)
+    void AddBuilding(Building b)
     {
         if (entries.ContainsKey(b))
             return;
@@ -330,7 +330,7 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>Undoes AddBuilding; residents of a removed home become homeless.</summary>
-    public void RemoveBuilding(Building b)
+    void RemoveBuilding(Building b)
     {
         Entry e;
         if (!entries.TryGetValue(b, out e))
