@@ -103,7 +103,7 @@ public class AmbientSfx : MonoBehaviour
 		RainSource.volume = Mathf.Clamp01(RainSource.volume+genericFadeTime*(Weather.inst.IsRaining()?1:-1)*Time.deltaTime);
 		RainSource.volume*=(GameState.inst.CurrMode==GameState.inst.playingMode?1:0);
 		
-		WinterSource.volume = Mathf.Clamp01(WinterSource.volume+genericFadeTime*(Weather.CurrentWeather==Weather.Season.Winter?1:-1)*Time.deltaTime);
+		WinterSource.volume = Mathf.Clamp01(WinterSource.volume+genericFadeTime*(Weather.inst.season==Weather.Season.Winter?1:-1)*Time.deltaTime);
 		
 		ForestSource.volume = (float)forest / total;
 		FieldSource.volume = 0f;
