@@ -71,6 +71,30 @@ namespace UnityEngine
             if (inScene && was != activeInHierarchy) Host.Activate(this, value);
         }
 
+        // A cube: a unit box mesh (24 vertices, a face each 4), a renderer and a box collider.
+        static Mesh cube;
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject g = new GameObject(type.ToString());
+            g.AddComponent<MeshFilter>().sharedMesh = cube ??= Cube();
+            g.AddComponent<MeshRenderer>();
+            g.AddComponent<BoxCollider>();
+            return g;
+        }
+        static Mesh Cube()
+        {
+            var v = new List<Vector3>(); var n = new List<Vector3>(); var uv = new List<Vector2>(); var t = new List<int>();
+            foreach (Vector3 d in new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back })
+            {
+                Vector3 a = d.y != 0 ? Vector3.forward : Vector3.up, b = Vector3.Cross(a, d);
+                int i = v.Count;
+                foreach (Vector2 c in new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) })
+                { v.Add((d + b * (2 * c.x - 1) + a * (2 * c.y - 1)) * 0.5f); n.Add(d); uv.Add(c); }
+                t.AddRange(new[] { i, i + 1, i + 2, i, i + 2, i + 3 });
+            }
+            return new Mesh { name = "Cube", vertices = v.ToArray(), normals = n.ToArray(), uv = uv.ToArray(), triangles = t.ToArray() };
+        }
+
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g && g.inScene && g.name == name && g.activeInHierarchy);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
