@@ -25,7 +25,7 @@ namespace UnityEngine
             GameObject root = Make(src, map);
             foreach (var kv in map.ToArray()) if (kv.Key is Component c) CopyFields(c, kv.Value, map, 0);
             root.name = src.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, false);
+            if (parent != null) root.transform.Link(parent);
             if (place) { root.transform.position = position; root.transform.rotation = rotation; }
             Host.SetInScene(root, true);
             return (Object)map[original];

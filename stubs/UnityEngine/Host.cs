@@ -60,7 +60,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); destroys.Clear(); invokes.Clear(); coroutines.Clear(); loads.Clear();
             QuitRequested = false;
-            Time.Reset(); Input.Reset(); Camera.Reset(); Resources.Reset();
+            Time.Reset(); Input.Reset(); Camera.Reset(); Resources.Reset(); Screen.Reset();
         }
 
         /// <summary>Builds a scene as the engine loads one: the objects made in build stay dormant, then the inspector

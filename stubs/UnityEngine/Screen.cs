@@ -11,6 +11,7 @@ namespace UnityEngine
         public static ScreenOrientation orientation = ScreenOrientation.Landscape;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[] { currentResolution };
+        internal static void Reset() { width = 1920; height = 1080; fullScreen = true; }
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }
 
