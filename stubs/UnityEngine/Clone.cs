@@ -56,18 +56,21 @@ namespace UnityEngine
             || t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         internal static Type List(Type t) => t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
+        // Values copied as they are: primitives, enums, strings, the engine's structs.
+        static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType && t.Namespace == "UnityEngine";
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
         {
             foreach (FieldInfo f in Serialized(src.GetType())) f.SetValue(dst, Value(f.GetValue(src), map, depth));
         }
         static object Value(object v, Dictionary<object, object> map, int depth)
         {
-            if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+            if (v == null || Plain(v.GetType())) return v;
             if (v is Object o) return map.TryGetValue(o, out object c) ? c : o;
             if (depth > 10) return null;
             Type t = v.GetType();
             if (v is Array a)
             {
+                if (Plain(t.GetElementType())) return a.Clone();
                 Array n = Array.CreateInstance(t.GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++) n.SetValue(Value(a.GetValue(i), map, depth + 1), i);
                 return n;
