@@ -6,7 +6,7 @@ using UnityEngine;
 /// Every team's armies. An army is a general and up to 16 soldiers standing in a 4x4 formation on
 /// the group's tile; it walks military paths to the target OrdersManager gives it, fights the
 /// nearest enemy within its attack range (raiders also batter the building they were sent to),
-/// loses a soldier at a time and dies with its general.
+/// loses a soldier at a time and dies with its general (a raider army with its last soldier).
 /// </summary>
 public class UnitSystem : MonoBehaviour
 {
@@ -418,12 +418,13 @@ public class UnitSystem : MonoBehaviour
             if (a.deathTime <= 0f) OrdersManager.inst.DestroyUnit(a);
             return;
         }
-        if (a.generalLife <= 0f)
+        ArrayExt<Unit> units = a.group.units;
+        // Raiders have no general to fall back on: their army is done with its last soldier.
+        if (a.generalLife <= 0f || (a.teamId != 0 && units.Count == 0 && !a.carried))
         {
             Kill(a);
             return;
         }
-        ArrayExt<Unit> units = a.group.units;
         for (int j = units.Count - 1; j >= 0; j--)
         {
             Unit u = units.data[j];
