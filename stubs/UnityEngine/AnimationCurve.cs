@@ -19,6 +19,7 @@ namespace UnityEngine
         readonly List<Keyframe> k = new List<Keyframe>();
         public WrapMode preWrapMode = WrapMode.ClampForever, postWrapMode = WrapMode.ClampForever;
 
+        public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys { get => k.ToArray(); set { k.Clear(); if (value != null) k.AddRange(value); k.Sort((a,b) => a.time.CompareTo(b.time)); } }
