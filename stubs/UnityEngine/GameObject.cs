@@ -95,6 +95,9 @@ namespace UnityEngine
             return new Mesh { name = "Cube", vertices = v.ToArray(), normals = n.ToArray(), uv = uv.ToArray(), triangles = t.ToArray() };
         }
 
+        // The layer of this object and all its children (the game's helper, listed with the engine's members).
+        public void SetLayers(int layer) { foreach (GameObject g in Tree(true)) g.layer = layer; }
+
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(g => g && g.inScene && g.name == name && g.activeInHierarchy);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
