@@ -1,0 +1,78 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Researches one upgrade at a time (ResearchUI buys it for GetCost gold): staffed and open, the
+/// research takes researchYears years, then the kingdom has the upgrade.
+/// </summary>
+public class GreatLibrary : Tickable
+{
+    [Serializable]
+    public class GreatLibrarySaveData : SaveClass<GreatLibrary, GreatLibrarySaveData>
+    {
+        Player.UpgradeType research;
+        float progress;
+
+        public override GreatLibrarySaveData Pack(GreatLibrary g)
+        {
+            research = g.research;
+            progress = g.progress;
+            return this;
+        }
+
+        public override GreatLibrary Unpack(GreatLibrary g)
+        {
+            g.research = research;
+            g.progress = progress;
+            return g;
+        }
+    }
+
+    public Player.UpgradeType research = Player.UpgradeType.None;
+    public float researchYears = 2f;
+    /// <summary>Gold by Player.UpgradeType.</summary>
+    public int[] costs = { 0, 200, 200, 300, 300, 400, 500, 500 };
+
+    Building b;
+    float progress;
+
+    void Awake()
+    {
+        b = GetComponent<Building>();
+    }
+
+    public int GetCost(Player.UpgradeType type)
+    {
+        return costs[(int)type];
+    }
+
+    /// <summary>Game seconds a whole research takes.</summary>
+    public float GetMaxYears()
+    {
+        return researchYears * Weather.inst.TimeInYear();
+    }
+
+    public float GetProgress()
+    {
+        return progress;
+    }
+
+    public void CancelResearch()
+    {
+        research = Player.UpgradeType.None;
+        progress = 0f;
+    }
+
+    public override void Tick(float dt)
+    {
+        base.Tick(dt);
+        if (research == Player.UpgradeType.None || !b.IsBuilt() || !b.IsOpen())
+            return;
+        progress += dt * b.GetWorkerPercent() / GetMaxYears();
+        if (progress >= 1f)
+        {
+            Player.inst.AddUpgrade(research);
+            CancelResearch();
+        }
+    }
+}
