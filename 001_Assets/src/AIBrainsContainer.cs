@@ -4,14 +4,18 @@ using UnityEngine;
 
 /// <summary>
 /// Scene singleton holding the rival AI kingdoms. On a new map it gives each rival chosen in the
-/// rival settings its own landmass (the largest one is left to the player, the next largest go to
-/// the rivals in turn) and starts its base; it clears them before a load and saves them.
+/// rival settings its own landmass (of those with room for a town, the largest is left to the
+/// player and the next largest go to the rivals in turn) and starts its base; it clears them
+/// before a load and saves them.
 /// </summary>
 public class AIBrainsContainer : MonoBehaviour
 {
     public static AIBrainsContainer inst;
 
     public List<AIKingdom> AIs = new List<AIKingdom>();
+
+    /// <summary>Land cells a landmass needs to hold a town.</summary>
+    private const int MinLandCells = 100;
 
     private void Awake()
     {
@@ -30,7 +34,10 @@ public class AIBrainsContainer : MonoBehaviour
         }
         List<int> landMasses = new List<int>();
         for (int i = 0; i < landCells.Length; i++)
-            landMasses.Add(i);
+        {
+            if (landCells[i] >= MinLandCells)
+                landMasses.Add(i);
+        }
         landMasses.Sort((a, b) => landCells[b] - landCells[a]);
 
         int next = 1;

@@ -12,7 +12,10 @@ public class Intention_BuildBuilding : AIIntention
     private Intention_CaptureResource captureResource;
     private bool placed;
 
-    /// <summary>False when no slot of the type could be found or made on the kingdom's landmass.</summary>
+    /// <summary>
+    /// False (and done at once) when no slot of the type could be found or made on the kingdom's
+    /// landmass.
+    /// </summary>
     public bool Init(string uniqueName, AIBuildingBlockType type, Vector3 idealPosition)
     {
         AILayout layout = ManagerReference.Kingdom.Layout;
@@ -20,6 +23,7 @@ public class Intention_BuildBuilding : AIIntention
         if (!layout.PositionBuilding(building, type, idealPosition) || building.LandMass() != LandMass)
         {
             Destroy(building.gameObject);
+            Done = true;
             return false;
         }
         transform.position = building.transform.position;
