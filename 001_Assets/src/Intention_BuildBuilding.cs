@@ -19,6 +19,8 @@ public class Intention_BuildBuilding : AIIntention
     public bool Init(string uniqueName, AIBuildingBlockType type, Vector3 idealPosition)
     {
         AILayout layout = ManagerReference.Kingdom.Layout;
+        // The intention sits at the spot asked for until the building has one.
+        transform.position = idealPosition;
         building = Object.Instantiate<Building>(GameState.inst.GetPlaceableByUniqueName(uniqueName));
         if (!layout.PositionBuilding(building, type, idealPosition) || building.LandMass() != LandMass)
         {
@@ -44,6 +46,13 @@ public class Intention_BuildBuilding : AIIntention
                 meta.inDevelopment = inDevelopment;
             }
         });
+    }
+
+    /// <summary>A building still waiting for its resources goes with the intention.</summary>
+    public override void OnDisableInternal()
+    {
+        if (!placed && building)
+            Destroy(building.gameObject);
     }
 
     public override void Tick(float dt)
