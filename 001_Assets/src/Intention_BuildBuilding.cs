@@ -12,14 +12,20 @@ public class Intention_BuildBuilding : AIIntention
     private Intention_CaptureResource captureResource;
     private bool placed;
 
-    /// <summary>False when no slot of the type could be found or made on the kingdom's landmass.</summary>
+    /// <summary>
+    /// False (and done at once) when no slot of the type could be found or made on the kingdom's
+    /// landmass.
+    /// </summary>
     public bool Init(string uniqueName, AIBuildingBlockType type, Vector3 idealPosition)
     {
         AILayout layout = ManagerReference.Kingdom.Layout;
+        // The intention sits at the spot asked for until the building has one.
+        transform.position = idealPosition;
         building = Object.Instantiate<Building>(GameState.inst.GetPlaceableByUniqueName(uniqueName));
         if (!layout.PositionBuilding(building, type, idealPosition) || building.LandMass() != LandMass)
         {
             Destroy(building.gameObject);
+            Done = true;
             return false;
         }
         transform.position = building.transform.position;
@@ -40,6 +46,13 @@ public class Intention_BuildBuilding : AIIntention
                 meta.inDevelopment = inDevelopment;
             }
         });
+    }
+
+    /// <summary>A building still waiting for its resources goes with the intention.</summary>
+    public override void OnDisableInternal()
+    {
+        if (!placed && building)
+            Destroy(building.gameObject);
     }
 
     public override void Tick(float dt)
