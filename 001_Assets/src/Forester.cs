@@ -85,10 +85,10 @@ public class Forester : Tickable, Assets.Code.Interface.IResourceProvider, Asset
     {
         if (!b.IsBuilt())
             return;
-        if (b.VerifyJobIs<FreeResourceGathererJob>(0))
-            (b.jobs[0] as FreeResourceGathererJob).Configure(FreeResourceType.Tools, (x, t) => true);
-        else
-            b.SetAndAddJob(0, new FreeResourceGathererJob(b, true));
+        FreeResourceGathererJob tools = b.VerifyJobIs<FreeResourceGathererJob>(0) ? b.jobs[0] as FreeResourceGathererJob : null;
+        if (tools == null)
+            b.SetAndAddJob(0, tools = new FreeResourceGathererJob(b, true));
+        tools.Configure(FreeResourceType.Tools, (x, t) => true);
         for (int i = 1; i <= planters; i++)
             if (!b.VerifyJobIs<TreePlanterJob>(i))
                 b.SetAndAddJob(i, new TreePlanterJob(b));
