@@ -8,8 +8,8 @@ using Assets.Interface;
 using UnityEngine;
 
 /// <summary>
-/// A food store: holds up to capacity wheat, kept in the pile foodStack shows. Its workers bring
-/// food in until the desired amount is reached; villagers draw on it like any storage.
+/// A food store: holds up to capacity wheat, shown by the pile foodStack. Its workers bring food
+/// in until the desired amount is reached; villagers draw on it like any storage.
 /// </summary>
 public class Granary : MonoBehaviour, IResourceStorage, IResourceProvider, IResourceOrderable
 {
@@ -65,9 +65,24 @@ public class Granary : MonoBehaviour, IResourceStorage, IResourceProvider, IReso
         while (b.WorkersForFullYield > b.jobs.Count)
         {
             FreeResourceGathererJob job = new FreeResourceGathererJob(b, false);
+            job.Configure(FreeResourceType.Wheat, JobFilter);
             JobSystem.inst.AddNewJob(job);
             b.jobs.Add(job);
         }
+    }
+
+    /// <summary>Filters are not saved: the carriers get theirs again.</summary>
+    void OnFinishedLoad()
+    {
+        foreach (Job j in b.jobs)
+            if (j is FreeResourceGathererJob)
+                (j as FreeResourceGathererJob).Configure(FreeResourceType.Wheat, JobFilter);
+    }
+
+    /// <summary>Food is brought in from fields and loose piles, never from other stores or bakers.</summary>
+    bool JobFilter(IResourceProvider x, FreeResourceType type)
+    {
+        return !(x is Granary) && !(x is Keep) && !(x is Stockpile) && !(x is Market) && !(x is Baker);
     }
 
     void OnDemolished()
