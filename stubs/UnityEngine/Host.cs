@@ -74,7 +74,7 @@ namespace UnityEngine
         }
         internal static bool loading;
 
-        /// <summary>Fills the null public or [SerializeField] engine-object fields of the game's components, in the scene
+        /// <summary>Fills the null public or [SerializeField] engine-object fields (not [HideInInspector]) of the game's components, in the scene
         /// and in assets: a component type gets the scene's one live component of that type, else a shared placeholder asset
         /// (a GameObject holding that component, itself wired); a GameObject field gets a blank asset GameObject; another
         /// asset type a new blank one. As the engine's loading leaves them, null strings become "", null lists and arrays
@@ -95,7 +95,7 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 object v = f.GetValue(target);
-                if (t.IsValueType || v is Object) continue;
+                if (t.IsValueType || v is Object || typeof(Object).IsAssignableFrom(t) && f.IsDefined(typeof(HideInInspector))) continue;
                 if (v == null && depth < 10)
                 {
                     v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
