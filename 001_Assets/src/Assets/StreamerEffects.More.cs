@@ -16,13 +16,17 @@ namespace Assets {
         }
 
         /// <summary>
-        /// Fills the storages on the keep's landmass that take the type; what finds no room is lost.
+        /// Fills the free space of the storages on the keep's landmass that take the type, one
+        /// after the other; what finds no room is lost.
         /// </summary>
         public static void Gift(FreeResourceType type, int amount) {
-            var gift = ResourceAmount.Make(type, amount);
             var stores = FreeResourceManager.inst.GetResourceStorageListFor(type, KeepLandMass());
-            for (int i = 0; i < stores.Count && gift.Get(type) > 0; i++) {
-                stores.data[i].Deposit(ref gift);
+            for (int i = 0; i < stores.Count && amount > 0; i++) {
+                var put = ResourceAmount.Make(type, Mathf.Min(amount, stores.data[i].SpaceAvailable(type)));
+                if (put.Get(type) > 0) {
+                    amount -= put.Get(type);
+                    stores.data[i].Deposit(ref put);
+                }
             }
         }
 
@@ -349,7 +353,8 @@ namespace Assets {
         public override void OnStart() {
             var b = Player.inst.keep.GetComponent<Building>();
             for (int i = 0; i < 10; i++) {
-                Player.inst.AddVillager(b.Center() + new Vector3(SRand.Range(-1f, 1f), 0, SRand.Range(-1f, 1f)) * b.size.x);
+                float a = SRand.Range(0f, Mathf.PI * 2f);
+                Player.inst.AddVillager(b.Center() + new Vector3(Mathf.Cos(a), 0f, Mathf.Sin(a)) * (b.size.x * 0.5f + 1f));
             }
         }
 
@@ -400,7 +405,10 @@ namespace Assets {
                 return;
             Vector3 pos = open[SRand.Range(0, open.Count)].Center;
             for (int i = 0; i < 3; i++) {
-                var ogre = (SiegeMonster)RaiderSystem.inst.SpawnOgre(pos + new Vector3(i * 0.5f, 0, 0), true);
+                var p = pos + new Vector3(i * 0.5f, 0, 0);
+                var ogre = (SiegeMonster)RaiderSystem.inst.SpawnOgre(p, true);
+                // GetPos reads lastPos, which the ogre's own Update sets only from its first frame.
+                ogre.lastPos = p;
                 RaiderSystem.inst.OnOgreArrived(ogre);
             }
         }
