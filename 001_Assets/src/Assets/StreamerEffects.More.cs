@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using I2.Loc;
 using Assets.Code;
-using Assets.Interface;
 
 namespace Assets {
     /// <summary>
