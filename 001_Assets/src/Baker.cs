@@ -255,12 +255,12 @@ public class Baker : Tickable, IResourceStorage, IOutputInfo, IResourceProvider 
 	}
 
 	private void OnAddJobs(Building b) {
-		var jobWheat = new FreeResourceGathererJob(b, restartForOptimalResult: true);
+		var jobWheat = new FreeResourceGathererJob(b, _consumeOnPickup: true);
 		InitJob(jobWheat, FreeResourceType.Wheat);
 		JobSystem.inst.AddNewJob(jobWheat);
 		b.jobs.Add(jobWheat);
 
-		var jobCharcoal = new FreeResourceGathererJob(b, restartForOptimalResult: true);
+		var jobCharcoal = new FreeResourceGathererJob(b, _consumeOnPickup: true);
 		InitJob(jobCharcoal, FreeResourceType.Charcoal);
 		JobSystem.inst.AddNewJob(jobCharcoal);
 		b.jobs.Add(jobCharcoal);

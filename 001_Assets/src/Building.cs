@@ -361,7 +361,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 					AddJob(b, job2, JobCategory.Builders);
 					(job as BuilderJob.BuilderJobSaveData).Unpack(job2 as BuilderJob);
 				} else if (job is FreeResourceGathererJob.FreeResourceGathererJobSaveData) {
-					job2 = new FreeResourceGathererJob(b, deliverToYourself: false);
+					job2 = new FreeResourceGathererJob(b, _consumeOnPickup: false);
 					AddJob(b, job2);
 					(job as FreeResourceGathererJob.FreeResourceGathererJobSaveData).Unpack(job2 as FreeResourceGathererJob);
 				} else if (job is WoodCutterJob.WoodCutterJobSaveData) {
@@ -373,7 +373,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 					AddJob(b, job2);
 					(job as HealerJob.HealerJobSaveData).Unpack(job2 as HealerJob);
 				} else if (job is GraveWorkerJob.GraveWorkerJobSaveData) {
-					job2 = new GraveWorkerJob(b, forceBodyToComeToYou: false);
+					job2 = new GraveWorkerJob(b, _consumeOnPickup: false);
 					AddJob(b, job2);
 					(job as GraveWorkerJob.GraveWorkerJobSaveData).Unpack(job2 as GraveWorkerJob);
 				} else if (job is DeliveryJob.DeliveryJobSaveData) {

@@ -83,7 +83,7 @@ public class Church : MonoBehaviour, IOutputInfo, IWorkerUIDisplay
             World.GetLandmassOwner(b.LandMass()).Gold -= num;
             totalTithed += num;
 
-            KingdomLog.TryLog("tithe", ScriptLocalization.ChurchThankYou);
+            KingdomLog.TryLog("tithe", ScriptLocalization.ChurchThankYou, KingdomLog.LogStatus.Neutral);
         }
         else
         {

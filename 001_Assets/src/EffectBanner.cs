@@ -109,7 +109,7 @@ public class EffectBanner : MonoBehaviour
             StreamerUI.inst.Visible(false);
         }
 
-        SfxSystem.inst.PlayFromBank("StreamerUIDing");
+        SfxSystem.inst.PlayFromBank("StreamerUIDing", Camera.main.transform.position);
 
         pendingEffect = votable;
         // The title is colored with the effect's own color; the voter name is colored separately

@@ -291,7 +291,7 @@ public class Fire : PooledObject, IEmployer
 						}
 					}
 
-					KingdomLog.TryLog( "firewreck", string.Format( I2.Loc.ScriptLocalization.FireHasClaimed, buildingName ), KingdomLog.LogStatus.Warning, worldPos: buildingCenter );
+					KingdomLog.TryLog( "firewreck", string.Format( I2.Loc.ScriptLocalization.FireHasClaimed, buildingName ), KingdomLog.LogStatus.Warning, GameObjectOrVector3: buildingCenter );
 				}
 			}
 		}

@@ -265,7 +265,7 @@ public class FreeResourceManager : MonoBehaviour {
 	public delegate float CustomScore(IResourceProvider provider, FreeResourceType type, Villager villager);
 
 	int regionResolution = 5;
-	public IResourceProvider FindClosestResourceProviderFor(FreeResourceType type, Vector3 pos, int landmass, providerFilter filter, bool debug = false) {
+	public IResourceProvider FindClosestResourceProviderFor(FreeResourceType type, Vector3 pos, int landmass, providerFilter filter = null, bool debug = false) {
 		IResourceProvider closest = null;
 		var closestDist = float.MaxValue;
 

@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using Assets.Code.Jobs;
 using Assets.Code.Interface;
-using Assets.Code.AI;
 using I2.Loc;
 using Assets.Code;
 using TMPro;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Assets.Simulation;
 
 public class LeviStatue : Tickable
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
-using Assets.Simulation;
 using Assets.Code;
 
 using I2.Loc;
-using Assets.Simulation.Units;
 
 public class Library : Tickable, IOutputInfo
 {

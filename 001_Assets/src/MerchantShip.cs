@@ -3,7 +3,6 @@ using Assets;
 using Assets.Code;
 using Assets.Code.Interface;
 using Assets.Interface;
-using Assets.Scripts.Code;
 using UnityEngine;
 
 /// <summary>

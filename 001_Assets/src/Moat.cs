@@ -1,5 +1,4 @@
 using System;
-using Assets.Src.SaveSystem;
 using UnityEngine;
 
 /// <summary>

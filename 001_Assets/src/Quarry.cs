@@ -1,6 +1,5 @@
 using System;
 using Assets.Code;
-using Assets.Code.Decisions;
 using Assets.Code.Interface;
 using Assets.Code.Jobs;
 using I2.Loc;

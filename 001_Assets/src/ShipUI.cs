@@ -145,7 +145,7 @@ public class ShipUI : UIWindowBase
 				ResourceAmount load, unload;
 				load = new ResourceAmount();
 				unload = new ResourceAmount();
-				destUi.GetAmounts(out load,out unload);
+				destUi.GetAmounts(ref load,ref unload);
 				ship.GetComponent<Ship>().AddOrder(destination, load, unload);
 			}
 		}

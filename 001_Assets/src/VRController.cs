@@ -1,6 +1,5 @@
 using Assets.Code;
 using VRTK;
-using Assets.Scripts.UI;
 using I2.Loc;
 using UnityEngine;
 using System.Linq;

@@ -1,6 +1,5 @@
 using Assets.Code;
 using UnityEngine;
-using Assets.Code.VoteActions;
 
 // ATTACH TO THE BUILDING
 public class WagePayer : Tickable

@@ -67,7 +67,7 @@ namespace Assets.Code.Jobs
 		
 		public int bonusCarryCapacity = 1;
 		
-		public FreeResourceGathererJob(IEmployer e, bool _consumeOnPickup) : base(e)
+		public FreeResourceGathererJob(IEmployer e, bool _consumeOnPickup = false) : base(e)
 		{
 			this.consumeOnPickup = _consumeOnPickup;
 			this.filterPrimary = new FreeResourceManager.providerFilter(this.defaultFilter);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using Assets.Code.Jobs;
 using Assets.Code.Interface;
-using Assets.Code.VillagerAI.Conditions;
 
 namespace Assets.Code.Jobs
 {
