@@ -14,8 +14,9 @@ public class DecreeUI : UIWindowBase
 
     public RectTransform enabledList;
     public RectTransform disabledList;
-    /// <summary>A card: DragableDecreeItem with its follower as a child and a TextMeshProUGUI label.</summary>
+    /// <summary>A card with a TextMeshProUGUI label, a template kept hidden; each card gets its own follower.</summary>
     public DragableDecreeItem itemPrefab;
+    public GameObject followerPrefab;
     public Transform followerContainer;
 
     readonly Dictionary<DragableDecreeItem, JobCategory> categories = new Dictionary<DragableDecreeItem, JobCategory>();
@@ -54,11 +55,14 @@ public class DecreeUI : UIWindowBase
             return;
         int[] order = Player.inst.GetJobPriorityOrder(landMass);
         bool[] enabled = Player.inst.GetJobEnabledFlags(landMass);
+        itemPrefab.gameObject.SetActive(false);
         for (int i = 0; i < order.Length; i++)
         {
             DragableDecreeItem card = Instantiate(itemPrefab);
+            card.follower = Instantiate(followerPrefab);
+            card.follower.transform.SetParent(followerContainer, false);
             card.transform.SetParent(enabled[i] ? enabledList : disabledList, false);
-            card.follower.transform.SetParent(followerContainer, true);
+            card.gameObject.SetActive(true);
             categories[card] = (JobCategory)order[i];
             UpdateLabel(card);
         }
