@@ -223,8 +223,8 @@ public class ThreadedPathing
 			{
 				if (workerThreads[i] != null)
 				{
-					workerWaitHandle[i].Set(); // wake up the thread so that it can see the shutdown flag
 					shutdown = true;
+					workerWaitHandle[i].Set(); // wake up the thread so that it can see the shutdown flag
 					if (!workerThreads[i].Join(1000))
 					{
 						workerThreads[i].Abort();
@@ -295,7 +295,7 @@ public class ThreadedPathing
 		workerThreads = new Thread[numWorkerThreads];
 		for (int i = 0; i < workerThreads.Length; i++)
 		{
-			workerThreads[i] = new Thread(new ParameterizedThreadStart(CalculatePaths));
+			workerThreads[i] = new Thread(new ParameterizedThreadStart(CalculatePaths)) { IsBackground = true };
 			workerThreads[i].Start(i);
 		}
 	}
