@@ -1,11 +1,62 @@
-// The game's start: the host's part. Builds the scene, then runs frames and reads typed commands.
+// The game's start: the host's part. Builds the scene, then runs frames and reads typed commands from standard input.
 using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
+    const float FrameTime = 1f / 30f;
+
     public static void Main(string[] args)
     {
+        Host.Reset();
+        Scene.Build();
+        Host.Frame(FrameTime);
         string line;
-        while ((line = Console.ReadLine()) != null && line.Trim() != "quit") { }
+        while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+            if (!Execute(line)) break;
     }
+
+    /// <summary>Runs one typed command; false on quit.</summary>
+    public static bool Execute(string line)
+    {
+        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return true;
+        switch (w[0])
+        {
+            case "quit": return false;
+            case "frames": for (int i = int.Parse(w[1]); i > 0; i--) Host.Frame(FrameTime); break;
+            case "key": Host.PressKey(Enum.Parse<KeyCode>(w[1], true)); Host.Frame(FrameTime); break;
+            case "mouse": Host.SetMouse(float.Parse(w[1]), float.Parse(w[2])); Host.Frame(FrameTime); break;
+            case "click": Host.Click(w.Length > 1 ? int.Parse(w[1]) : 0); Host.Frame(FrameTime); Host.Frame(FrameTime); break;
+            case "call": Call(w[1], w.Skip(2).ToArray()); Host.Frame(FrameTime); break;
+            case "screen": foreach (string t in Screen()) Console.WriteLine(t); break;
+            default: Console.WriteLine("unknown command: " + w[0]); break;
+        }
+        return !Host.QuitRequested;
+    }
+
+    // What a UI button wired in the scene does: the handler Type.Method on the live object, with its arguments.
+    static void Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        Type type = typeof(GameState).Assembly.GetType(target.Substring(0, dot), true);
+        Object obj = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+        MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .First(x => x.Name == target.Substring(dot + 1) && x.GetParameters().Length == args.Length);
+        var values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i], true)
+            : Convert.ChangeType(args[i], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        m.Invoke(m.IsStatic ? null : obj, values);
+    }
+
+    /// <summary>The renderer's stand-in: the texts the active scene objects show, as "Object.field: text".</summary>
+    public static string[] Screen() => Object.FindObjectsOfType<MonoBehaviour>()
+        .SelectMany(mb => mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(f => typeof(TMPro.TMP_Text).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.UI.Text).IsAssignableFrom(f.FieldType))
+            .Select(f => (name: mb.GetType().Name + "." + f.Name, c: f.GetValue(mb) as Component)))
+        .Where(x => x.c && x.c.gameObject.activeSelf)
+        .Select(x => (x.name, text: x.c is TMPro.TMP_Text t ? t.text : ((UnityEngine.UI.Text)x.c).text))
+        .Where(x => !string.IsNullOrEmpty(x.text)).Select(x => x.name + ": " + x.text).ToArray();
 }

@@ -99,12 +99,16 @@ namespace UnityEngine
                 if (v == null && depth < 10)
                 {
                     v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
-                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, made, todo) : Activator.CreateInstance(t, true);
+                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, made, todo) : New(t);
                     f.SetValue(target, v);
                 }
                 if (v != null && !(v is Object) && !(v is string) && !(v is IList) && depth < 10) Wire(v, made, todo, depth + 1);
             }
         }
+        // A serialized plain object as the engine's loading makes it: by its parameterless constructor, else uninitialised.
+        static object New(Type t) => t.IsAbstract || !t.IsSerializable && !typeof(IList).IsAssignableFrom(t) ? null
+            : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo)
         {
             if (t == typeof(GameObject)) return MakeAsset(new GameObject(name));
