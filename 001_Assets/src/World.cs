@@ -391,8 +391,16 @@ public class World : MonoBehaviour
             if (c.Type == ResourceType.Stone) stone[lm]++;
         }
         validStartLandMass = new bool[NumLandMasses];
+        int biggest = 0;
         for (int i = 0; i < NumLandMasses; i++)
+        {
             validStartLandMass[i] = free[i] >= 100 && fertile[i] > 0 && stone[i] > 0 && trees[i] > 0;
+            if (free[i] > free[biggest])
+                biggest = i;
+        }
+        // A map always has somewhere to start: failing that, the biggest landmass.
+        if (NumLandMasses > 0 && Array.IndexOf(validStartLandMass, true) < 0)
+            validStartLandMass[biggest] = true;
     }
 
     /// <summary>Puts rock of the given kind (stone, iron, unusable stone) on a cell, clearing its trees.</summary>
