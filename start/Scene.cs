@@ -13,17 +13,42 @@ public static class Scene
         Host.LoadScene(() =>
         {
             var state = new GameObject("GameState", typeof(GameState), typeof(PlayingMode), typeof(MainMenuMode));
-            var cam = new GameObject("Cam", typeof(Camera), typeof(Cam)) { tag = "MainCamera" };
+            var cam = new GameObject("Cam", typeof(Camera), typeof(Cam), typeof(DebugCam)) { tag = "MainCamera" };
             // Every other singleton the game reaches through its static inst field, each a root object of its own.
-            foreach (Type t in typeof(GameState).Assembly.GetTypes().Where(IsSceneSingleton).OrderBy(t => t.Name))
+            // The map and the kingdom first, the screens last: the screens read them as they wake.
+            foreach (Type t in typeof(GameState).Assembly.GetTypes().Where(IsSceneSingleton).OrderBy(t => Array.IndexOf(First, t.Name) is int i && i >= 0 ? i : t.Name.EndsWith("UI") ? 99 : 50).ThenBy(t => t.Name))
                 if (!state.GetComponent(t) && !cam.GetComponent(t)) new GameObject(t.Name, t);
             state.GetComponent<GameState>().internalPrefabs = Prefabs.Make();
+            // Values the scene set on its objects that the code relies on.
+            Canvas canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
+            canvas.worldCamera = cam.GetComponent<Camera>();
+            Get<GameUI>().MainCanvas = canvas;
+            GameUI ui = Get<GameUI>();
+            ui.CellHighlighterPrefab = SelectorPrefab();
+            ui.CellSelectorPrefab = SelectorPrefab();
+            Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
+            // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
+        // The windows start hidden until the game shows them.
+        foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
     }
 
-    static bool IsSceneSingleton(Type t) => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType
-        && t.GetField("inst", BindingFlags.Public | BindingFlags.Static)?.FieldType == t && !Excluded.Contains(t.Name);
+    // The cell highlighter: a Selector with its four bottom and four top corner pieces.
+    static GameObject SelectorPrefab()
+    {
+        var g = Host.MakeAsset(new GameObject("Selector", typeof(Selector)));
+        Selector s = g.GetComponent<Selector>();
+        s.bottomCorners = Children(g, 4);
+        s.topCorners = Children(g, 4);
+        return Host.MakeBlank(g);
+    }
+    static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Corner" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 
-    // Not in the main scene: the free-flying debug camera.
-    static readonly string[] Excluded = { "DebugCam" };
+    static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    static bool IsSceneSingleton(Type t) => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType
+        && t.GetField("inst", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)?.FieldType == t;
+
+    static readonly string[] First = { "World", "Player", "TerrainGen", "Weather" };
 }

@@ -225,10 +225,7 @@ public class ThreadedPathing
 				{
 					shutdown = true;
 					workerWaitHandle[i].Set(); // wake up the thread so that it can see the shutdown flag
-					if (!workerThreads[i].Join(1000))
-					{
-						workerThreads[i].Abort();
-					}
+					workerThreads[i].Join(); // threads cannot be aborted on this runtime: wait for the run to end
 					shutdown = false;
 				}
 			}

@@ -35,7 +35,7 @@ namespace UnityEngine
         static GameObject Make(GameObject g, Dictionary<object, object> map)
         {
             GameObject n = new GameObject(g.name, g.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            n.inScene = false; n.active = g.active; n.tag = g.tag; n.layer = g.layer;
+            n.inScene = false; n.blank = g.blank; n.active = g.active; n.tag = g.tag; n.layer = g.layer;
             map[g] = n; map[g.transform] = n.transform;
             foreach (Component c in g.comps) if (!(c is Transform)) map[c] = n.Attach((Component)Activator.CreateInstance(c.GetType(), true));
             foreach (Transform t in g.transform.children) Make(t.gameObject, map).transform.Link(n.transform);

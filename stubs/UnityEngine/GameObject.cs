@@ -8,7 +8,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
-        internal bool inScene = true, active = true, keep;
+        internal bool inScene = true, active = true, keep, blank;
         public Transform transform { get; internal set; }
         public string tag = "Untagged";
         public int layer;
@@ -20,7 +20,8 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name ?? "New Game Object";
-            transform = (Transform)Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
+            // Every object gets a RectTransform (a Transform with UI anchors): the scene's blank placeholders stand for UI and world objects alike.
+            transform = (Transform)Attach(new RectTransform());
             Host.objects.Add(this);
             foreach (Type t in components) AddComponent(t);
         }
@@ -39,11 +40,13 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
-        public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
+        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType) ?? (Component)Fill(type);
+        public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault() ?? (T)Fill(typeof(T));
+        // A blank placeholder (the missing scene's stand-in) holds, blank and wired, whatever component the code looks for on it.
+        object Fill(Type type) => blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? Host.WireNew(AddComponent(type)) : null;
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(comps.OfType<T>()); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault() ?? (T)Fill(typeof(T));
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
             => (includeInactive || activeInHierarchy ? Tree(includeInactive) : new GameObject[0]).SelectMany(g => g.comps.OfType<T>()).ToArray();
         public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>()); }

@@ -89,6 +89,9 @@ namespace UnityEngine
                 if (c.GetType().Assembly != typeof(Host).Assembly) Wire(c, made, todo, 0);
             }
         }
+        // A component added later to a blank placeholder: its fields wired as the scene's were.
+        internal static Component WireNew(Component c) { var todo = new Queue<Component>(new[] { c }); var made = new Dictionary<Type, Object>();
+            while (todo.Count > 0) Wire(todo.Dequeue(), made, todo, 0); return c; }
         static void Wire(object target, Dictionary<Type, Object> made, Queue<Component> todo, int depth)
         {
             foreach (FieldInfo f in Clone.Serialized(target.GetType()))
@@ -99,26 +102,37 @@ namespace UnityEngine
                 if (v == null && depth < 10)
                 {
                     v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
-                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, made, todo) : New(t);
+                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, target is Component sc && sc.gameObject.inScene ? null : made, todo) : New(t);
                     f.SetValue(target, v);
                 }
-                if (v != null && !(v is Object) && !(v is string) && !(v is IList) && depth < 10) Wire(v, made, todo, depth + 1);
+                if (v is IList list && !(v is string) && depth < 10)
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        // Serialized lists hold no null plain objects (the engine's loading makes each element) and, here, no
+                        // missing reference (a blank placeholder stands in for it, as for a field).
+                        Type e = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
+                        if (list[i] == null && e != typeof(string)) list[i] = typeof(Object).IsAssignableFrom(e) ? Placeholder(e, f.Name, made, todo) : New(e);
+                        if (list[i] != null && !(list[i] is Object) && !(list[i] is string)) Wire(list[i], made, todo, depth + 1);
+                    }
+                else if (v != null && !(v is Object) && !(v is string) && depth < 10) Wire(v, made, todo, depth + 1);
             }
         }
         // A serialized plain object as the engine's loading makes it: by its parameterless constructor, else uninitialised.
         static object New(Type t) => t.IsAbstract || !t.IsSerializable && !typeof(IList).IsAssignableFrom(t) ? null
             : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+        // A scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
         static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo)
         {
-            if (t == typeof(GameObject)) return MakeAsset(new GameObject(name));
+            made ??= new Dictionary<Type, Object>();
+            if (t == typeof(GameObject)) return MakeAsset(new GameObject(name) { blank = true });
             if (t.IsAbstract) return null;
             if (made.TryGetValue(t, out Object o)) return o;
             if (typeof(Component).IsAssignableFrom(t))
             {
                 Object[] live = Live(t, true).Take(2).ToArray();
                 if (live.Length == 1) return made[t] = live[0];
-                GameObject g = MakeAsset(new GameObject(t.Name));
+                GameObject g = MakeAsset(new GameObject(t.Name) { blank = true });
                 o = g.AddComponent(t);
                 foreach (Component c in g.comps) todo.Enqueue(c);
                 return made[t] = o;
@@ -133,6 +147,8 @@ namespace UnityEngine
 
         /// <summary>Makes g (and its children) an asset kept outside the scene, like a prefab: no life cycle until instantiated.</summary>
         public static GameObject MakeAsset(GameObject g) { SetInScene(g, false); return g; }
+        /// <summary>Makes g (and its children) blank: the missing scene's stand-in, holding whatever component or child the code looks for on it.</summary>
+        public static GameObject MakeBlank(GameObject g) { foreach (GameObject o in g.Tree(true)) o.blank = true; return g; }
 
         // Key and mouse input for the next frame. PressKey/Click go down now and come up after the next frame.
         public static void Key(KeyCode key, bool down) => Input.Set(key, down);

@@ -25,8 +25,8 @@ namespace UnityEngine
         {
             get
             {
-                Material m = sharedMaterial;
-                if (m == null || m.owner == this) return m;
+                Material m = sharedMaterial ?? (sharedMaterial = new Material((Shader)null) { name = "Blank" }); // missing art: a blank material
+                if (m.owner == this) return m;
                 sharedMaterial = m = new Material(m) { name = m.name + " (Instance)", owner = this };
                 return m;
             }

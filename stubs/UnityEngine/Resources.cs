@@ -1,4 +1,4 @@
-// Stand-in for the engine's UnityEngine.Resources: loads the files under "Resources" beside the running assembly (text, bytes, images); prefabs only when present.
+// Stand-in for the engine's UnityEngine.Resources: loads the files under "Resources" beside the running assembly (text, bytes, images); a missing prefab is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +19,8 @@ namespace UnityEngine
             string full = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('\\', '/'));
             string dir = Path.GetDirectoryName(full);
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault() : null;
-            if (file == null) return null;
+            // A prefab the data lacks is missing art: a blank placeholder asset stands in for it.
+            if (file == null) return loaded[(path, type)] = type == typeof(GameObject) || type == typeof(Object) ? Host.MakeBlank(Host.MakeAsset(new GameObject(Path.GetFileName(path)))) : null;
             byte[] data = File.ReadAllBytes(file);
             bool image = images.Contains(Path.GetExtension(file).ToLowerInvariant());
             if (image && (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite) || type == typeof(Object)))

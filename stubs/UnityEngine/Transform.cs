@@ -56,15 +56,20 @@ namespace UnityEngine
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        public Transform GetChild(int index) { while (gameObject.blank && index >= children.Count) Blank("Child" + children.Count); return children[index]; }
         public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }
         public Transform Find(string n)
         {
             Transform t = this;
             foreach (string part in n.Split('/'))
-                if ((t = t.children.Find(c => c.name == part)) == null) return null;
+            {
+                t = t.children.Find(c => c.name == part) ?? (t.gameObject.blank ? t.Blank(part) : null);
+                if (t == null) return null;
+            }
             return t;
         }
+        // A blank child of a blank placeholder, made where the code looks for one.
+        Transform Blank(string n) { var g = new GameObject(n) { blank = true, inScene = gameObject.inScene }; g.transform.SetParent(this, false); return g.transform; }
         public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
