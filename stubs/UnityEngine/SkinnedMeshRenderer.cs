@@ -10,6 +10,5 @@ namespace UnityEngine
 
         protected override Mesh BoundsMesh => sharedMesh;
         public void SetBlendShapeWeight(int index, float value) => blendShapeWeights[index] = value;
-        public float GetBlendShapeWeight(int index) => blendShapeWeights.TryGetValue(index, out float w) ? w : 0f;
     }
 }

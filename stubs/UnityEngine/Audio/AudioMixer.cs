@@ -8,6 +8,5 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
     }
 }
