@@ -100,8 +100,8 @@ public class World : MonoBehaviour
     }
 
     /// <summary>
-    /// After every Update: the tickables (buildings, jobs, AI...), the villagers' minds and the
-    /// thought bubbles advance by the game's time, then the path workers get the frame's requests.
+    /// After every Update: the tickables (buildings, jobs, AI...) and the villagers' minds advance
+    /// by the game's time, the path workers get the frame's requests, then the thought bubbles.
     /// </summary>
     void LateUpdate()
     {
@@ -111,11 +111,11 @@ public class World : MonoBehaviour
         Tickable.TickAll(dt);
         for (int i = 0; i < Player.inst.Workers.Count; i++)
             Player.inst.Workers.data[i].UpdateMind(dt);
-        ThoughtBubble.TickThoughts(dt);
         for (int i = 0; i < rebakeCells.Count; i++)
             UpdatePathCost(rebakeCells[i]);
         rebakeCells.Clear();
         threadedPather.WaitForThread();
+        ThoughtBubble.TickThoughts(dt);
     }
 
     void OnDestroy()
@@ -182,8 +182,8 @@ public class World : MonoBehaviour
         TreeGrowth.inst.GenerateTrees();
         for (int i = 0; i < cellsData.Length; i++)
             cellsData[i].StorePostGenerationType();
-        UpscaleFeatures();
         FindValidStartLandmasses();
+        UpscaleFeatures();
     }
 
     void SetWater(Cell c, bool deep)
@@ -526,11 +526,11 @@ public class World : MonoBehaviour
     /// <summary>Rock models, textures, waves and path costs from the cells and buildings, once a map is generated or loaded.</summary>
     public void UpscaleFeatures()
     {
+        SetupInitialPathCosts();
         CombineStone();
         TerrainGen.inst.UpdateTextures();
         Water.inst.UpdateWaterTexture();
         WavePlacer.inst.PlaceWaves();
-        SetupInitialPathCosts();
     }
 
     #endregion
