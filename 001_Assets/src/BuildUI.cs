@@ -11,6 +11,7 @@ using UnityEngine.UI;
 /// tab's names that GameState.internalPrefabs holds) as cards; picking an enabled card starts its
 /// placement through GameUI.OnBuild.
 /// </summary>
+[RequireComponent(typeof(RectTransform))]
 public class BuildUI : UIWindowBase
 {
     [Serializable]

@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 /// list of the ones worked and a list of the ones switched off. Dragging a card between or within
 /// the lists sets the landmass's job priority order and enabled flags.
 /// </summary>
+[RequireComponent(typeof(RectTransform))]
 public class DecreeUI : UIWindowBase
 {
     public static DecreeUI inst;

@@ -6,6 +6,7 @@ using UnityEngine;
 /// The selected villager's panel: name, age, workplace, thought and skills, kept up to date while
 /// the villager is selected.
 /// </summary>
+[RequireComponent(typeof(RectTransform))]
 public class PersonUI : UIWindowBase
 {
     public TextMeshProUGUI nameText;
