@@ -10,7 +10,6 @@ namespace UnityEngine
         // Arrays are replaced, never written in place, so copies may share them.
         Vector3[] verts = new Vector3[0], norms = new Vector3[0];
         Vector4[] tans = new Vector4[0];
-        Color[] cols = new Color[0];
         Vector2[][] uvs = new Vector2[8][];
         List<int[]> subs = new List<int[]> { new int[0] };
         public Bounds bounds;
@@ -20,17 +19,14 @@ namespace UnityEngine
         internal Mesh(Mesh m)
         {
             name = m.name + " Instance";
-            verts = m.verts; norms = m.norms; tans = m.tans; cols = m.cols; uvs = (Vector2[][])m.uvs.Clone();
+            verts = m.verts; norms = m.norms; tans = m.tans; uvs = (Vector2[][])m.uvs.Clone();
             subs = new List<int[]>(m.subs); bounds = m.bounds;
         }
 
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
         public Vector3[] normals { get => (Vector3[])norms.Clone(); set => norms = (Vector3[])value.Clone(); }
         public Vector4[] tangents { get => (Vector4[])tans.Clone(); set => tans = (Vector4[])value.Clone(); }
-        public Color[] colors { get => (Color[])cols.Clone(); set => cols = (Color[])value.Clone(); }
         public Vector2[] uv { get => (Vector2[])(uvs[0] ?? new Vector2[0]).Clone(); set => uvs[0] = (Vector2[])value.Clone(); }
-        public int vertexCount => verts.Length;
-        public int subMeshCount => subs.Count;
 
         // All sub-meshes' triangles; setting makes one sub-mesh and recomputes the bounds, as the engine does.
         public int[] triangles
@@ -52,7 +48,7 @@ namespace UnityEngine
 
         public void Clear()
         {
-            verts = norms = new Vector3[0]; tans = new Vector4[0]; cols = new Color[0]; uvs = new Vector2[8][];
+            verts = norms = new Vector3[0]; tans = new Vector4[0]; uvs = new Vector2[8][];
             subs = new List<int[]> { new int[0] }; bounds = default;
         }
 
@@ -119,7 +115,6 @@ namespace UnityEngine
             tans = Cat(m => m.tans, m => x => { Vector3 d = m.MultiplyVector(x).normalized; return new Vector4(d.x, d.y, d.z, x.w); });
             // Normals go through the inverse transpose, so scaling keeps them upright.
             norms = Cat(m => m.norms, m => { Matrix4x4 n = m.inverse.transpose; return x => n.MultiplyVector(x).normalized; });
-            cols = Cat(m => m.cols, m => x => x);
             verts = Cat(m => m.verts, m => x => m.MultiplyPoint3x4(x));
             uvs = u; subs = s;
             RecalculateBounds();
