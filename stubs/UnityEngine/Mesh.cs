@@ -19,14 +19,14 @@ namespace UnityEngine
         internal Mesh(Mesh m)
         {
             name = m.name + " Instance";
-            verts = m.verts; norms = m.norms; tans = m.tans; uvs = (Vector2[][])m.uvs.Clone();
+            verts = m.verts; norms = m.norms; tans = m.tans; uvs = m.uvs;
             subs = new List<int[]>(m.subs); bounds = m.bounds;
         }
 
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
         public Vector3[] normals { get => (Vector3[])norms.Clone(); set => norms = (Vector3[])value.Clone(); }
         public Vector4[] tangents { get => (Vector4[])tans.Clone(); set => tans = (Vector4[])value.Clone(); }
-        public Vector2[] uv { get => (Vector2[])(uvs[0] ?? new Vector2[0]).Clone(); set => uvs[0] = (Vector2[])value.Clone(); }
+        public Vector2[] uv { get => (Vector2[])(uvs[0] ?? new Vector2[0]).Clone(); set => SetUVs(0, new List<Vector2>(value)); }
 
         // All sub-meshes' triangles; setting makes one sub-mesh and recomputes the bounds, as the engine does.
         public int[] triangles
