@@ -56,6 +56,9 @@ namespace UnityEngine
             || t.IsClass && !t.IsAbstract && !t.IsGenericType && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         internal static Type List(Type t) => t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
+        // A new object as the engine's loading makes one: through its parameterless constructor, else blank.
+        internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         // Values copied as they are: primitives, enums, strings, the engine's structs.
         static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType && t.Namespace == "UnityEngine";
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
@@ -81,7 +84,7 @@ namespace UnityEngine
                 foreach (object e in (IList)v) n.Add(Value(e, map, depth + 1));
                 return n;
             }
-            object d = t.IsValueType ? v : Activator.CreateInstance(t, true);
+            object d = t.IsValueType ? v : New(t);
             CopyFields(v, d, map, depth + 1);
             return d;
         }

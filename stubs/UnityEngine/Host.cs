@@ -99,7 +99,7 @@ namespace UnityEngine
                 if (v == null && depth < 10)
                 {
                     v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
-                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, made, todo) : Activator.CreateInstance(t, true);
+                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, made, todo) : Clone.New(t);
                     f.SetValue(target, v);
                 }
                 if (v != null && !(v is Object) && !(v is string) && !(v is IList) && depth < 10) Wire(v, made, todo, depth + 1);
