@@ -100,8 +100,8 @@ public class World : MonoBehaviour
     }
 
     /// <summary>
-    /// After every Update: the tickables (buildings, jobs, AI...), the villagers' minds and the
-    /// thought bubbles advance by the game's time, then the path workers get the frame's requests.
+    /// After every Update: the tickables (buildings, jobs, AI...) and the villagers' minds advance
+    /// by the game's time, the path workers get the frame's requests, then the thought bubbles.
     /// </summary>
     void LateUpdate()
     {
@@ -111,11 +111,11 @@ public class World : MonoBehaviour
         Tickable.TickAll(dt);
         for (int i = 0; i < Player.inst.Workers.Count; i++)
             Player.inst.Workers.data[i].UpdateMind(dt);
-        ThoughtBubble.TickThoughts(dt);
         for (int i = 0; i < rebakeCells.Count; i++)
             UpdatePathCost(rebakeCells[i]);
         rebakeCells.Clear();
         threadedPather.WaitForThread();
+        ThoughtBubble.TickThoughts(dt);
     }
 
     void OnDestroy()
@@ -182,8 +182,8 @@ public class World : MonoBehaviour
         TreeGrowth.inst.GenerateTrees();
         for (int i = 0; i < cellsData.Length; i++)
             cellsData[i].StorePostGenerationType();
-        UpscaleFeatures();
         FindValidStartLandmasses();
+        UpscaleFeatures();
     }
 
     void SetWater(Cell c, bool deep)
@@ -391,8 +391,16 @@ public class World : MonoBehaviour
             if (c.Type == ResourceType.Stone) stone[lm]++;
         }
         validStartLandMass = new bool[NumLandMasses];
+        int biggest = 0;
         for (int i = 0; i < NumLandMasses; i++)
+        {
             validStartLandMass[i] = free[i] >= 100 && fertile[i] > 0 && stone[i] > 0 && trees[i] > 0;
+            if (free[i] > free[biggest])
+                biggest = i;
+        }
+        // A map always has somewhere to start: failing that, the biggest landmass.
+        if (NumLandMasses > 0 && Array.IndexOf(validStartLandMass, true) < 0)
+            validStartLandMass[biggest] = true;
     }
 
     /// <summary>Puts rock of the given kind (stone, iron, unusable stone) on a cell, clearing its trees.</summary>
@@ -518,11 +526,11 @@ public class World : MonoBehaviour
     /// <summary>Rock models, textures, waves and path costs from the cells and buildings, once a map is generated or loaded.</summary>
     public void UpscaleFeatures()
     {
+        SetupInitialPathCosts();
         CombineStone();
         TerrainGen.inst.UpdateTextures();
         Water.inst.UpdateWaterTexture();
         WavePlacer.inst.PlaceWaves();
-        SetupInitialPathCosts();
     }
 
     #endregion
