@@ -81,8 +81,8 @@ namespace UnityEngine
                 foreach (object e in (IList)v) n.Add(Value(e, map, depth + 1));
                 return n;
             }
-            object d = t.IsValueType ? v : Activator.CreateInstance(t, true);
-            CopyFields(v, d, map, depth + 1);
+            object d = t.IsValueType ? v : Host.New(t);
+            if (d != null) CopyFields(v, d, map, depth + 1);
             return d;
         }
     }

@@ -118,7 +118,7 @@ namespace UnityEngine
             }
         }
         // A serialized plain object as the engine's loading makes it: by its parameterless constructor, else uninitialised.
-        static object New(Type t) => t.IsAbstract || !t.IsSerializable && !typeof(IList).IsAssignableFrom(t) ? null
+        internal static object New(Type t) => t.IsAbstract || !t.IsSerializable && !typeof(IList).IsAssignableFrom(t) ? null
             : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         // A scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
