@@ -51,12 +51,13 @@ public static class Program
         m.Invoke(m.IsStatic ? null : obj, values);
     }
 
-    /// <summary>The renderer's stand-in: the texts the active scene objects show, as "Object.field: text".</summary>
+    /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
+    /// "Object.field", and the texts they show, as "Object.field: text".</summary>
     public static string[] Screen() => Object.FindObjectsOfType<MonoBehaviour>()
         .SelectMany(mb => mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Where(f => typeof(TMPro.TMP_Text).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.UI.Text).IsAssignableFrom(f.FieldType))
-            .Select(f => (name: mb.GetType().Name + "." + f.Name, c: f.GetValue(mb) as Component)))
-        .Where(x => x.c && x.c.gameObject.activeSelf)
-        .Select(x => (x.name, text: x.c is TMPro.TMP_Text t ? t.text : ((UnityEngine.UI.Text)x.c).text))
-        .Where(x => !string.IsNullOrEmpty(x.text)).Select(x => x.name + ": " + x.text).ToArray();
+            .Select(f => (name: mb.GetType().Name + "." + f.Name, ui: f.Name.EndsWith("UI"), v: f.GetValue(mb) as Object)))
+        .Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
+            : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is UnityEngine.UI.Text)
+            ? (c is TMPro.TMP_Text t ? t.text : ((UnityEngine.UI.Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
+        .Where(x => x != null).Distinct().ToArray();
 }
