@@ -11,12 +11,18 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Host.Reset();
-        Scene.Build();
-        Host.Frame(FrameTime);
+        Start();
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
             if (!Execute(line)) break;
+    }
+
+    /// <summary>A fresh scene, and its first frame (GameState's: the map, then the main menu).</summary>
+    public static void Start()
+    {
+        Host.Reset();
+        Scene.Build();
+        Host.Frame(FrameTime);
     }
 
     /// <summary>Runs one typed command; false on quit.</summary>

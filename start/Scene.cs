@@ -26,12 +26,16 @@ public static class Scene
             GameUI ui = Get<GameUI>();
             ui.CellHighlighterPrefab = SelectorPrefab();
             ui.CellSelectorPrefab = SelectorPrefab();
+            var thought = Host.MakeAsset(new GameObject("ThoughtBubble", typeof(ThoughtBubble))).GetComponent<ThoughtBubble>();
+            thought.Images = new Texture[Enum.GetValues(typeof(ThoughtBubble.ThoughtImage)).Length]; // one image a thought
+            Get<Player>().thoughtPrefab = thought;
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
-        // The windows start hidden until the game shows them.
+        // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
+        Get<LevelUpUI>().gameObject.SetActive(false);
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.

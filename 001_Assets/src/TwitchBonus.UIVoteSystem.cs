@@ -357,7 +357,7 @@ public class StreamerUI : MonoBehaviour
         for (int i = 0, c = TwitchBonus.VotablesOnly.Count; i < c; i++)
         {
             var vote = TwitchBonus.VotablesOnly[i];
-            var prereqFunc = vote.Implementation.GetMethod("PrereqSatisfied", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+            var prereqFunc = vote.Implementation.GetMethod("PrereqSatisfied", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
             var prereq = (bool)prereqFunc.Invoke(null, null);
             if (vote.playerEnabled && prereq && !this.lastVoteSet.Contains(vote))
             {
@@ -380,7 +380,7 @@ public class StreamerUI : MonoBehaviour
             for (int i = 0; i < needed && i < lastVoteSet.Count; i++)
             {
                 var vote = lastVoteSet[i];
-                var prereqFunc = vote.Implementation.GetMethod("PrereqSatisfied", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                var prereqFunc = vote.Implementation.GetMethod("PrereqSatisfied", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy);
                 var prereq = (bool)prereqFunc.Invoke(null, null);
                 if (vote.playerEnabled && prereq)
                 {
