@@ -9,7 +9,7 @@ using Assets.Code;
 /// <summary>
 /// The map: a GridWidth x GridHeight grid of cells generated from a seed, the buildings placed on
 /// them, the landmasses and their owners, the villagers by cell and by landmass, and the paths.
-/// Its Update drives the per-frame simulation (ticks, villagers' minds, thought bubbles, pathing).
+/// Its LateUpdate drives the per-frame simulation (ticks, villagers' minds, pathing, thought bubbles).
 /// </summary>
 public class World : MonoBehaviour
 {
