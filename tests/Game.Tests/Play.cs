@@ -1,0 +1,51 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A player's hands: the start's typed commands on the start's own scene.
+public static class Play
+{
+    public static void Run(params string[] commands) { foreach (string c in commands) Program.Execute(c); }
+
+    // A new game from the start's main menu: standard mode, easy, the map of seed 1234, the name and banner.
+    public static void NewGame()
+    {
+        Program.Start();
+        NewGameFromMenu();
+    }
+    public static void NewGameFromMenu()
+    {
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
+            "call MainMenuMode.OnClickedRegenSeed 1234", "call MainMenuMode.OnClickedStartMap",
+            "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+    }
+
+    // Points the mouse at a world position, as the player moves it there.
+    public static void Point(Vector3 world)
+    {
+        Vector3 s = Camera.main.WorldToScreenPoint(world);
+        Run($"mouse {s.x} {s.y}", "frames 10");
+    }
+
+    // Picks a building from the build menu and clicks land cells from the middle of the map outwards until one takes
+    // it; the building placed, or null.
+    public static Building Place(string tab, string uniqueName)
+    {
+        Run("call GameUI.OnShowBuildTabClicked " + tab, "call BuildUI.OnItemClicked " + uniqueName);
+        World w = World.inst;
+        int before = Player.inst.Buildings.Count;
+        var cells = Enumerable.Range(0, w.GridWidth * w.GridHeight).Select(i => w.GetCellData(i % w.GridWidth, i / w.GridWidth))
+            .Where(c => c.x % 4 == 0 && c.z % 4 == 0 && Enumerable.Range(-2, 5).All(d => Enumerable.Range(-2, 5)
+                .All(e => w.GetCellDataClamped(c.x + d, c.z + e).Type == ResourceType.None)))
+            .OrderBy(c => (c.x - w.GridWidth / 2) * (c.x - w.GridWidth / 2) + (c.z - w.GridHeight / 2) * (c.z - w.GridHeight / 2));
+        foreach (Cell c in cells.Take(40))
+        {
+            Point(c.Center);
+            Run("click");
+            if (Player.inst.Buildings.Count > before) return Player.inst.Buildings[Player.inst.Buildings.Count - 1];
+        }
+        return null;
+    }
+}
