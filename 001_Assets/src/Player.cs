@@ -983,9 +983,10 @@ public class Player : MonoBehaviour
             creativeOptions[i] = (CreativeOptions)i != CreativeOptions.BuildForFree;
     }
 
+    /// <summary>Outside creative mode every option keeps its default: all on but building for free.</summary>
     public bool IsCreativeModeOptionOn(CreativeOptions option)
     {
-        return creativeOptions[(int)option];
+        return creativeMode ? creativeOptions[(int)option] : option != CreativeOptions.BuildForFree;
     }
 
     /// <summary>Returns whether the option changed.</summary>
