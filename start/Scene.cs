@@ -29,6 +29,7 @@ public static class Scene
             var thought = Host.MakeAsset(new GameObject("ThoughtBubble", typeof(ThoughtBubble))).GetComponent<ThoughtBubble>();
             thought.Images = new Texture[Enum.GetValues(typeof(ThoughtBubble.ThoughtImage)).Length]; // one image a thought
             Get<Player>().thoughtPrefab = thought;
+            new GameObject("BuildInfoUI", typeof(BuildInfoUI)).transform.SetParent(canvas.transform, false); // the placing building's tooltip
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
