@@ -36,6 +36,7 @@ public static class Scene
         // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
+        World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
