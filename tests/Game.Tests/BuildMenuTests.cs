@@ -19,4 +19,15 @@ public class BuildMenuTests
         Assert.Empty(Player.inst.Buildings);
         Assert.Contains("BuildInfoUI.ruleTextUI: Cannot build on water.", Program.Screen());
     }
+
+    // A card the keep's landmass cannot pay for yet: its cost shows what lacks in red and picking it holds nothing to place.
+    [Fact]
+    public void UnaffordableBuildingIsNotTakenFromTheMenu()
+    {
+        NewGame();
+        Assert.NotNull(Place("Town", "keep"));
+        Run("call GameUI.OnShowBuildTabClicked Town", "call BuildUI.OnItemHovered smallhouse");
+        Assert.Contains("BuildInfoFloating.costText: <color=red><sprite name=icon_wood> 10 </color>", Program.Screen());
+        Assert.Null(Place("Town", "smallhouse"));
+    }
 }
