@@ -90,9 +90,9 @@ public static class Prefabs
         return false;
     }
 
-    // Numbers, bools, strings, enums by name; ResourceAmount as "Tree 20, Stone 5"; "-" for none; an engine object as
-    // the path of a child or as "@name", an earlier prefab (its component of the field's type); a Material by its
-    // shader's name; arrays and lists split at ','; other structs and [Serializable] classes as their fields in order,
+    // Numbers, bools, strings, enums by name; ResourceAmount as "Tree 20, Stone 5"; "-" for none; a GameObject or
+    // component as the path of a child or as "@name", an earlier prefab; another asset (mesh, material) as a new blank
+    // one of that name, a Material's naming its shader; arrays and lists split at ','; other structs and [Serializable] classes as their fields in order,
     // split at spaces (a Vector3 as "x y z").
     static object Parse(Type t, string s, GameObject root)
     {
@@ -107,11 +107,16 @@ public static class Prefabs
                 r.Add(ResourceAmount.Make(Enum.Parse<FreeResourceType>(kv[0]), int.Parse(kv[1])));
             return r;
         }
-        if (t == typeof(Material)) return new Material(new Shader { name = s });
-        if (typeof(Object).IsAssignableFrom(t))
+        if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
         {
             GameObject g = s[0] == '@' ? made[s.Substring(1)] : Child(root, s, false);
             return t == typeof(GameObject) ? g : g.GetComponent(t) ?? throw new Exception("Buildings.txt: no " + t.Name + " on " + s + " in " + root.name);
+        }
+        if (typeof(Object).IsAssignableFrom(t))
+        {
+            Object a = t == typeof(Material) ? new Material(new Shader { name = s }) : (Object)Activator.CreateInstance(t, true);
+            a.name = s;
+            return a;
         }
         Type e = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         if (e != null)
