@@ -11,12 +11,18 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Host.Reset();
-        Scene.Build();
-        Host.Frame(FrameTime);
+        Start();
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
             if (!Execute(line)) break;
+    }
+
+    /// <summary>A fresh scene, and its first frame (GameState's: the map, then the main menu).</summary>
+    public static void Start()
+    {
+        Host.Reset();
+        Scene.Build();
+        Host.Frame(FrameTime);
     }
 
     /// <summary>Runs one typed command; false on quit.</summary>
@@ -51,12 +57,13 @@ public static class Program
         m.Invoke(m.IsStatic ? null : obj, values);
     }
 
-    /// <summary>The renderer's stand-in: the texts the active scene objects show, as "Object.field: text".</summary>
+    /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
+    /// "Object.field", and the texts they show, as "Object.field: text".</summary>
     public static string[] Screen() => Object.FindObjectsOfType<MonoBehaviour>()
         .SelectMany(mb => mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Where(f => typeof(TMPro.TMP_Text).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.UI.Text).IsAssignableFrom(f.FieldType))
-            .Select(f => (name: mb.GetType().Name + "." + f.Name, c: f.GetValue(mb) as Component)))
-        .Where(x => x.c && x.c.gameObject.activeSelf)
-        .Select(x => (x.name, text: x.c is TMPro.TMP_Text t ? t.text : ((UnityEngine.UI.Text)x.c).text))
-        .Where(x => !string.IsNullOrEmpty(x.text)).Select(x => x.name + ": " + x.text).ToArray();
+            .Select(f => (name: mb.GetType().Name + "." + f.Name, ui: f.Name.EndsWith("UI"), v: f.GetValue(mb) as Object)))
+        .Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
+            : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is UnityEngine.UI.Text)
+            ? (c is TMPro.TMP_Text t ? t.text : ((UnityEngine.UI.Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
+        .Where(x => x != null).Distinct().ToArray();
 }
