@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Scene
 {
@@ -37,6 +38,8 @@ public static class Scene
         // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
+        SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
+        foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
     }
 

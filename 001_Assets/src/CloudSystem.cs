@@ -49,6 +49,7 @@ public class CloudSystem : MonoBehaviour
 	public float ScaleOutSpeed = 4f;
 
 	System.Threading.Thread UpdateThread;
+	volatile bool stopThread;
 
 	public AnimationCurve CamFadeRadiusToCamZoomDist;
 
@@ -126,7 +127,7 @@ public class CloudSystem : MonoBehaviour
 	/// </summary>
 	void TickClouds()
 	{
-		while (true)
+		while (!stopThread)
 		{
 			if (Assets.Settings.inst.ShowClouds)
 			{
@@ -521,7 +522,7 @@ public class CloudSystem : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Stops the endless worker when the component is destroyed.
-		UpdateThread.Abort();
+		// Stops the worker when the component is destroyed (threads cannot be aborted on this runtime).
+		stopThread = true;
 	}
 }

@@ -7,6 +7,11 @@ using Xunit;
 // A player's hands: the start's typed commands on the start's own scene.
 public static class Play
 {
+    // The tests' saves and settings go to a folder of their own.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void DataFolder() => System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH",
+        System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Environment.ProcessId));
+
     public static void Run(params string[] commands) { foreach (string c in commands) Program.Execute(c); }
 
     // A new game from the start's main menu: standard mode, easy, the map of seed 1234, the name and banner.
