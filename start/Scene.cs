@@ -31,6 +31,12 @@ public static class Scene
             thought.Images = new Texture[Enum.GetValues(typeof(ThoughtBubble.ThoughtImage)).Length]; // one image a thought
             Get<Player>().thoughtPrefab = thought;
             new GameObject("BuildInfoUI", typeof(BuildInfoUI)).transform.SetParent(canvas.transform, false); // the placing building's tooltip
+            Get<FreeResourceManager>().prefabs = Enum.GetValues(typeof(FreeResourceType)).Cast<FreeResourceType>().Where(t => t < FreeResourceType.NumTypes).Select(t =>
+            { // the loose goods villagers carry: a free resource prefab a kind
+                var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), typeof(Assets.FreeResource)))).GetComponent<Assets.FreeResource>();
+                r.type = t;
+                return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
+            }).ToArray();
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
@@ -41,6 +47,10 @@ public static class Scene
         SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
         foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
+        var carry = new Assets.Code.ResourceAmount(); // a villager carries one of any goods but gold, which is never carried
+        foreach (FreeResourceType r in Enum.GetValues(typeof(FreeResourceType))) if (r != FreeResourceType.Gold) carry.Add(Assets.Code.ResourceAmount.Make(r, 1));
+        foreach (var s in Get<GameState>().internalPrefabs.SelectMany(b => b.GetComponentsInChildren<Assets.Code.ResourceStack>(true))) s.prefab = null; // no stack overrides its kind's free resource
+        typeof(Villager).GetField("_defaultCarryCapacity", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(World.inst.personModel, carry);
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
