@@ -38,6 +38,12 @@ public static class Scene
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
+            UnitSystem units = Get<UnitSystem>(); // the generals' prefabs: knight, raider, archer (with his arrow hail)
+            units.generalPrefabs = new[] { new[] { typeof(General) }, new Type[0], new[] { typeof(General), typeof(ArcherGeneral) } }.Select((ts, i) => Host.MakeAsset(new GameObject("General" + i, ts.Append(typeof(ArmyHealthBarContainer)).ToArray())).transform).ToArray();
+            units.generalPrefabs[2].GetComponent<ArcherGeneral>().arrowHail = Children(units.generalPrefabs[2].gameObject, 1)[0].AddComponent<ArrowHailEffect>();
+            RaiderSystem raids = Get<RaiderSystem>();
+            raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
+            raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -61,6 +67,17 @@ public static class Scene
         s.bottomCorners = Children(g, 4);
         s.topCorners = Children(g, 4);
         return Host.MakeBlank(g);
+    }
+    // A troop ship: a slot a soldier (16), a general and an ogre (3 each).
+    static GameObject TroopShip(ShipBase.ShipType type)
+    {
+        var ship = Host.MakeAsset(new GameObject(type.ToString(), typeof(ShipBase), typeof(TroopTransportShip))).GetComponent<TroopTransportShip>();
+        ship.GetComponent<ShipBase>().type = type;
+        ship.smallSlots = Children(ship.gameObject, 1)[0].transform;
+        Children(ship.smallSlots.gameObject, UnitSystem.MaxUnits);
+        ship.primarySlot = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
+        ship.bigSlots = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
+        return ship.gameObject;
     }
     static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Corner" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 

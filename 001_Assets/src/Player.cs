@@ -217,6 +217,7 @@ public class Player : MonoBehaviour
     void Start()
     {
         Weather.inst.OnSeasonChange += OnSeasonChange;
+        FindObjectOfType<OrdersManager>().InitListeners();
     }
 
     void OnSeasonChange(object sender, Weather.SeasonChangeArgs e)

@@ -192,6 +192,9 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         for (int i = boats.Count - 1; i >= 0; i--)
         {
             IMoveableUnit s = boats[i];
+            // A ship stops up to 0.75 short of its landing's water cell, too far for its crew to step ashore: it is set on it.
+            if (s.Arrived() && s.CarryCount() > 0)
+                (s as MonoBehaviour).GetComponent<ShipBase>().SetPos(World.inst.GetCellDataClamped(s.GetDestPos()).Center);
             if (!s.Arrived() || s.CarryCount() > 0 || s.IsPendingLoadTargets())
                 continue;
             if (leaving.Contains(s))
@@ -227,6 +230,7 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
     {
         List<RaiderBoatLanding> found = new List<RaiderBoatLanding>();
         Cell[] cells = World.inst.GetCellsData();
+        bool[] sea = SeaReach(cells);
         for (int i = 0; i < cells.Length; i++)
         {
             Cell c = cells[i];
@@ -235,7 +239,7 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
             Cell[] n = World.inst.GetNeighborCells(c);
             for (int k = 0; k < 4; k++)
             {
-                if (n[k] != null && n[k].Type == ResourceType.Water && !World.GetBlocksWaterPath(n[k], 1))
+                if (n[k] != null && sea[n[k].z * World.inst.GridWidth + n[k].x])
                 {
                     found.Add(new RaiderBoatLanding(n[k], c, n[(k + 1) % 4] ?? c, n[(k + 3) % 4] ?? c));
                     break;
@@ -244,6 +248,22 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         }
         return found.Count > 0 ? found[SRand.Range(0, found.Count)] : null;
     }
+
+    /// <summary>The open water cells ships from the map's edge reach: no landing on a lake.</summary>
+    static bool[] SeaReach(Cell[] cells)
+    {
+        int w = World.inst.GridWidth, h = World.inst.GridHeight;
+        bool[] sea = new bool[cells.Length];
+        Queue<Cell> open = new Queue<Cell>();
+        foreach (Cell c in cells)
+            if ((c.x == 0 || c.z == 0 || c.x == w - 1 || c.z == h - 1) && OpenWater(c)) { sea[c.z * w + c.x] = true; open.Enqueue(c); }
+        while (open.Count > 0)
+            foreach (Cell n in World.inst.GetNeighborCells(open.Dequeue()))
+                if (n != null && !sea[n.z * w + n.x] && OpenWater(n)) { sea[n.z * w + n.x] = true; open.Enqueue(n); }
+        return sea;
+    }
+
+    static bool OpenWater(Cell c) { return c.Type == ResourceType.Water && !World.GetBlocksWaterPath(c, 1); }
 
     /// <summary>The open water cell on the map's edge nearest pos, or pos when there is none.</summary>
     Vector3 EdgeWater(Vector3 pos)
@@ -255,7 +275,7 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         {
             Cell c = i < w ? World.inst.GetCellData(i, 0) : i < 2 * w ? World.inst.GetCellData(i - w, h - 1)
                 : i < 2 * w + h ? World.inst.GetCellData(0, i - 2 * w) : World.inst.GetCellData(w - 1, i - 2 * w - h);
-            if (c.Type == ResourceType.Water && !World.GetBlocksWaterPath(c, 1) && Mathff.DistSqrdXZ(c.Center, pos) < bestDist)
+            if (OpenWater(c) && Mathff.DistSqrdXZ(c.Center, pos) < bestDist)
             {
                 bestDist = Mathff.DistSqrdXZ(c.Center, pos);
                 best = c.Center;

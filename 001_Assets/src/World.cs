@@ -227,6 +227,7 @@ public class World : MonoBehaviour
         TreeSystem.inst.Reset();
         threadedPather.Reset(w, h);
         pather.InitGrid(w, h);
+        OrdersManager.inst.Init(w, h);
     }
 
     /// <summary>Removes the caves, dens, witch huts and rock models of the previous map.</summary>

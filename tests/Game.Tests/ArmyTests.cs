@@ -1,0 +1,59 @@
+using System;
+using System.Linq;
+using Assets.Code;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+// Issue 9: a barracks trains a squad into an army; a viking raid lands, fights the player's army and is counted.
+public class ArmyTests
+{
+    static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
+
+    static UnitSystem.Army Raider() => Enumerable.Range(0, UnitSystem.inst.ArmyCount()).Select(UnitSystem.inst.GetAmry).FirstOrDefault(a => a.teamId == 1);
+
+    [Fact]
+    public void BarracksTrainsAnArmyThatBeatsALandedRaid()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        Run("key Backspace", "frames 30");
+        Keep k = keep.GetComponent<Keep>(); // the barracks' wood and stone in the keep
+        k.woodStack.Add(40);
+        k.stoneStack.Add(40);
+        Run("frames 2");
+        Building b = Place("Castle", "barracks");
+        Run("click 1"); // done placing
+        b.CompleteBuild();
+        LandmassOwner owner = World.GetLandmassOwner(b.LandMass());
+        owner.MaxGoldStorage = owner.Gold = 100; // the gold a throne room would hold
+        b.GetComponent<Barracks>().resourcesStored.Add(ResourceAmount.Make(FreeResourceType.Armament, Barracks.SquadSize));
+        b.GetComponent<Barracks>().AddTraining();
+        RunUntil(() => UnitSystem.inst.GetPlayerArmies() > 0, 120);
+        UnitSystem.Army army = UnitSystem.inst.GetAmry(0);
+        Assert.Equal(UnitSystem.MaxUnits, army.group.units.Count);
+        Assert.Equal(100 - Barracks.SquadSize * 2, owner.Gold);
+
+        Run("call RaiderSystem.SetupRaid", "frames 30");
+        Assert.Equal(1, RaiderSystem.inst.totalRaids);
+        Assert.True(Raider().IsBeingCarried());
+        // The raiders land and come for the nearest building, the barracks.
+        RunUntil(() => Raider() is UnitSystem.Army r && r.GetMoveTarget() == b && r.Arrived() && Vector3.Distance(r.GetPos(), b.Center()) < 4, 150);
+        UnitSystem.Army raider = Raider();
+        Assert.Equal(b.LandMass(), World.inst.GetCellDataClamped(raider.GetPos()).landMassIdx);
+        // The player selects the army and sends it at them (left click on it, right click on them).
+        Point(army.GetPos());
+        Run("click");
+        Point(raider.GetPos());
+        Run("click 1");
+        Assert.Same(raider, army.GetMoveTarget());
+        RunUntil(() => !RaiderSystem.inst.IsRaidInProgress());
+        Assert.False(UnitSystem.inst.IsAlive(raider));
+        Assert.True(UnitSystem.inst.IsAlive(army));
+        Assert.InRange(army.group.units.Count, 1, UnitSystem.MaxUnits - 1);
+        Assert.Equal(1, RaiderSystem.inst.totalRaids);
+        Assert.Equal(RaiderSystem.inst.totalYearsUntilNextAttack, RaiderSystem.inst.yearsUntilNextAttack);
+        Assert.InRange(RaiderSystem.inst.yearsUntilNextAttack, RaiderSystem.inst.minAttackYearSpan, RaiderSystem.inst.maxAttackYearSpan * 3 / 2);
+    }
+}
