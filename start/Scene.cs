@@ -37,6 +37,7 @@ public static class Scene
                 r.type = t;
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
+            Get<Player>().buildingContainer = new GameObject("buildingContainer"); // a scene object: buildings under it live
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
