@@ -32,4 +32,31 @@ public class HomesAndFarmsTests
         Assert.All(home.Residents, v => Assert.Same(home, v.Residence));
         Assert.Equal(homeless - home.Residents.Count, Player.inst.Homeless.Count);
     }
+
+    [Fact]
+    public void AWorkedFieldYieldsItsCropIntoStorage()
+    {
+        int lm = Keep().LandMass();
+        Building farm = Place("Food", "farm"), pile = Place("Town", "smallstockpile");
+        RunUntil(() => farm.IsBuilt() && pile.IsBuilt());
+        Weather.inst.SetSeason(Weather.Season.Summer);
+        Run("frames 900"); // the farmers work the field through 30 s of summer
+        Weather.inst.SetSeason(Weather.Season.Fall);
+        Run("frames 1");
+        Field field = farm.GetComponent<Field>();
+        int crop = field.cropStack.Count();
+        Assert.NotEqual(0, crop);
+        Assert.Equal(crop, Player.inst.GetCurrProduction(lm).foodFarm);
+        float before = Food(lm);
+        RunUntil(() => Food(lm) == before + crop);
+        Assert.Equal(before + crop, Food(lm));
+        Assert.Equal(0, field.cropStack.Count());
+    }
+
+    // The food in the landmass's storages, with what was eaten or rotted from them.
+    static float Food(int lm)
+    {
+        Player.Consumption c = Player.inst.GetCurrConsumption(lm);
+        return Player.inst.CountResources(lm).Get(FreeResourceType.Wheat) + c.foodPeople + c.foodRot;
+    }
 }
