@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using Assets.Code;
+using Xunit;
+using static Play;
+
+// Issue 6: the kingdom's registry. The keep brings the starting stock onto its landmass; a building the player places
+// and demolishes reaches the listeners and the per-landmass lists.
+public class KingdomTests
+{
+    [Fact]
+    public void KeepBringsTheStartingStockAndAPlacedThenDemolishedHouseReachesTheListenersAndLists()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        Run("frames 1"); // the ledgers count once a frame
+        int lm = keep.LandMass();
+        Player p = Player.inst;
+        ResourceAmount stock = p.resourcesPerLandmass[lm];
+        Assert.Equal(p.StartingResources.Get(FreeResourceType.Wheat), stock.Get(FreeResourceType.Wheat) + (int)p.GetCurrConsumption(lm).foodPeople);
+        Assert.Equal(12, stock.Get(FreeResourceType.Tree));
+        Assert.Equal(stock.Get(FreeResourceType.Tree), p.TotalPlayerResources().Get(FreeResourceType.Tree));
+
+        var heard = new List<(Building, bool)>();
+        p.ListenForBuildingAddRemoveAny((s, e) => heard.Add((e.targetBuilding, e.added)));
+        Run("key Backspace", "frames 30"); // the camera home to the keep: its landmass is the one in focus
+        Building house = Place("Town", "smallhouse");
+        Run("frames 1"); // the registry takes it in the frame after its placement
+        Assert.Equal(new[] { (house, true) }, heard);
+        Assert.True(p.GetBuildingListForLandMass(lm).Contains(house));
+        Assert.True(p.GetBuildingListForLandMass(lm, "smallhouse".GetHashCode()).Contains(house));
+        Assert.True(p.DoesAnyBuildingHaveUniqueNameOnPlayerLandMass("smallhouse"));
+
+        Run("call GameUI.SetCursorModeDemolish");
+        Point(house.Center());
+        Run("click", "frames 1");
+        Assert.Equal(new[] { (house, true), (house, false) }, heard);
+        Assert.DoesNotContain(house, p.Buildings);
+        Assert.False(p.GetBuildingListForLandMass(lm).Contains(house));
+        Assert.False(p.DoesAnyBuildingHaveUniqueNameOnPlayerLandMass("smallhouse"));
+        Assert.True(p.GetBuildingListForLandMass(lm).Contains(keep));
+    }
+}
