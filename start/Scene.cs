@@ -51,6 +51,15 @@ public static class Scene
         foreach (FreeResourceType r in Enum.GetValues(typeof(FreeResourceType))) if (r != FreeResourceType.Gold) carry.Add(Assets.Code.ResourceAmount.Make(r, 1));
         foreach (var s in Get<GameState>().internalPrefabs.SelectMany(b => b.GetComponentsInChildren<Assets.Code.ResourceStack>(true))) s.prefab = null; // no stack overrides its kind's free resource
         typeof(Villager).GetField("_defaultCarryCapacity", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(World.inst.personModel, carry);
+        Type auto = typeof(GameState).Assembly.GetType("Assets.Code.ResourceStackAutoManager"); // the piles goods are left in on the ground: one a kind, gone once emptied
+        Get<FreeResourceManager>().autoStackPrefabs = Get<FreeResourceManager>().prefabs.Select(k =>
+        {
+            var g = Host.MakeBlank(Host.MakeAsset(new GameObject(k.type + "Pile", typeof(Stack), typeof(Assets.Code.ResourceStack), auto)));
+            var s = g.GetComponent<Assets.Code.ResourceStack>();
+            s.StackType = k.type; s.GraphicalStack = g.GetComponent<Stack>();
+            auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
+            return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
+        }).ToArray();
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.

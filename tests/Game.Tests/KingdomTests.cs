@@ -1,14 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Code;
 using Xunit;
 using static Play;
 
-// Issue 6: the kingdom's registry. The keep brings the starting stock onto its landmass; a building the player places
-// and demolishes reaches the listeners and the per-landmass lists.
+// Issue 6: the kingdom's registry. The keep brings the starting stock onto its landmass; a home the player places,
+// sees built and demolishes reaches the listeners and the per-landmass lists, and its residents end homeless.
 public class KingdomTests
 {
     [Fact]
-    public void KeepBringsTheStartingStockAndAPlacedThenDemolishedHouseReachesTheListenersAndLists()
+    public void KeepBringsTheStartingStockAndAHomePlacedThenDemolishedReachesTheListenersAndLists()
     {
         NewGame();
         Building keep = Place("Town", "keep");
@@ -22,13 +23,17 @@ public class KingdomTests
 
         var heard = new List<(Building, bool)>();
         p.ListenForBuildingAddRemoveAny((s, e) => heard.Add((e.targetBuilding, e.added)));
-        Run("key Backspace", "frames 30"); // the camera home to the keep: its landmass is the one in focus
+        Run("call Assets.TimeManager.SetPlay3", "key Backspace", "frames 30"); // the camera home to the keep: its landmass in focus
         Building house = Place("Town", "smallhouse");
         Run("frames 1"); // the registry takes it in the frame after its placement
         Assert.Equal(new[] { (house, true) }, heard);
         Assert.True(p.GetBuildingListForLandMass(lm).Contains(house));
         Assert.True(p.GetBuildingListForLandMass(lm, "smallhouse".GetHashCode()).Contains(house));
         Assert.True(p.DoesAnyBuildingHaveUniqueNameOnPlayerLandMass("smallhouse"));
+        for (int i = 0; i < 60 && !house.IsBuilt(); i++) Run("frames 30");
+        Home home = house.GetComponent<Home>();
+        List<Villager> residents = home.Residents.ToList();
+        Assert.NotEmpty(residents);
 
         Run("call GameUI.SetCursorModeDemolish");
         Point(house.Center());
@@ -38,5 +43,9 @@ public class KingdomTests
         Assert.False(p.GetBuildingListForLandMass(lm).Contains(house));
         Assert.False(p.DoesAnyBuildingHaveUniqueNameOnPlayerLandMass("smallhouse"));
         Assert.True(p.GetBuildingListForLandMass(lm).Contains(keep));
+        Assert.DoesNotContain(home, p.Residentials);
+        Assert.All(residents, v => { Assert.Null(v.Residence); Assert.Contains(v, p.Homeless); });
+        Run("frames 2"); // the wood it was built of lies in a pile where it stood, back in the landmass's stock
+        Assert.Equal(12, p.resourcesPerLandmass[lm].Get(FreeResourceType.Tree));
     }
 }
