@@ -25,8 +25,10 @@ public class HomesAndFarmsTests
         int homeless = Player.inst.Homeless.Count;
         Assert.NotEqual(0, homeless);
         Building house = Place("Town", "smallhouse");
-        RunUntil(house.IsBuilt);
         Home home = house.GetComponent<Home>();
+        Run("frames 60");
+        Assert.Empty(home.Residents); // nobody moves into a building site
+        RunUntil(house.IsBuilt);
         Assert.Contains(home, Player.inst.Residentials);
         Assert.Equal(Math.Min(home.MaxResidents, homeless), home.Residents.Count);
         Assert.All(home.Residents, v => Assert.Same(home, v.Residence));
