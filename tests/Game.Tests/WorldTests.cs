@@ -13,10 +13,14 @@ public class WorldTests
     {
         Program.Start();
         Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedRegenSeed 77");
-        Cell[] cells = World.inst.GetCellsData();
+        World w = World.inst;
+        Cell[] cells = w.GetCellsData();
         Assert.Contains(cells, c => c.Type == ResourceType.Water && c.landMassIdx == -1);
         Assert.Contains(cells, c => c.Type == ResourceType.None && c.landMassIdx >= 0);
         Assert.Contains(cells, c => c.TreeAmount > 0);
+        // Land cells side by side are one landmass.
+        Assert.DoesNotContain(cells, c => c.Type != ResourceType.Water && (c.landMassIdx < 0 || new[] { w.GetCellDataClamped(c.x + 1, c.z),
+            w.GetCellDataClamped(c.x, c.z + 1) }.Any(n => n.Type != ResourceType.Water && n.landMassIdx != c.landMassIdx)));
         string map = Map();
         Run("call MainMenuMode.OnClickedRegenSeed 78");
         Assert.NotEqual(map, Map());
@@ -24,8 +28,8 @@ public class WorldTests
         Assert.Equal(map, Map());
     }
 
-    // After the keep is built, a house held over open water and over the keep is refused; on free land it is placed on its
-    // cells; the player's demolish clears them again and leaves the keep.
+    // After the keep is built, a house held over open water, over the keep or on another island is refused; on free
+    // land it is placed on its cells; the player's demolish clears them again and leaves the keep.
     [Fact]
     public void AHouseIsPlacedWhereCanPlaceAllowsItAndDemolishedByThePlayer()
     {
@@ -36,14 +40,16 @@ public class WorldTests
         Run("key Backspace", "frames 30"); // the camera home: the keep's landmass in focus
         Run("call GameUI.OnShowBuildTabClicked Town", "call BuildUI.OnItemClicked smallhouse");
         Building held = Object.FindObjectsOfType<Building>().Single(b => !b.IsPlaced());
-        Cell water = w.GetCellsData().Where(c => Enumerable.Range(-3, 7).All(d => Enumerable.Range(-3, 7)
-            .All(e => w.GetCellDataClamped(c.x + d, c.z + e).Type == ResourceType.Water))).First();
-        Point(water.Center);
-        Run("click");
-        Assert.Equal(PlacementValidationResult.CannotBuildOnWater, w.CanPlace(held, false, false));
-        Point(keep.Center());
-        Run("click");
-        Assert.Equal(PlacementValidationResult.ExistingStructure, w.CanPlace(held, false, false));
+        Cell Open(System.Func<Cell, bool> all) => w.GetCellsData().First(c => Enumerable.Range(-3, 7).All(d => Enumerable.Range(-3, 7)
+            .All(e => all(w.GetCellDataClamped(c.x + d, c.z + e)))));
+        foreach (var (at, refused) in new[] { (Open(c => c.Type == ResourceType.Water).Center, PlacementValidationResult.CannotBuildOnWater),
+            (keep.Center(), PlacementValidationResult.ExistingStructure), (Open(c => c.Type == ResourceType.None && c.landMassIdx >= 0
+            && c.landMassIdx != keep.LandMass()).Center, PlacementValidationResult.OutsideOfTerritory) })
+        {
+            Point(at);
+            Run("click");
+            Assert.Equal(refused, w.CanPlace(held, false, false));
+        }
         Assert.Equal(new[] { keep }, Player.inst.Buildings.ToArray());
 
         Building house = Place("Town", "smallhouse");
