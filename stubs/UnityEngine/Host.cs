@@ -124,6 +124,13 @@ namespace UnityEngine
         // A scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
         static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo)
         {
+            // A scene object's GameObject or Transform field that names no prefab holds a part of the scene (a panel, a
+            // container): its placeholder is in the scene too. Other placeholders are assets, like prefabs.
+            if (made == null && (t == typeof(GameObject) || t == typeof(Transform)) && !name.ToLowerInvariant().Contains("prefab"))
+            {
+                var part = new GameObject(name) { blank = true };
+                return t == typeof(GameObject) ? part : part.transform;
+            }
             made ??= new Dictionary<Type, Object>();
             if (t == typeof(GameObject)) return MakeAsset(new GameObject(name) { blank = true });
             if (t.IsAbstract) return null;
