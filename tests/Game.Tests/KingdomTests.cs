@@ -48,4 +48,24 @@ public class KingdomTests
         Run("frames 2"); // the wood it was built of lies in a pile where it stood, back in the landmass's stock
         Assert.Equal(12, p.resourcesPerLandmass[lm].Get(FreeResourceType.Tree));
     }
+
+    // Back to the main menu without saving and a new game: the kingdom starts afresh, with one keep, its first villagers and stock.
+    [Fact]
+    public void ANewGameAfterAGameStartsTheKingdomAfresh()
+    {
+        NewGame();
+        Place("Town", "keep");
+        Run("frames 30", "call PlayingMode.OnClickedMenu", "call MainMenuMode.OnClickedReturnToMainMenu");
+        GameState.inst.mainMenuMode.QuitConfirmation.noButton.onClick.Invoke(); // back without saving
+        NewGameFromMenu();
+        Player p = Player.inst;
+        Assert.Empty(p.Buildings);
+        Assert.Equal(0, p.Workers.Count);
+        Building keep = Place("Town", "keep");
+        Run("frames 1");
+        Assert.Equal(new[] { keep }, p.Buildings);
+        Assert.Equal(p.StartingWorkers, p.Workers.Count);
+        Assert.Equal(12, p.resourcesPerLandmass[keep.LandMass()].Get(FreeResourceType.Tree));
+        Assert.Equal(12, p.TotalPlayerResources().Get(FreeResourceType.Tree));
+    }
 }
