@@ -37,6 +37,11 @@ public static class Scene
                 r.type = t;
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
+            StreamerUI streamer = Get<StreamerUI>(); // the voting panel, shown in streamer mode only
+            Get<GameUI>().VotingFeature = streamer.gameObject;
+            streamer.activeVoteContainer = List(streamer, "ActiveVotes", out streamer.activeVotePrefab);
+            StatusEffectsManager effects = Get<StatusEffectsManager>();
+            effects.activeEffectContainer = List(effects, "ActiveEffects", out effects.activeEffectPrefab);
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
@@ -61,6 +66,16 @@ public static class Scene
         s.bottomCorners = Children(g, 4);
         s.topCorners = Children(g, 4);
         return Host.MakeBlank(g);
+    }
+    // A list the code shows once it holds more than its title and the inactive entry it copies for each item.
+    static Transform List(Component owner, string name, out GameObject entry)
+    {
+        Transform list = new GameObject(name).transform;
+        list.SetParent(owner.transform, false);
+        new GameObject("Title").transform.SetParent(list, false);
+        (entry = new GameObject(name + "Entry")).transform.SetParent(list, false);
+        entry.SetActive(false);
+        return list;
     }
     static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Corner" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 
