@@ -102,7 +102,7 @@ namespace UnityEngine
                 if (v == null && depth < 10)
                 {
                     v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
-                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, target is Component sc && sc.gameObject.inScene ? null : made, todo) : New(t);
+                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, target is Component sc && sc.gameObject.inScene ? null : made, todo, target as Component) : New(t);
                     f.SetValue(target, v);
                 }
                 if (v is IList list && !(v is string) && depth < 10)
@@ -122,13 +122,14 @@ namespace UnityEngine
             : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         // A scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
-        static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo)
+        static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo, Component owner = null)
         {
             // A scene object's GameObject or Transform field that names no prefab holds a part of the scene (a panel, a
-            // container): its placeholder is in the scene too. Other placeholders are assets, like prefabs.
+            // container): its placeholder is in the scene too, under its owner. Other placeholders are assets, like prefabs.
             if (made == null && (t == typeof(GameObject) || t == typeof(Transform)) && !name.ToLowerInvariant().Contains("prefab"))
             {
                 var part = new GameObject(name) { blank = true };
+                part.transform.SetParent(owner.transform, false);
                 return t == typeof(GameObject) ? part : part.transform;
             }
             made ??= new Dictionary<Type, Object>();
