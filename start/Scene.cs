@@ -44,6 +44,14 @@ public static class Scene
             effects.activeEffectContainer = List(effects, "ActiveEffects", out effects.activeEffectPrefab);
             Get<Player>().buildingContainer = new GameObject("buildingContainer"); // a scene object: buildings under it live
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
+            RivalKingdomSettingsUI rivals = Get<RivalKingdomSettingsUI>(); // the new map's rivals: four entries to fill from five kingdoms
+            rivals.allRivalNames = new[] { "Northmarch", "Eastwold", "Southfen", "Westreach", "Highcrag" };
+            rivals.allRivalFlavorTexts = rivals.allRivalNames.Select(n => "The kingdom of " + n).ToArray();
+            rivals.allRivalMapColors = new[] { Color.red, Color.blue, Color.yellow, Color.magenta, Color.cyan };
+            rivals.allRivalBanners = rivals.allRivalNames.Select(n => (Texture)new Texture2D(1, 1)).ToArray();
+            Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
+            rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
+            new GameObject("Add").transform.SetParent(layout, false);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
