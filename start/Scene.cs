@@ -11,6 +11,7 @@ public static class Scene
     /// engine stand-in wires the inspector fields and wakes everything.</summary>
     public static void Build()
     {
+        Assets.FreeResource.freeResources.Clear(); // goods on the ground are the scene's: a fresh scene starts without the last one's
         Host.LoadScene(() =>
         {
             var state = new GameObject("GameState", typeof(GameState), typeof(PlayingMode), typeof(MainMenuMode));

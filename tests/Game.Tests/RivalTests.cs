@@ -9,18 +9,38 @@ public class RivalTests
     [Fact]
     public void ARivalAddedOnTheNewMapScreenPlacesItsKeepThenMoreBuildingsOnItsOwnLandmass()
     {
+        AIKingdom ai = NewMapWithARival();
+        int lm = ai.Layout.LandMass;
+        Assert.Same(ai.LandmassOwner, World.GetLandmassOwner(lm));
+        Assert.Equal(RivalKingdomSettingsUI.inst.allRivalNames[RivalKingdomSettingsUI.inst.rivalItems[0].rivalCode], Player.inst.LandMassNames[lm]);
+        Assert.Equal("keep", Player.inst.Buildings[0].UniqueName); // the keep first, then its roads and a house
+        RunUntil(() => Houses().Any(b => b.IsBuilt()));
+        Assert.Contains(Houses(), b => b.IsBuilt());
+        Assert.All(Player.inst.Buildings, b => Assert.Equal(lm, b.LandMass()));
+    }
+
+    // Its first house spends the keep's wood; the trees it has cut are carried to its keep by the keep's gatherers, and pay
+    // for its next house.
+    [Fact]
+    public void ARivalsKeepGatherersBringInTheWoodItCutsForItsNextHouse()
+    {
+        AIKingdom ai = NewMapWithARival();
+        RunUntil(() => Houses().Any(b => b.IsBuilt()));
+        Assert.True(ai.CurrentResources.Get(FreeResourceType.Tree) < 10); // less than a house costs
+        RunUntil(() => Houses().Length == 2);
+        Assert.Equal(2, Houses().Length);
+        Assert.Equal(ai.Layout.LandMass, Houses()[1].LandMass());
+    }
+
+    static AIKingdom NewMapWithARival()
+    {
         Program.Start();
         Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
             "call MainMenuMode.OnClickedRegenSeed 1234");
         RivalKingdomSettingsUI.inst.addRivalButton.onClick.Invoke();
         Run("call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
-        AIKingdom ai = Assert.Single(AIBrainsContainer.inst.AIs);
-        int lm = ai.Layout.LandMass;
-        Assert.Same(ai.LandmassOwner, World.GetLandmassOwner(lm));
-        Assert.Equal(RivalKingdomSettingsUI.inst.allRivalNames[RivalKingdomSettingsUI.inst.rivalItems[0].rivalCode], Player.inst.LandMassNames[lm]);
-        Assert.Equal("keep", Player.inst.Buildings[0].UniqueName); // the keep first, then its roads and a house
-        for (int i = 0; i < 40 && !Player.inst.Buildings.Any(b => b.UniqueName == "smallhouse" && b.IsBuilt()); i++) Run("frames 60");
-        Assert.Contains(Player.inst.Buildings, b => b.UniqueName == "smallhouse" && b.IsBuilt());
-        Assert.All(Player.inst.Buildings, b => Assert.Equal(lm, b.LandMass()));
+        return Assert.Single(AIBrainsContainer.inst.AIs);
     }
+    static Building[] Houses() => Player.inst.Buildings.Where(b => b.CategoryName == "house").ToArray();
+    static void RunUntil(System.Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Run("frames 90"); }
 }
