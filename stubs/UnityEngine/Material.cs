@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; holder = this; }
         // A blank material (the start's placeholder for missing art): like every material, it has a shader.
-        Material() : this(new Shader { name = "" }) { }
+        internal Material() : this(new Shader { name = "" }) { }
 
         public Material(Material source)
         {

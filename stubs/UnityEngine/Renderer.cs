@@ -25,7 +25,7 @@ namespace UnityEngine
         {
             get
             {
-                Material m = sharedMaterial ?? (sharedMaterial = new Material((Shader)null) { name = "Blank" }); // missing art: a blank material
+                Material m = sharedMaterial ?? (sharedMaterial = new Material { name = "Blank" }); // missing art: a blank material
                 if (m.owner == this) return m;
                 sharedMaterial = m = new Material(m) { name = m.name + " (Instance)", owner = this };
                 return m;
