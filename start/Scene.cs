@@ -11,6 +11,7 @@ public static class Scene
     /// engine stand-in wires the inspector fields and wakes everything.</summary>
     public static void Build()
     {
+        Assets.FreeResource.freeResources.Clear(); // goods on the ground are the scene's: a fresh scene starts without the last one's
         Host.LoadScene(() =>
         {
             var state = new GameObject("GameState", typeof(GameState), typeof(PlayingMode), typeof(MainMenuMode));
@@ -37,6 +38,12 @@ public static class Scene
                 r.type = t;
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
+            StreamerUI streamer = Get<StreamerUI>(); // the voting panel, shown in streamer mode only
+            Get<GameUI>().VotingFeature = streamer.gameObject;
+            streamer.activeVoteContainer = List(streamer, "ActiveVotes", out streamer.activeVotePrefab);
+            StatusEffectsManager effects = Get<StatusEffectsManager>();
+            effects.activeEffectContainer = List(effects, "ActiveEffects", out effects.activeEffectPrefab);
+            Get<Player>().buildingContainer = new GameObject("buildingContainer"); // a scene object: buildings under it live
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
             UnitSystem units = Get<UnitSystem>(); // the generals' prefabs: knight, raider, archer (with his arrow hail)
             units.generalPrefabs = new[] { new[] { typeof(General) }, new Type[0], new[] { typeof(General), typeof(ArcherGeneral) } }.Select((ts, i) => Host.MakeAsset(new GameObject("General" + i, ts.Append(typeof(ArmyHealthBarContainer)).ToArray())).transform).ToArray();
@@ -44,6 +51,14 @@ public static class Scene
             RaiderSystem raids = Get<RaiderSystem>();
             raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
             raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
+            RivalKingdomSettingsUI rivals = Get<RivalKingdomSettingsUI>(); // the new map's rivals: four entries to fill from five kingdoms
+            rivals.allRivalNames = new[] { "Northmarch", "Eastwold", "Southfen", "Westreach", "Highcrag" };
+            rivals.allRivalFlavorTexts = rivals.allRivalNames.Select(n => "The kingdom of " + n).ToArray();
+            rivals.allRivalMapColors = new[] { Color.red, Color.blue, Color.yellow, Color.magenta, Color.cyan };
+            rivals.allRivalBanners = rivals.allRivalNames.Select(n => (Texture)new Texture2D(1, 1)).ToArray();
+            Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
+            rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
+            new GameObject("Add").transform.SetParent(layout, false);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -57,6 +72,15 @@ public static class Scene
         foreach (FreeResourceType r in Enum.GetValues(typeof(FreeResourceType))) if (r != FreeResourceType.Gold) carry.Add(Assets.Code.ResourceAmount.Make(r, 1));
         foreach (var s in Get<GameState>().internalPrefabs.SelectMany(b => b.GetComponentsInChildren<Assets.Code.ResourceStack>(true))) s.prefab = null; // no stack overrides its kind's free resource
         typeof(Villager).GetField("_defaultCarryCapacity", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(World.inst.personModel, carry);
+        Type auto = typeof(GameState).Assembly.GetType("Assets.Code.ResourceStackAutoManager"); // the piles goods are left in on the ground: one a kind, gone once emptied
+        Get<FreeResourceManager>().autoStackPrefabs = Get<FreeResourceManager>().prefabs.Select(k =>
+        {
+            var g = Host.MakeBlank(Host.MakeAsset(new GameObject(k.type + "Pile", typeof(Stack), typeof(Assets.Code.ResourceStack), auto)));
+            var s = g.GetComponent<Assets.Code.ResourceStack>();
+            s.StackType = k.type; s.GraphicalStack = g.GetComponent<Stack>();
+            auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
+            return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
+        }).ToArray();
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
@@ -78,6 +102,16 @@ public static class Scene
         ship.primarySlot = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
         ship.bigSlots = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
         return ship.gameObject;
+    }
+    // A list the code shows once it holds more than its title and the inactive entry it copies for each item.
+    static Transform List(Component owner, string name, out GameObject entry)
+    {
+        Transform list = new GameObject(name).transform;
+        list.SetParent(owner.transform, false);
+        new GameObject("Title").transform.SetParent(list, false);
+        (entry = new GameObject(name + "Entry")).transform.SetParent(list, false);
+        entry.SetActive(false);
+        return list;
     }
     static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Corner" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 
