@@ -51,6 +51,11 @@ public static class Scene
             RaiderSystem raids = Get<RaiderSystem>();
             raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
             raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
+            var ogre = Host.MakeAsset(new GameObject("Ogre", typeof(SiegeMonster))).GetComponent<SiegeMonster>(); // its model: an animator, a skinned mesh
+            GameObject model = Children(ogre.gameObject, 1)[0];
+            ogre.mesh = Children(model, 2)[1].AddComponent<SkinnedMeshRenderer>();
+            (ogre.animController = model.AddComponent<ogreanimcontroller>()).animator = model.AddComponent<Animator>();
+            raids.ogrePrefab = ogre.gameObject;
             RivalKingdomSettingsUI rivals = Get<RivalKingdomSettingsUI>(); // the new map's rivals: four entries to fill from five kingdoms
             rivals.allRivalNames = new[] { "Northmarch", "Eastwold", "Southfen", "Westreach", "Highcrag" };
             rivals.allRivalFlavorTexts = rivals.allRivalNames.Select(n => "The kingdom of " + n).ToArray();

@@ -177,11 +177,11 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
     {
         if (!orderTimer.Update(Time.deltaTime))
             return;
-        // Raiders ashore with nothing left to fight or smash pick the nearest building.
+        // Raiders ashore not yet bound for a building, or with nothing left to fight or smash, pick the nearest building.
         for (int i = 0; i < raiders.Count; i++)
         {
             IMoveableUnit u = raiders[i];
-            if (u.IsBeingCarried() || !u.Arrived())
+            if (u.IsBeingCarried() || !u.Arrived() && u.GetMoveTarget() is Building)
                 continue;
             UnitSystem.Army a = u as UnitSystem.Army;
             Building b = u.GetMoveTarget() as Building;
@@ -192,9 +192,13 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         for (int i = boats.Count - 1; i >= 0; i--)
         {
             IMoveableUnit s = boats[i];
-            // A ship stops up to 0.75 short of its landing's water cell, too far for its crew to step ashore: it is set on it.
+            // A ship stops up to 0.75 short of its landing's water cell, too far for its crew to step ashore, and puts one
+            // unit ashore a landing: it is set on the cell and lands the next.
             if (s.Arrived() && s.CarryCount() > 0)
+            {
                 (s as MonoBehaviour).GetComponent<ShipBase>().SetPos(World.inst.GetCellDataClamped(s.GetDestPos()).Center);
+                s.TryUnload();
+            }
             if (!s.Arrived() || s.CarryCount() > 0 || s.IsPendingLoadTargets())
                 continue;
             if (leaving.Contains(s))
@@ -234,19 +238,25 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         for (int i = 0; i < cells.Length; i++)
         {
             Cell c = cells[i];
-            if (c.landMassIdx != landMass || c.Type == ResourceType.Water || c.OccupyingStructure.Count > 0)
+            if (Shore(c, landMass) == null)
                 continue;
             Cell[] n = World.inst.GetNeighborCells(c);
             for (int k = 0; k < 4; k++)
             {
                 if (n[k] != null && sea[n[k].z * World.inst.GridWidth + n[k].x])
                 {
-                    found.Add(new RaiderBoatLanding(n[k], c, n[(k + 1) % 4] ?? c, n[(k + 3) % 4] ?? c));
+                    found.Add(new RaiderBoatLanding(n[k], c, Shore(n[(k + 1) % 4], landMass) ?? c, Shore(n[(k + 3) % 4], landMass) ?? c));
                     break;
                 }
             }
         }
         return found.Count > 0 ? found[SRand.Range(0, found.Count)] : null;
+    }
+
+    /// <summary>The cell when it is empty land of the landmass, where a crew can step ashore; else null.</summary>
+    static Cell Shore(Cell c, int landMass)
+    {
+        return c != null && c.landMassIdx == landMass && c.Type != ResourceType.Water && c.OccupyingStructure.Count == 0 ? c : null;
     }
 
     /// <summary>The open water cells ships from the map's edge reach: no landing on a lake.</summary>

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Drives the ogre's animator and raises what its clips' events would: a Step each stride while
-/// walking and a Hit each swing while attacking, sent to the SiegeMonster above it.
+/// Drives the ogre's animator and does what its clips would: the walk moves the ogre forward (root motion) with a
+/// Step each stride, the attack raises a Hit each swing, sent to the SiegeMonster above it.
 /// </summary>
 public class ogreanimcontroller : MonoBehaviour
 {
@@ -57,6 +57,8 @@ public class ogreanimcontroller : MonoBehaviour
         animator.SetFloat("fwdVel", fwdVel);
         if (state == State.Walking)
         {
+            // The walk's root motion: the ogre steps forward at fwdVel along its facing, which SiegeMonster turns.
+            monster.transform.position += monster.transform.forward * (fwdVel * dt);
             stride += fwdVel * dt;
             if (stride >= strideLength)
             {

@@ -5,35 +5,41 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 9: a barracks trains a squad into an army; a viking raid lands, fights the player's army and is counted.
+// Issue 9: a barracks trains a squad into an army; viking raids land, fight the player's army and are counted.
 public class ArmyTests
 {
     static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
 
     static UnitSystem.Army Raider() => Enumerable.Range(0, UnitSystem.inst.ArmyCount()).Select(UnitSystem.inst.GetAmry).FirstOrDefault(a => a.teamId == 1);
 
-    [Fact]
-    public void BarracksTrainsAnArmyThatBeatsALandedRaid()
+    // A new game with its keep built and a barracks placed, paid from the keep's stock, and finished.
+    static Building Barracks()
     {
         NewGame();
         Building keep = Place("Town", "keep");
         RunUntil(keep.IsBuilt);
         Run("key Backspace", "frames 30");
-        Keep k = keep.GetComponent<Keep>(); // the barracks' wood and stone in the keep
-        k.woodStack.Add(40);
-        k.stoneStack.Add(40);
+        keep.GetComponent<Keep>().woodStack.Add(40);
+        keep.GetComponent<Keep>().stoneStack.Add(40);
         Run("frames 2");
         Building b = Place("Castle", "barracks");
         Run("click 1"); // done placing
         b.CompleteBuild();
+        return b;
+    }
+
+    [Fact]
+    public void BarracksTrainsAnArmyThatBeatsALandedRaid()
+    {
+        Building b = Barracks();
         LandmassOwner owner = World.GetLandmassOwner(b.LandMass());
         owner.MaxGoldStorage = owner.Gold = 100; // the gold a throne room would hold
-        b.GetComponent<Barracks>().resourcesStored.Add(ResourceAmount.Make(FreeResourceType.Armament, Barracks.SquadSize));
+        b.GetComponent<Barracks>().resourcesStored.Add(ResourceAmount.Make(FreeResourceType.Armament, global::Barracks.SquadSize));
         b.GetComponent<Barracks>().AddTraining();
         RunUntil(() => UnitSystem.inst.GetPlayerArmies() > 0, 120);
         UnitSystem.Army army = UnitSystem.inst.GetAmry(0);
         Assert.Equal(UnitSystem.MaxUnits, army.group.units.Count);
-        Assert.Equal(100 - Barracks.SquadSize * 2, owner.Gold);
+        Assert.Equal(100 - global::Barracks.SquadSize * 2, owner.Gold);
 
         Run("call RaiderSystem.SetupRaid", "frames 30");
         Assert.Equal(1, RaiderSystem.inst.totalRaids);
