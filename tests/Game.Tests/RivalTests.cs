@@ -32,6 +32,17 @@ public class RivalTests
         Assert.Equal(ai.Layout.LandMass, Houses()[1].LandMass());
     }
 
+    // A quarry goes in the one-cell slot its layout keeps beside rock (here through the kingdom's own key for it).
+    [Fact]
+    public void ARivalsQuarryTakesItsSlotBesideRock()
+    {
+        AIKingdom ai = NewMapWithARival();
+        Run("key Comma");
+        Building quarry = Assert.Single(Player.inst.Buildings, b => b.UniqueName == "quarry");
+        Assert.Equal(ai.Layout.LandMass, quarry.LandMass());
+        Assert.True(quarry.GetComponent<Quarry>().FacingRock());
+    }
+
     static AIKingdom NewMapWithARival()
     {
         Program.Start();
