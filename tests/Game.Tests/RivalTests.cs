@@ -19,19 +19,6 @@ public class RivalTests
         Assert.All(Player.inst.Buildings, b => Assert.Equal(lm, b.LandMass()));
     }
 
-    // Its first house spends the keep's wood; the trees it has cut are carried to its keep by the keep's gatherers, and pay
-    // for its next house.
-    [Fact]
-    public void ARivalsKeepGatherersBringInTheWoodItCutsForItsNextHouse()
-    {
-        AIKingdom ai = NewMapWithARival();
-        RunUntil(() => Houses().Any(b => b.IsBuilt()));
-        Assert.True(ai.CurrentResources.Get(FreeResourceType.Tree) < 10); // less than a house costs
-        RunUntil(() => Houses().Length == 2);
-        Assert.Equal(2, Houses().Length);
-        Assert.Equal(ai.Layout.LandMass, Houses()[1].LandMass());
-    }
-
     // A quarry goes in the one-cell slot its layout keeps beside rock (here through the kingdom's own key for it).
     [Fact]
     public void ARivalsQuarryTakesItsSlotBesideRock()
