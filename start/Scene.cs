@@ -45,6 +45,12 @@ public static class Scene
             effects.activeEffectContainer = List(effects, "ActiveEffects", out effects.activeEffectPrefab);
             Get<Player>().buildingContainer = new GameObject("buildingContainer"); // a scene object: buildings under it live
             Get<MusicSystem>().Layer = Enumerable.Range(0, 4).Select(i => new GameObject("Layer" + i).AddComponent<AudioSource>()).ToArray();
+            UnitSystem units = Get<UnitSystem>(); // the generals' prefabs: knight, raider, archer (with his arrow hail)
+            units.generalPrefabs = new[] { new[] { typeof(General) }, new Type[0], new[] { typeof(General), typeof(ArcherGeneral) } }.Select((ts, i) => Host.MakeAsset(new GameObject("General" + i, ts.Append(typeof(ArmyHealthBarContainer)).ToArray())).transform).ToArray();
+            units.generalPrefabs[2].GetComponent<ArcherGeneral>().arrowHail = Children(units.generalPrefabs[2].gameObject, 1)[0].AddComponent<ArrowHailEffect>();
+            RaiderSystem raids = Get<RaiderSystem>();
+            raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
+            raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
             RivalKingdomSettingsUI rivals = Get<RivalKingdomSettingsUI>(); // the new map's rivals: four entries to fill from five kingdoms
             rivals.allRivalNames = new[] { "Northmarch", "Eastwold", "Southfen", "Westreach", "Highcrag" };
             rivals.allRivalFlavorTexts = rivals.allRivalNames.Select(n => "The kingdom of " + n).ToArray();
@@ -85,6 +91,17 @@ public static class Scene
         s.bottomCorners = Children(g, 4);
         s.topCorners = Children(g, 4);
         return Host.MakeBlank(g);
+    }
+    // A troop ship: a slot a soldier (16), a general and an ogre (3 each).
+    static GameObject TroopShip(ShipBase.ShipType type)
+    {
+        var ship = Host.MakeAsset(new GameObject(type.ToString(), typeof(ShipBase), typeof(TroopTransportShip))).GetComponent<TroopTransportShip>();
+        ship.GetComponent<ShipBase>().type = type;
+        ship.smallSlots = Children(ship.gameObject, 1)[0].transform;
+        Children(ship.smallSlots.gameObject, UnitSystem.MaxUnits);
+        ship.primarySlot = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
+        ship.bigSlots = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
+        return ship.gameObject;
     }
     // A list the code shows once it holds more than its title and the inactive entry it copies for each item.
     static Transform List(Component owner, string name, out GameObject entry)
