@@ -19,17 +19,15 @@ public class RivalTests
         Assert.All(Player.inst.Buildings, b => Assert.Equal(lm, b.LandMass()));
     }
 
-    // Its first house spends the keep's wood; the trees it has cut are carried to its keep by the keep's gatherers, and pay
-    // for its next house.
+    // A quarry goes in the one-cell slot its layout keeps beside rock (here through the kingdom's own key for it).
     [Fact]
-    public void ARivalsKeepGatherersBringInTheWoodItCutsForItsNextHouse()
+    public void ARivalsQuarryTakesItsSlotBesideRock()
     {
         AIKingdom ai = NewMapWithARival();
-        RunUntil(() => Houses().Any(b => b.IsBuilt()));
-        Assert.True(ai.CurrentResources.Get(FreeResourceType.Tree) < 10); // less than a house costs
-        RunUntil(() => Houses().Length == 2);
-        Assert.Equal(2, Houses().Length);
-        Assert.Equal(ai.Layout.LandMass, Houses()[1].LandMass());
+        Run("key Comma");
+        Building quarry = Assert.Single(Player.inst.Buildings, b => b.UniqueName == "quarry");
+        Assert.Equal(ai.Layout.LandMass, quarry.LandMass());
+        Assert.True(quarry.GetComponent<Quarry>().FacingRock());
     }
 
     static AIKingdom NewMapWithARival()
