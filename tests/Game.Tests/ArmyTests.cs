@@ -62,4 +62,22 @@ public class ArmyTests
         Assert.Equal(RaiderSystem.inst.totalYearsUntilNextAttack, RaiderSystem.inst.yearsUntilNextAttack);
         Assert.InRange(RaiderSystem.inst.yearsUntilNextAttack, RaiderSystem.inst.minAttackYearSpan, RaiderSystem.inst.maxAttackYearSpan * 3 / 2);
     }
+
+    [Fact]
+    public void OgreRaidLandsAnOgreThatWalksForABuilding()
+    {
+        Building b = Barracks();
+        RaiderSystem.inst.totalRaids = RaiderSystem.inst.ogreRaidStart - 1;
+        Run("call RaiderSystem.SetupRaid", "frames 30");
+        SiegeMonster ogre = UnityEngine.Object.FindObjectsOfType<SiegeMonster>().Single();
+        Assert.True(ogre.IsBeingCarried());
+        // Ashore, it goes for the nearest building it may smash (not the keep), the barracks, and walks there.
+        RunUntil(() => !ogre.IsBeingCarried(), 150);
+        Run("frames 60");
+        Assert.Same(b, ogre.GetMoveTarget());
+        float far = Vector3.Distance(ogre.transform.position, b.Center());
+        Run("frames 600");
+        Assert.InRange(Vector3.Distance(ogre.transform.position, b.Center()), 0f, far - 3f);
+        Assert.True(RaiderSystem.inst.IsRaidInProgress());
+    }
 }
