@@ -192,8 +192,8 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         for (int i = boats.Count - 1; i >= 0; i--)
         {
             IMoveableUnit s = boats[i];
-            // A ship stops up to 0.75 short of its landing's water cell, too far for its crew to step ashore, and puts one
-            // unit ashore a landing: it is set on the cell and lands the next.
+            // A ship stops up to 0.75 short of its landing's water cell, maybe out of its crew's reach of the shore, and
+            // lands one unit a try: it is set on the cell and tries again.
             if (s.Arrived() && s.CarryCount() > 0)
             {
                 (s as MonoBehaviour).GetComponent<ShipBase>().SetPos(World.inst.GetCellDataClamped(s.GetDestPos()).Center);
@@ -234,7 +234,6 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
     {
         List<RaiderBoatLanding> found = new List<RaiderBoatLanding>();
         Cell[] cells = World.inst.GetCellsData();
-        bool[] sea = SeaReach(cells);
         for (int i = 0; i < cells.Length; i++)
         {
             Cell c = cells[i];
@@ -243,7 +242,7 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
             Cell[] n = World.inst.GetNeighborCells(c);
             for (int k = 0; k < 4; k++)
             {
-                if (n[k] != null && sea[n[k].z * World.inst.GridWidth + n[k].x])
+                if (n[k] != null && n[k].Type == ResourceType.Water && !World.GetBlocksWaterPath(n[k], 1))
                 {
                     found.Add(new RaiderBoatLanding(n[k], c, Shore(n[(k + 1) % 4], landMass) ?? c, Shore(n[(k + 3) % 4], landMass) ?? c));
                     break;
@@ -259,22 +258,6 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         return c != null && c.landMassIdx == landMass && c.Type != ResourceType.Water && c.OccupyingStructure.Count == 0 ? c : null;
     }
 
-    /// <summary>The open water cells ships from the map's edge reach: no landing on a lake.</summary>
-    static bool[] SeaReach(Cell[] cells)
-    {
-        int w = World.inst.GridWidth, h = World.inst.GridHeight;
-        bool[] sea = new bool[cells.Length];
-        Queue<Cell> open = new Queue<Cell>();
-        foreach (Cell c in cells)
-            if ((c.x == 0 || c.z == 0 || c.x == w - 1 || c.z == h - 1) && OpenWater(c)) { sea[c.z * w + c.x] = true; open.Enqueue(c); }
-        while (open.Count > 0)
-            foreach (Cell n in World.inst.GetNeighborCells(open.Dequeue()))
-                if (n != null && !sea[n.z * w + n.x] && OpenWater(n)) { sea[n.z * w + n.x] = true; open.Enqueue(n); }
-        return sea;
-    }
-
-    static bool OpenWater(Cell c) { return c.Type == ResourceType.Water && !World.GetBlocksWaterPath(c, 1); }
-
     /// <summary>The open water cell on the map's edge nearest pos, or pos when there is none.</summary>
     Vector3 EdgeWater(Vector3 pos)
     {
@@ -285,7 +268,7 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
         {
             Cell c = i < w ? World.inst.GetCellData(i, 0) : i < 2 * w ? World.inst.GetCellData(i - w, h - 1)
                 : i < 2 * w + h ? World.inst.GetCellData(0, i - 2 * w) : World.inst.GetCellData(w - 1, i - 2 * w - h);
-            if (OpenWater(c) && Mathff.DistSqrdXZ(c.Center, pos) < bestDist)
+            if (c.Type == ResourceType.Water && !World.GetBlocksWaterPath(c, 1) && Mathff.DistSqrdXZ(c.Center, pos) < bestDist)
             {
                 bestDist = Mathff.DistSqrdXZ(c.Center, pos);
                 best = c.Center;
