@@ -45,7 +45,9 @@ public class KingdomTests
         Assert.True(p.GetBuildingListForLandMass(lm).Contains(keep));
         Assert.DoesNotContain(home, p.Residentials);
         Assert.All(residents, v => { Assert.Null(v.Residence); Assert.Contains(v, p.Homeless); });
-        Run("frames 2"); // the wood it was built of lies in a pile where it stood, back in the landmass's stock
+        // The wood it was built of lies in a pile where it stood, back in the landmass's stock once the keep's gatherers
+        // have carried what they claimed of it home.
+        for (int i = 0; i < 20 && p.resourcesPerLandmass[lm].Get(FreeResourceType.Tree) != 12; i++) Run("frames 30");
         Assert.Equal(12, p.resourcesPerLandmass[lm].Get(FreeResourceType.Tree));
     }
 
