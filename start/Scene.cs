@@ -24,8 +24,8 @@ public static class Scene
             // Values the scene set on its objects that the code relies on.
             Canvas canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
             canvas.worldCamera = cam.GetComponent<Camera>();
-            Get<GameUI>().MainCanvas = canvas;
             GameUI ui = Get<GameUI>();
+            ui.MainCanvas = canvas;
             ui.CellHighlighterPrefab = SelectorPrefab();
             ui.CellSelectorPrefab = SelectorPrefab();
             var thought = Host.MakeAsset(new GameObject("ThoughtBubble", typeof(ThoughtBubble))).GetComponent<ThoughtBubble>();
@@ -39,7 +39,7 @@ public static class Scene
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
             StreamerUI streamer = Get<StreamerUI>(); // the voting panel, shown in streamer mode only
-            Get<GameUI>().VotingFeature = streamer.gameObject;
+            ui.VotingFeature = streamer.gameObject;
             streamer.activeVoteContainer = List(streamer, "ActiveVotes", out streamer.activeVotePrefab);
             StatusEffectsManager effects = Get<StatusEffectsManager>();
             effects.activeEffectContainer = List(effects, "ActiveEffects", out effects.activeEffectPrefab);
@@ -78,7 +78,8 @@ public static class Scene
         foreach (var s in Get<GameState>().internalPrefabs.SelectMany(b => b.GetComponentsInChildren<Assets.Code.ResourceStack>(true))) s.prefab = null; // no stack overrides its kind's free resource
         typeof(Villager).GetField("_defaultCarryCapacity", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(World.inst.personModel, carry);
         Type auto = typeof(GameState).Assembly.GetType("Assets.Code.ResourceStackAutoManager"); // the piles goods are left in on the ground: one a kind, gone once emptied
-        Get<FreeResourceManager>().autoStackPrefabs = Get<FreeResourceManager>().prefabs.Select(k =>
+        FreeResourceManager goods = Get<FreeResourceManager>();
+        goods.autoStackPrefabs = goods.prefabs.Select(k =>
         {
             var g = Host.MakeBlank(Host.MakeAsset(new GameObject(k.type + "Pile", typeof(Stack), typeof(Assets.Code.ResourceStack), auto)));
             var s = g.GetComponent<Assets.Code.ResourceStack>();
@@ -118,7 +119,7 @@ public static class Scene
         entry.SetActive(false);
         return list;
     }
-    static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Corner" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
+    static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Child" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 
     static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
