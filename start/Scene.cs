@@ -49,6 +49,7 @@ public static class Scene
             units.generalPrefabs = new[] { new[] { typeof(General) }, new Type[0], new[] { typeof(General), typeof(ArcherGeneral) } }.Select((ts, i) => Host.MakeAsset(new GameObject("General" + i, ts.Append(typeof(ArmyHealthBarContainer)).ToArray())).transform).ToArray();
             units.generalPrefabs[2].GetComponent<ArcherGeneral>().arrowHail = Children(units.generalPrefabs[2].gameObject, 1)[0].AddComponent<ArrowHailEffect>();
             RaiderSystem raids = Get<RaiderSystem>();
+            Ships(state.GetComponent<GameState>());
             raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
             raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
             var ogre = Host.MakeAsset(new GameObject("Ogre", typeof(SiegeMonster))).GetComponent<SiegeMonster>(); // its model: an animator, a skinned mesh
@@ -108,6 +109,31 @@ public static class Scene
         ship.primarySlot = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
         ship.bigSlots = Children(ship.gameObject, 3).Select(g => g.transform).ToArray();
         return ship.gameObject;
+    }
+    // The player's ships and the merchant's: a transport ship and a merchant ship, each with its hold, and a troop
+    // transport; the ship buildings launch theirs once built.
+    static void Ships(GameState state)
+    {
+        ShipSystem ships = Get<ShipSystem>();
+        ships.merchantShipPrefab = HoldShip(typeof(MerchantShip));
+        ships.transportShipPrefab = HoldShip(typeof(Ship));
+        ships.troopTransportShipPrefab = TroopShip(ShipBase.ShipType.TroopTransport).transform;
+        foreach (Building b in state.internalPrefabs)
+            if (b.GetComponent<TransportShipLaunch>() is TransportShipLaunch launch)
+                launch.actualTransformShipPrefab = b.UniqueName == "transportship" ? ships.transportShipPrefab : ships.troopTransportShipPrefab;
+    }
+    // A ship whose hold is a stockpile of nine slots, each a pile of up to 25 of one kind of goods.
+    static Transform HoldShip(Type kind)
+    {
+        var ship = Host.MakeAsset(new GameObject(kind.Name, typeof(ShipBase), kind, typeof(Stockpile)));
+        Stockpile hold = ship.GetComponent<Stockpile>();
+        hold.StackPositions = Children(ship, 1)[0].transform;
+        Children(hold.StackPositions.gameObject, 9);
+        Stack pile = Host.MakeAsset(new GameObject("Pile", typeof(Stack))).GetComponent<Stack>();
+        pile.maxStackCount = 25;
+        hold.stackPrefabs = Enumerable.Repeat(pile, 9).ToArray();
+        kind.GetField("stockpile").SetValue(ship.GetComponent(kind), hold);
+        return ship.transform;
     }
     // A list the code shows once it holds more than its title and the inactive entry it copies for each item.
     static Transform List(Component owner, string name, out GameObject entry)

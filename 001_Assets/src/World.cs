@@ -854,7 +854,7 @@ public class World : MonoBehaviour
 
     /// <summary>
     /// Whether b can stand where its transform puts it: every cell of its footprint must be on
-    /// the grid, on the right ground (land; shallow water for bridges; water beside a dock), free
+    /// the grid, on the right ground (land; shallow water for bridges; water beside a dock; water for piers and ships), free
     /// of rock and caves, stack only where stacking is allowed, and on one landmass. Unless
     /// ignoreTerritory, the landmass must be the player's (a keep or outpost: a free one, a keep
     /// also a valid start unless ignoreStartArea).
@@ -866,6 +866,8 @@ public class World : MonoBehaviour
         int count = 0, waterCells = 0, landMass = -1;
         bool bridge = Array.IndexOf(bridgeHashes, b.uniqueNameHash) >= 0;
         bool dock = b.GetComponent<Dock>() != null;
+        // Piers and ships stand on water, and only there.
+        PlacementValidationResult onWater = b.GetComponent<Assets.Pier>() ? PlacementValidationResult.PierNotInWater : b.GetComponent<TransportShipLaunch>() ? PlacementValidationResult.ShipNotInWater : PlacementValidationResult.Valid;
         b.ForEachTileInBounds((x, z, c) =>
         {
             count++;
@@ -880,7 +882,7 @@ public class World : MonoBehaviour
                 landMass = c.landMassIdx;
             }
             if (result == PlacementValidationResult.Valid)
-                result = TestCell(b, c, bridge, dock);
+                result = TestCell(b, c, bridge, dock, onWater);
         });
         if (result != PlacementValidationResult.Valid)
             return result;
@@ -910,7 +912,7 @@ public class World : MonoBehaviour
         return result;
     }
 
-    PlacementValidationResult TestCell(Building b, Cell c, bool bridge, bool dock)
+    PlacementValidationResult TestCell(Building b, Cell c, bool bridge, bool dock, PlacementValidationResult onWater)
     {
         if (c.wolfTerritory)
             return PlacementValidationResult.TooCloseToWolves;
@@ -921,9 +923,11 @@ public class World : MonoBehaviour
                 if (c.deepWater)
                     return PlacementValidationResult.MustBeOnShallowWater;
             }
-            else if (!dock)
+            else if (!dock && onWater == PlacementValidationResult.Valid)
                 return IsLandRoad(b) ? PlacementValidationResult.RoadNotOnLand : PlacementValidationResult.CannotBuildOnWater;
         }
+        else if (onWater != PlacementValidationResult.Valid)
+            return onWater;
         else if (c.Type != ResourceType.None)
             return PlacementValidationResult.MustBeOnWaterOrClearLand;
         else if (bridge)
