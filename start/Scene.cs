@@ -50,6 +50,7 @@ public static class Scene
             units.generalPrefabs[2].GetComponent<ArcherGeneral>().arrowHail = Children(units.generalPrefabs[2].gameObject, 1)[0].AddComponent<ArrowHailEffect>();
             RaiderSystem raids = Get<RaiderSystem>();
             Ships(state.GetComponent<GameState>());
+            MerchantWindow(ui);
             raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
             raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
             var ogre = Host.MakeAsset(new GameObject("Ogre", typeof(SiegeMonster))).GetComponent<SiegeMonster>(); // its model: an animator, a skinned mesh
@@ -121,6 +122,27 @@ public static class Scene
         foreach (Building b in state.internalPrefabs)
             if (b.GetComponent<TransportShipLaunch>() is TransportShipLaunch launch)
                 launch.actualTransformShipPrefab = b.UniqueName == "transportship" ? ships.transportShipPrefab : ships.troopTransportShipPrefab;
+    }
+    // The merchant's window, on the canvas: its tabs are the transaction panel's (where its buttons are looked up), and a row a kind of
+    // goods is a prefab with its own order field and texts.
+    static void MerchantWindow(GameUI ui)
+    {
+        MerchantUI merchant = ui.merchantUI = new GameObject("MerchantUI", typeof(MerchantUI)).GetComponent<MerchantUI>();
+        merchant.transform.SetParent(ui.MainCanvas.transform, false);
+        merchant.transactionRoot = new GameObject("transactionRoot").transform;
+        merchant.transactionRoot.SetParent(merchant.transform, false);
+        Transform[] tabs = Children(merchant.transactionRoot.gameObject, 3).Select(g => g.transform).ToArray();
+        (merchant.buyTab = tabs[0]).name = "buyTab";
+        (merchant.sellTab = tabs[1]).name = "sellTab";
+        (merchant.specialTab = tabs[2]).name = "specialTab";
+        var row = Host.MakeBlank(Host.MakeAsset(new GameObject("ResourceLineItem", typeof(ResourceLineItemUI)))).GetComponent<ResourceLineItemUI>();
+        GameObject[] parts = Children(row.gameObject, 5);
+        row.orderAmt = parts[0].AddComponent<TMPro.TMP_InputField>();
+        row.resourceImage = parts[1].AddComponent<Image>();
+        row.priceUI = parts[2].AddComponent<TMPro.TextMeshProUGUI>();
+        row.availableUI = parts[3].AddComponent<TMPro.TextMeshProUGUI>();
+        row.costUI = parts[4].AddComponent<TMPro.TextMeshProUGUI>();
+        merchant.lineItemPrefab = row.transform;
     }
     // A ship whose hold is a stockpile of nine slots, each a pile of up to 25 of one kind of goods.
     static Transform HoldShip(Type kind)
