@@ -75,9 +75,9 @@ namespace UnityEngine
         internal static bool loading;
 
         /// <summary>Fills the null public or [SerializeField] engine-object fields (not [HideInInspector]) of the game's components, in the scene
-        /// and in assets: a component type gets the scene's one live component of that type, else a shared placeholder asset
-        /// (a GameObject holding that component, itself wired); a GameObject field gets a blank asset GameObject; another
-        /// asset type a new blank one. As the engine's loading leaves them, null strings become "", null lists and arrays
+        /// and in assets: a game's component type gets the scene's one live component of that type, else a shared placeholder asset
+        /// (a GameObject holding that component, itself wired); an engine component, GameObject or Transform field a blank part of
+        /// its own under its owner (one named as a prefab: a blank asset); another asset type a new blank one. As the engine's loading leaves them, null strings become "", null lists and arrays
         /// empty, null [Serializable] objects new.</summary>
         public static void WireInspectorFields()
         {
@@ -86,13 +86,13 @@ namespace UnityEngine
             while (todo.Count > 0)
             {
                 Component c = todo.Dequeue();
-                if (c.GetType().Assembly != typeof(Host).Assembly) Wire(c, made, todo, 0);
+                if (c.GetType().Assembly != typeof(Host).Assembly) Wire(c, made, todo, 0, c);
             }
         }
         // A component added later to a blank placeholder: its fields wired as the scene's were.
         internal static Component WireNew(Component c) { var todo = new Queue<Component>(new[] { c }); var made = new Dictionary<Type, Object>();
-            while (todo.Count > 0) Wire(todo.Dequeue(), made, todo, 0); return c; }
-        static void Wire(object target, Dictionary<Type, Object> made, Queue<Component> todo, int depth)
+            while (todo.Count > 0) { Component n = todo.Dequeue(); Wire(n, made, todo, 0, n); } return c; }
+        static void Wire(object target, Dictionary<Type, Object> made, Queue<Component> todo, int depth, Component owner)
         {
             foreach (FieldInfo f in Clone.Serialized(target.GetType()))
             {
@@ -102,7 +102,7 @@ namespace UnityEngine
                 if (v == null && depth < 10)
                 {
                     v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
-                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, target is Component sc && sc.gameObject.inScene ? null : made, todo, target as Component) : New(t);
+                        : typeof(Object).IsAssignableFrom(t) ? Placeholder(t, f.Name, owner.gameObject.inScene ? null : made, todo, owner) : New(t);
                     f.SetValue(target, v);
                 }
                 if (v is IList list && !(v is string) && depth < 10)
@@ -111,26 +111,31 @@ namespace UnityEngine
                         // Serialized lists hold no null plain objects (the engine's loading makes each element) and, here, no
                         // missing reference (a blank placeholder stands in for it, as for a field).
                         Type e = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : typeof(object);
-                        if (list[i] == null && e != typeof(string)) list[i] = typeof(Object).IsAssignableFrom(e) ? Placeholder(e, f.Name, made, todo) : New(e);
-                        if (list[i] != null && !(list[i] is Object) && !(list[i] is string)) Wire(list[i], made, todo, depth + 1);
+                        if (list[i] == null && e != typeof(string)) list[i] = typeof(Object).IsAssignableFrom(e) ? Placeholder(e, f.Name, owner.gameObject.inScene ? null : made, todo, owner) : New(e);
+                        if (list[i] != null && !(list[i] is Object) && !(list[i] is string)) Wire(list[i], made, todo, depth + 1, owner);
                     }
-                else if (v != null && !(v is Object) && !(v is string) && depth < 10) Wire(v, made, todo, depth + 1);
+                else if (v != null && !(v is Object) && !(v is string) && depth < 10) Wire(v, made, todo, depth + 1, owner);
             }
         }
         // A serialized plain object as the engine's loading makes it: by its parameterless constructor, else uninitialised.
         internal static object New(Type t) => t.IsAbstract || !t.IsSerializable && !typeof(IList).IsAssignableFrom(t) ? null
             : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-        // A scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
-        static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo, Component owner = null)
+        // A game's component type: a scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
+        static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo, Component owner)
         {
-            // A scene object's GameObject or Transform field that names no prefab holds a part of the scene (a panel, a
-            // container): its placeholder is in the scene too, under its owner. Other placeholders are assets, like prefabs.
-            if (made == null && (t == typeof(GameObject) || t == typeof(Transform)) && !name.ToLowerInvariant().Contains("prefab"))
+            // A GameObject, Transform or engine component field that names no prefab holds a part of its owner (a panel, a
+            // container, a button, a text): its placeholder is its own, under its owner, so that each copy of the owner has its
+            // own. Other placeholders are assets, like prefabs.
+            bool engine = t.Assembly == typeof(Host).Assembly;
+            if ((t == typeof(GameObject) || engine && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) && !name.ToLowerInvariant().Contains("prefab"))
             {
-                var part = new GameObject(name) { blank = true };
+                var part = new GameObject(name) { blank = true, inScene = owner.gameObject.inScene };
                 part.transform.SetParent(owner.transform, false);
-                return t == typeof(GameObject) ? part : part.transform;
+                if (t == typeof(GameObject)) return part;
+                Component p = part.AddComponent(t);
+                foreach (Component c in part.comps) todo.Enqueue(c);
+                return p;
             }
             made ??= new Dictionary<Type, Object>();
             if (t == typeof(GameObject)) return MakeAsset(new GameObject(name) { blank = true });
@@ -138,7 +143,7 @@ namespace UnityEngine
             if (made.TryGetValue(t, out Object o)) return o;
             if (typeof(Component).IsAssignableFrom(t))
             {
-                Object[] live = Live(t, true).Take(2).ToArray();
+                Object[] live = engine ? new Object[0] : Live(t, true).Take(2).ToArray();
                 if (live.Length == 1) return made[t] = live[0];
                 GameObject g = MakeAsset(new GameObject(t.Name) { blank = true });
                 o = g.AddComponent(t);
