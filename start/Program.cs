@@ -1,8 +1,11 @@
 // The game's start: the host's part. Builds the scene, then runs frames and reads typed commands from standard input.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -38,6 +41,7 @@ public static class Program
             case "mouse": Host.SetMouse(float.Parse(w[1]), float.Parse(w[2])); Host.Frame(FrameTime); break;
             case "click": Host.Click(w.Length > 1 ? int.Parse(w[1]) : 0); Host.Frame(FrameTime); Host.Frame(FrameTime); break;
             case "call": Call(w[1], w.Skip(2).ToArray()); Host.Frame(FrameTime); break;
+            case "press": Press(string.Join(" ", w.Skip(1))); Host.Frame(FrameTime); break;
             case "screen": foreach (string t in Screen()) Console.WriteLine(t); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
@@ -57,13 +61,42 @@ public static class Program
         m.Invoke(m.IsStatic ? null : obj, values);
     }
 
-    /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
-    /// "Object.field", and the texts they show, as "Object.field: text".</summary>
-    public static string[] Screen() => Object.FindObjectsOfType<MonoBehaviour>()
+    // press NAME: the shown Button clicked (its onClick) or the shown Toggle flipped (its onValueChanged), as the pointer does.
+    static void Press(string name)
+    {
+        Selectable s = Shown(name, Controls());
+        if (s == null) Console.WriteLine("nothing to press: " + name);
+        else EventSystem.current.Click(s.gameObject, s.transform.position);
+    }
+    static IEnumerable<Selectable> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => s is Button || s is Toggle);
+
+    // The one of these shown components named NAME: the field NAME ("Type.field") of a live object, else the one whose
+    // own text, or a text under it, reads NAME.
+    static T Shown<T>(string name, IEnumerable<T> shown) where T : Component
+    {
+        T[] all = shown.ToArray();
+        return Fields().Where(f => f.name == name).Select(f => f.v).OfType<T>().FirstOrDefault(all.Contains) ?? all.FirstOrDefault(c => Texts(c.gameObject).Contains(name));
+    }
+    // The fields of the active scene objects, each named "Type.field".
+    static IEnumerable<(string name, Object v)> Fields() => Object.FindObjectsOfType<MonoBehaviour>()
         .SelectMany(mb => mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Select(f => (name: mb.GetType().Name + "." + f.Name, ui: f.Name.EndsWith("UI"), v: f.GetValue(mb) as Object)))
-        .Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
-            : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is UnityEngine.UI.Text)
-            ? (c is TMPro.TMP_Text t ? t.text : ((UnityEngine.UI.Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
+            .Select(f => (mb.GetType().Name + "." + f.Name, f.GetValue(mb) as Object)));
+    // The texts an object shows on it and under it.
+    static IEnumerable<string> Texts(GameObject g) => g.GetComponentsInChildren<Component>()
+        .Select(c => c is TMPro.TMP_Text t ? t.text : c is Text u ? u.text : null).Where(t => !string.IsNullOrEmpty(t));
+
+    /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
+    /// "Object.field", the texts they show, as "Object.field: text", and the buttons and toggles shown, as "press NAME"
+    /// (a toggle with its state).</summary>
+    public static string[] Screen()
+    {
+        var fields = Fields().ToArray();
+        return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
+            : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is Text)
+            ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
+        // A button or toggle by its name for press: the first field holding it, else its own text or the first text under it.
+        .Concat(Controls().Select(s => (fields.FirstOrDefault(f => f.v == s).name ?? Texts(s.gameObject).FirstOrDefault()) is string n
+            ? "press " + n + (s is Toggle t ? t.isOn ? " (on)" : " (off)" : "") : null))
         .Where(x => x != null).Distinct().ToArray();
+    }
 }
