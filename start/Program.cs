@@ -42,6 +42,7 @@ public static class Program
             case "click": Host.Click(w.Length > 1 ? int.Parse(w[1]) : 0); Host.Frame(FrameTime); Host.Frame(FrameTime); break;
             case "call": Call(w[1], w.Skip(2).ToArray()); Host.Frame(FrameTime); break;
             case "press": Press(string.Join(" ", w.Skip(1))); Host.Frame(FrameTime); break;
+            case "drag": Drag(string.Join(" ", w.Skip(1).SkipLast(2)), float.Parse(w[^2]), float.Parse(w[^1])); Host.Frame(FrameTime); break;
             case "screen": foreach (string t in Screen()) Console.WriteLine(t); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
@@ -68,6 +69,22 @@ public static class Program
         if (s == null) Console.WriteLine("nothing to press: " + name);
         else EventSystem.current.Click(s.gameObject, s.transform.position);
     }
+    // drag NAME X Y: the pointer takes the shown UI object NAME (named as for press) where it stands, moves to the screen
+    // point X Y and lets go there: BeginDrag, Drag and EndDrag, a frame apart.
+    static void Drag(string name, float x, float y)
+    {
+        EventTrigger t = Shown(name, Draggables());
+        if (t == null) { Console.WriteLine("nothing to drag: " + name); return; }
+        var data = new PointerEventData(EventSystem.current) { position = t.transform.position, pressPosition = t.transform.position };
+        ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.beginDragHandler);
+        Host.Frame(FrameTime);
+        Host.SetMouse(x, y);
+        data.position = new Vector2(x, y);
+        ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.dragHandler);
+        Host.Frame(FrameTime);
+        ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.endDragHandler);
+    }
+    static IEnumerable<EventTrigger> Draggables() => Object.FindObjectsOfType<EventTrigger>().Where(t => t.triggers.Any(e => e.eventID == EventTriggerType.BeginDrag));
     static IEnumerable<Selectable> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => s is Button || s is Toggle);
 
     // The one of these shown components named NAME: the field NAME ("Type.field") of a live object, else the one whose
@@ -86,17 +103,18 @@ public static class Program
         .Select(c => c is TMPro.TMP_Text t ? t.text : c is Text u ? u.text : null).Where(t => !string.IsNullOrEmpty(t));
 
     /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
-    /// "Object.field", the texts they show, as "Object.field: text", and the buttons and toggles shown, as "press NAME"
-    /// (a toggle with its state).</summary>
+    /// "Object.field", the texts they show, as "Object.field: text", the buttons and toggles shown, as "press NAME"
+    /// (a toggle with its state), and the UI objects that can be dragged, as "drag NAME (X Y)".</summary>
     public static string[] Screen()
     {
         var fields = Fields().ToArray();
+        // What a user names a shown component by: the first field holding it, else its own text or the first text under it.
+        string Name(Component c) => fields.FirstOrDefault(f => f.v == c).name ?? Texts(c.gameObject).FirstOrDefault();
         return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
             : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is Text)
             ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
-        // A button or toggle by its name for press: the first field holding it, else its own text or the first text under it.
-        .Concat(Controls().Select(s => (fields.FirstOrDefault(f => f.v == s).name ?? Texts(s.gameObject).FirstOrDefault()) is string n
-            ? "press " + n + (s is Toggle t ? t.isOn ? " (on)" : " (off)" : "") : null))
-        .Where(x => x != null).Distinct().ToArray();
+            .Concat(Controls().Select(s => Name(s) is string n ? "press " + n + (s is Toggle t ? t.isOn ? " (on)" : " (off)" : "") : null))
+            .Concat(Draggables().Select(d => Name(d) is string n ? $"drag {n} ({d.transform.position.x:0} {d.transform.position.y:0})" : null))
+            .Where(x => x != null).Distinct().ToArray();
     }
 }

@@ -25,6 +25,7 @@ public static class Scene
             Canvas canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
             canvas.worldCamera = cam.GetComponent<Camera>();
             GameUI ui = Get<GameUI>();
+            Decrees(canvas.transform);
             ui.MainCanvas = canvas;
             ui.CellHighlighterPrefab = SelectorPrefab();
             ui.CellSelectorPrefab = SelectorPrefab();
@@ -89,6 +90,32 @@ public static class Scene
         }).ToArray();
     }
 
+    // The job-priority screen (DecreeUI, key J) on the canvas at the screen's middle: the list of the jobs worked and the list
+    // of those switched off side by side, each the content of a scroll view, a card a row under the one before; the windows
+    // grow to full size as they open.
+    static void Decrees(Transform canvas)
+    {
+        Get<GameUI>().scaleInCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        DecreeUI decrees = Get<DecreeUI>();
+        decrees.transform.SetParent(canvas, false);
+        decrees.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        RectTransform List(string name, float x)
+        {
+            var view = new GameObject(name);
+            view.transform.SetParent(decrees.transform, false);
+            view.transform.localPosition = new Vector3(x, 0, 0);
+            var viewport = new GameObject("Viewport");
+            viewport.transform.SetParent(view.transform, false);
+            var content = new GameObject("Content", typeof(VerticalLayoutGroup), typeof(ContentSizeFitter)).GetComponent<RectTransform>();
+            content.SetParent(viewport.transform, false);
+            content.sizeDelta = new Vector2(300, 980);
+            return content;
+        }
+        decrees.enabledList = List("Enabled", -250);
+        decrees.disabledList = List("Disabled", 250);
+        decrees.itemPrefab = Host.MakeAsset(new GameObject("DecreeItem", typeof(DragableDecreeItem), typeof(UnityEngine.EventSystems.EventTrigger))).GetComponent<DragableDecreeItem>();
+        decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
+    }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
     {

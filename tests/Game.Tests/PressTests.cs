@@ -1,0 +1,36 @@
+using System.Linq;
+using Xunit;
+using static Play;
+
+// Issue 20: the buttons and cards of the screens, pressed and dragged through the start's commands.
+public class PressTests
+{
+    // A card of the job-priority screen by its category, named as the screen shows it ("Builders 3/3").
+    static string Card(string category)
+    {
+        string line = Program.Screen().Single(s => s.StartsWith("drag " + category + " "));
+        return line.Substring(5, line.LastIndexOf(" (") - 5);
+    }
+
+    // The job-priority screen (key J): a card dragged to the top of the list of the jobs worked puts its jobs first; one
+    // dragged onto the list of those switched off makes its jobs unlawful.
+    [Fact]
+    public void DraggingJobCardsReordersThePrioritiesAndSwitchesAJobKindOff()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        Run("frames 30", "key Backspace", "frames 30", "key J", "frames 10");
+        int lm = keep.LandMass();
+        Player p = Player.inst;
+        Run($"drag {Card("Stockpiles")} 710 1025");
+        Assert.Equal(new[] { (int)JobCategory.Stockpiles, (int)JobCategory.Builders, (int)JobCategory.Farms }, p.GetJobPriorityOrder(lm).Take(3));
+        Job builder = JobSystem.inst.jobs.data[lm].data[(int)JobCategory.Builders][0];
+        Assert.True(p.IsJobLegalInTheNameOfTheKing(builder));
+
+        Run($"drag {Card("Builders")} 1210 1000", "frames 1");
+        Assert.Equal((int)JobCategory.Builders, p.GetJobPriorityOrder(lm).Last());
+        Assert.Equal(p.GetJobPriorityOrder(lm).Length - 1, p.GetJobEnabledFlags(lm).Count(on => on));
+        Assert.False(p.IsJobLegalInTheNameOfTheKing(builder));
+        Assert.StartsWith("drag Builders", Program.Screen().Single(s => s.EndsWith("(1210 1015)")));
+    }
+}
