@@ -146,6 +146,7 @@ public static class Scene
         ships.merchantShipPrefab = HoldShip(typeof(MerchantShip));
         ships.transportShipPrefab = HoldShip(typeof(Ship));
         ships.troopTransportShipPrefab = TroopShip(ShipBase.ShipType.TroopTransport).transform;
+        Get<EffectsMan>().PathMarker = Host.MakeAsset(new GameObject("PathMarker", typeof(CommandPathMarker))).GetComponent<CommandPathMarker>(); // the course a ship is sent on
         foreach (Building b in state.internalPrefabs)
             if (b.GetComponent<TransportShipLaunch>() is TransportShipLaunch launch)
                 launch.actualTransformShipPrefab = b.UniqueName == "transportship" ? ships.transportShipPrefab : ships.troopTransportShipPrefab;
