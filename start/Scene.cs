@@ -64,6 +64,7 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
+            MenuScreens(state.GetComponent<MainMenuMode>(), ui);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -87,6 +88,42 @@ public static class Scene
             auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
             return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
         }).ToArray();
+    }
+
+    // The screens without a static inst, on the panels the game shows (inactive until shown), and the one creative options panel.
+    static void MenuScreens(MainMenuMode menu, GameUI ui)
+    {
+        GameObject settings = menu.settingsUI = Panel(menu, "settingsUI", typeof(SettingsMenuUI), typeof(ResolutionManager));
+        settings.GetComponent<SettingsMenuUI>().ResolutionManager = settings.GetComponent<ResolutionManager>();
+        menu.topLevelUI = Panel(menu, "topLevelUI", typeof(ChangeLanguage)); // the title screen, with the language buttons
+        // The credits the menu loads from Resources: CrowdinCredits with its prefabs, its content built once by Rebuild as the editor did.
+        var credits = Resources.Load<GameObject>("CreditsUI-5_22_2018").AddComponent<CrowdinCredits>();
+        credits.layoutGroup = credits.gameObject.AddComponent<VerticalLayoutGroup>();
+        credits.contentSizeFitter = credits.gameObject.AddComponent<ContentSizeFitter>();
+        credits.creditsContainer = Children(credits.gameObject, 1)[0].transform;
+        credits.titlePrefab = Host.MakeAsset(new GameObject("Title", typeof(TMPro.TextMeshProUGUI), typeof(I2.Loc.Localize))).GetComponent<TMPro.TextMeshProUGUI>();
+        credits.layoutPrefab = Host.MakeAsset(new GameObject("Names"));
+        credits.creditPrefab = Host.MakeAsset(new GameObject("Name", typeof(TMPro.TextMeshProUGUI))).GetComponent<TMPro.TextMeshProUGUI>();
+        var font = new TMPro.TMP_FontAsset { name = "Font" }; // a font with every character of the basic plane
+        for (int c = 0; c < 0x10000; c++) font.characterDictionary[c] = new TMPro.TMP_Glyph();
+        credits.fontsToPickFrom = new[] { font };
+        credits.Rebuild();
+        GameObject names = menu.nameBannerUI = Panel(menu, "nameBannerUI", typeof(PickNameUI), typeof(CustomBannerUI));
+        PickNameUI pick = names.GetComponent<PickNameUI>();
+        pick.bannerTex = Enumerable.Range(0, 4).Select(i => new Sprite { texture = new Texture2D(1, 1) }).ToArray(); // the stock banners
+        Get<Player>().banners = pick.bannerTex.Select(b => (Texture)b.texture).ToArray();
+        names.GetComponent<CustomBannerUI>().pickNameUI = pick;
+        menu.mapEditUI = Panel(menu, "mapEditUI", typeof(MapEdit));
+        CreativeModeOptions creative = Get<CreativeModeOptions>();
+        ui.creativeModeOptions = creative.gameObject;
+        creative.optionRoot = Panel(creative, "optionRoot").transform; // closed: the Player's defaults stand until it is opened
+    }
+    static GameObject Panel(Component owner, string name, params Type[] screens)
+    {
+        var g = Host.MakeBlank(new GameObject(name, screens));
+        g.transform.SetParent(owner.transform, false);
+        g.SetActive(false);
+        return g;
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.

@@ -1,4 +1,6 @@
-// Stand-in for the engine's UnityEngine.Screen: a fixed 1920x1080 screen; the settings the game makes are held.
+// Stand-in for the engine's UnityEngine.Screen: a 1920x1080 screen offering a few common resolutions; the settings the game makes are held.
+using System.Linq;
+
 namespace UnityEngine
 {
     public static class Screen
@@ -10,7 +12,7 @@ namespace UnityEngine
         public static bool fullScreen = true;
         public static ScreenOrientation orientation = ScreenOrientation.Landscape;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
+        public static Resolution[] resolutions => new[] { (1280, 720), (1600, 900), (1920, 1080), (2560, 1440), (1680, 1050) }.Select(r => new Resolution { width = r.Item1, height = r.Item2, refreshRate = 60 }).ToArray();
         internal static void Reset() { width = 1920; height = 1080; fullScreen = true; }
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }

@@ -1,0 +1,83 @@
+using System.IO;
+using System.Linq;
+using Assets;
+using UnityEngine;
+using Xunit;
+
+// The main menu's settings, language and credits, and a new game's name and banner, map editor and creative options.
+public class MenuScreensTests
+{
+    [Fact]
+    public void SettingsSavedComeBackOnAFreshStartAndRevertRestoresThem()
+    {
+        Program.Start();
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "call SettingsMenuUI.MusicVolumeChanged 0.25", "call SettingsMenuUI.SaveChanges");
+        Program.Start();
+        Assert.Equal(0.25f, Settings.inst.MasterMusicVolume);
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "call SettingsMenuUI.MusicVolumeChanged 0.5", "call ResolutionManager.ResolutionSelected 0");
+        Assert.NotEqual(1920, Screen.width);
+        Play.Run("call SettingsMenuUI.RevertChanges");
+        Assert.Equal((0.25f, 1920), (Settings.inst.MasterMusicVolume, Screen.width));
+    }
+
+    [Fact]
+    public void ALanguageButtonChangesTheLocalizedTexts()
+    {
+        Program.Start();
+        Play.Run("call ChangeLanguage.GermanMode");
+        string german = I2.Loc.ScriptLocalization.Settings;
+        Play.Run("call ChangeLanguage.EnglishMode");
+        Assert.Equal(("Einstellungen", "Settings"), (german, I2.Loc.ScriptLocalization.Settings));
+    }
+
+    [Fact]
+    public void TheCreditsShowTheirTranslators()
+    {
+        Program.Start();
+        Play.Run("call MainMenuMode.OnClickedShowCredits");
+        GameObject credits = Object.FindObjectOfType<MainMenuMode>().creditsUI;
+        string[] texts = credits.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToArray();
+        Assert.True(credits.activeSelf);
+        Assert.Contains("German", texts);
+        Assert.Contains("Translator DE1", texts);
+    }
+
+    [Fact]
+    public void ANewGameGetsAPresetNameAndThePickedBanner()
+    {
+        Program.Start();
+        Play.Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
+            "call MainMenuMode.OnClickedStartMap", "call PickNameUI.OnPickBanner 2");
+        Assert.NotEqual("", TownNameUI.inst.townName);
+        Assert.Equal((2, false), (Player.inst.bannerIdx, Player.inst.usingCustomBanner));
+        Play.Run("call CustomBannerUI.OnValueSelected 1"); // the first banner in the banner folder: the reference one the game writes there
+        Assert.True(Player.inst.usingCustomBanner && Player.inst.customBannerTexture2D != null);
+    }
+
+    [Fact]
+    public void TheMapEditorsBrushesWorkAsSoonAsItsScreenOpens()
+    {
+        Program.Start();
+        Play.Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MapEdit.SetStone");
+        Cell c = World.inst.GetCellData(World.inst.GridWidth / 2, World.inst.GridHeight / 2);
+        Play.Point(c.Center);
+        Play.Run("click");
+        Assert.Equal(ResourceType.Stone, c.Type);
+    }
+
+    [Fact]
+    public void CreativeOptionsStartAtThePlayersDefaultsAndABrushActsOnce()
+    {
+        Program.Start();
+        Play.Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedStartMap",
+            "call MainMenuMode.OnClickedAcceptNameBanner", "frames 30");
+        Assert.True(Play.Place("Town", "keep") != null);
+        Play.Run("frames 30", "call CreativeModeOptions.SetBrushModeVillager");
+        int before = Player.inst.Workers.Count;
+        Play.Run("click", "frames 5");
+        Assert.Equal(before + 5, Player.inst.Workers.Count);
+        Assert.Single(Resources.FindObjectsOfTypeAll<CreativeModeOptions>());
+        Assert.True(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.VillagersEat));
+        Assert.False(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.BuildForFree));
+    }
+}
