@@ -71,13 +71,14 @@ public class MenuScreensTests
         Program.Start();
         Play.Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedStartMap",
             "call MainMenuMode.OnClickedAcceptNameBanner", "frames 30");
-        Assert.True(Play.Place("Town", "keep") != null);
-        Play.Run("frames 30", "call CreativeModeOptions.SetBrushModeVillager");
+        Assert.True(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.VillagersEat));
+        Assert.False(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.BuildForFree));
+        Assert.True(Play.Place("Town", "keep") != null); // the pointer stays on its land
+        Play.Run("call CreativeModeOptions.SetBrushModeVillager");
         int before = Player.inst.Workers.Count;
         Play.Run("click", "frames 5");
         Assert.Equal(before + 5, Player.inst.Workers.Count);
-        Assert.Single(Resources.FindObjectsOfTypeAll<CreativeModeOptions>());
-        Assert.True(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.VillagersEat));
-        Assert.False(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.BuildForFree));
+        // The panel GameUI shows and hides is the one that acts.
+        Assert.Same(Resources.FindObjectsOfTypeAll<CreativeModeOptions>().Single(), GameUI.inst.creativeModeOptions.GetComponent<CreativeModeOptions>());
     }
 }
