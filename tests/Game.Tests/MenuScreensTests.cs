@@ -11,22 +11,24 @@ public class MenuScreensTests
     public void SettingsSavedComeBackOnAFreshStartAndRevertRestoresThem()
     {
         Program.Start();
-        Play.Run("call MainMenuMode.OnClickedShowSettings", "call SettingsMenuUI.MusicVolumeChanged 0.25", "call SettingsMenuUI.SaveChanges");
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "call SettingsMenuUI.MusicVolumeChanged 0.25",
+            "call SettingsMenuUI.SaveChanges");
         Program.Start();
-        Assert.Equal(0.25f, Settings.inst.MasterMusicVolume);
-        Play.Run("call MainMenuMode.OnClickedShowSettings", "call SettingsMenuUI.MusicVolumeChanged 0.5", "call ResolutionManager.ResolutionSelected 0");
-        Assert.NotEqual(1920, Screen.width);
+        Assert.Equal((0.25f, false), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds));
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "call SettingsMenuUI.MusicVolumeChanged 0.5",
+            "call ResolutionManager.ResolutionSelected 0", "press ResolutionManager.FullscreenToggle");
+        Assert.Equal((true, 1680, false), (Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
         Play.Run("call SettingsMenuUI.RevertChanges");
-        Assert.Equal((0.25f, 1920), (Settings.inst.MasterMusicVolume, Screen.width));
+        Assert.Equal((0.25f, false, 1920, true), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
     }
 
     [Fact]
     public void ALanguageButtonChangesTheLocalizedTexts()
     {
         Program.Start();
-        Play.Run("call ChangeLanguage.GermanMode");
+        Play.Run("press ChangeLanguage.languageButton", "press ChangeLanguage.germanButton");
         string german = I2.Loc.ScriptLocalization.Settings;
-        Play.Run("call ChangeLanguage.EnglishMode");
+        Play.Run("press ChangeLanguage.languageButton", "press ChangeLanguage.englishButton");
         Assert.Equal(("Einstellungen", "Settings"), (german, I2.Loc.ScriptLocalization.Settings));
     }
 
@@ -73,6 +75,8 @@ public class MenuScreensTests
             "call MainMenuMode.OnClickedAcceptNameBanner", "frames 30");
         Assert.True(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.VillagersEat));
         Assert.False(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.BuildForFree));
+        Play.Run("call CreativeModeOptions.OnToggleOptions", "press Build for free", "call CreativeModeOptions.OnToggleOptions");
+        Assert.True(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.BuildForFree));
         Assert.True(Play.Place("Town", "keep") != null); // the pointer stays on its land
         Play.Run("call CreativeModeOptions.SetBrushModeVillager");
         int before = Player.inst.Workers.Count;
