@@ -94,8 +94,7 @@ public static class Scene
     // The screens without a static inst, on the panels the game shows (inactive until shown), and the one creative options panel.
     static void MenuScreens(MainMenuMode menu, GameUI ui)
     {
-        GameObject settings = menu.settingsUI = Panel(menu, "settingsUI", typeof(SettingsMenuUI), typeof(ResolutionManager));
-        settings.GetComponent<SettingsMenuUI>().ResolutionManager = settings.GetComponent<ResolutionManager>();
+        menu.settingsUI = Panel(menu, "settingsUI", typeof(SettingsMenuUI), typeof(ResolutionManager)); // its ResolutionManager: the scene's one
         menu.topLevelUI = Panel(menu, "topLevelUI", typeof(ChangeLanguage)); // the title screen, with the language buttons
         // The credits the menu loads from Resources: CrowdinCredits with its prefabs, its content built once by Rebuild as the editor did.
         var credits = Resources.Load<GameObject>("CreditsUI-5_22_2018").AddComponent<CrowdinCredits>();
@@ -109,11 +108,9 @@ public static class Scene
         for (int c = 0; c < 0x10000; c++) font.characterDictionary[c] = new TMPro.TMP_Glyph();
         credits.fontsToPickFrom = new[] { font };
         credits.Rebuild();
-        GameObject names = menu.nameBannerUI = Panel(menu, "nameBannerUI", typeof(PickNameUI), typeof(CustomBannerUI));
-        PickNameUI pick = names.GetComponent<PickNameUI>();
+        PickNameUI pick = (menu.nameBannerUI = Panel(menu, "nameBannerUI", typeof(PickNameUI), typeof(CustomBannerUI))).GetComponent<PickNameUI>();
         pick.bannerTex = Enumerable.Range(0, 4).Select(i => new Sprite { texture = new Texture2D(1, 1) }).ToArray(); // the stock banners
         Get<Player>().banners = pick.bannerTex.Select(b => (Texture)b.texture).ToArray();
-        names.GetComponent<CustomBannerUI>().pickNameUI = pick;
         menu.mapEditUI = Panel(menu, "mapEditUI", typeof(MapEdit));
         CreativeModeOptions creative = Get<CreativeModeOptions>();
         ui.creativeModeOptions = creative.gameObject;
@@ -126,7 +123,6 @@ public static class Scene
         g.SetActive(false);
         return g;
     }
-
 
     // The job-priority screen (DecreeUI, key J) on the canvas at the screen's middle: the list of the jobs worked and the list
     // of those switched off side by side, each the content of a scroll view, a card a row under the one before; the windows
