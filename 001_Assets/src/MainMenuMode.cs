@@ -258,6 +258,7 @@ public class MainMenuMode : GameMode
         World.inst.GenerateLandMassIds(true);
         World.inst.FindValidStartLandmasses();
         World.inst.SetupInitialPathCosts();
+        World.inst.StartTimelapse();
         Player.inst.Reset();
 
         AIBrainsContainer.inst.BeginBaseBuilding();

@@ -75,6 +75,8 @@ public class World : MonoBehaviour
     public int ScreenshotWidth = 400;
     public int ScreenshotHeight = 300;
     public List<Texture2D> screenshotTextures = new List<Texture2D>();
+    /// <summary>A shot of the town for the timelapse every 30 s of game time.</summary>
+    Timer timelapseTimer = new Timer(30f);
 
     public ThreadedPathing threadedPather = new ThreadedPathing();
     /// <summary>Pathfinder for one-off searches on the main thread.</summary>
@@ -116,6 +118,8 @@ public class World : MonoBehaviour
         rebakeCells.Clear();
         threadedPather.WaitForThread();
         ThoughtBubble.TickThoughts(dt);
+        if (GameState.inst.CurrMode == GameState.inst.playingMode && timelapseTimer.Update(dt))
+            AddTimelapseShot();
     }
 
     void OnDestroy()
@@ -1236,6 +1240,34 @@ public class World : MonoBehaviour
         return shot;
     }
 
+    /// <summary>Starts the town's timelapse afresh, as a game starts or loads: a new GIF, no shots yet.</summary>
+    public void StartTimelapse()
+    {
+        screenshotTextures.Clear();
+        timelapseTimer.Reset();
+        gifMakerTimelapse.Create();
+    }
+
+    /// <summary>A shot of the town for the share screen, and as a frame of the GIF (packed RGB, rows from the top).</summary>
+    void AddTimelapseShot()
+    {
+        Texture2D shot = CaptureCameraShot(ScreenshotWidth, ScreenshotHeight);
+        screenshotTextures.Add(shot);
+        ImageData data = new ImageData { width = shot.width, height = shot.height, pixelData = new byte[3 * shot.width * shot.height] };
+        int index = 0;
+        for (int y = data.height - 1; y >= 0; y--)
+        {
+            for (int x = 0; x < data.width; x++)
+            {
+                Color pixel = shot.GetPixel(x, y);
+                data.pixelData[index++] = (byte)(pixel.r * 255);
+                data.pixelData[index++] = (byte)(pixel.g * 255);
+                data.pixelData[index++] = (byte)(pixel.b * 255);
+            }
+        }
+        gifMakerTimelapse.AddFrame(data);
+    }
+
     /// <summary>On the next frame, writes the picture of the map as a PNG to path (the save's cover) and then calls onComplete.</summary>
     public void TakeScreenshot(string path, UnityAction onComplete)
     {
@@ -1325,6 +1357,7 @@ public class World : MonoBehaviour
                 w.AddWitchHut(h.x, h.z);
                 h.Unpack(w.witchHuts[w.witchHuts.Count - 1]);
             }
+            w.StartTimelapse();
         }
     }
 
