@@ -64,6 +64,7 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
+            VRRig();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -87,6 +88,27 @@ public static class Scene
             auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
             return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
         }).ToArray();
+    }
+
+    // VRTK's SDK manager with its one setup, SteamSDK, loaded when the game enters VR: the play area (its scale the
+    // player's eye size) holding the headset and the two controllers with their helpers.
+    static void VRRig()
+    {
+        var sdk = new GameObject("[VRTK_SDKManager]").AddComponent<VRTK.VRTK_SDKManager>();
+        var setup = new GameObject("SteamSDK").AddComponent<VRTK.VRTK_SDKSetup>();
+        setup.transform.SetParent(sdk.transform, false);
+        setup.gameObject.SetActive(false);
+        setup.actualBoundaries = new GameObject("[CameraRig]", typeof(VREyeSize));
+        setup.actualBoundaries.transform.SetParent(setup.transform, false);
+        GameObject[] parts = Children(setup.actualBoundaries, 3);
+        (setup.actualHeadset, setup.actualLeftController, setup.actualRightController) = (parts[0], parts[1], parts[2]);
+        (parts[0].name, parts[1].name, parts[2].name) = ("Headset", "LeftController", "RightController");
+        // The controllers' helpers; the right one points from where it is held, off until VR turns it on.
+        setup.actualLeftController.AddComponent<LeftVRControllerHelper>();
+        setup.actualRightController.AddComponent<RightVRContollerHelper>();
+        setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>().customOrigin = setup.actualRightController.transform;
+        setup.actualRightController.AddComponent<VRController>().enabled = false;
+        sdk.setups = new[] { setup };
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.

@@ -1,4 +1,7 @@
-// Stand-in for VRTK's SDK manager, setup and bridge: no headset, so no setup ever loads.
+// Stand-in for VRTK's SDK manager, setup and bridge, with a headset present (the stand-in headset: it shows nothing
+// and stays where the game puts it). As VRTK does, a setup loads once its device has started, the next frame: it
+// becomes active and the loaded one, and LoadedSetupChanged is raised.
+using System.Collections;
 using UnityEngine;
 
 namespace VRTK
@@ -16,8 +19,21 @@ namespace VRTK
 
         void Awake() { instance = this; }
 
-        // No device answers, so nothing loads and LoadedSetupChanged is never raised.
-        public bool TryLoadSDKSetup(int startIndex, bool tryToReinitialize, params VRTK_SDKSetup[] sdkSetups) { return false; }
+        // The headset answers for the first setup from startIndex; false when there is none.
+        public bool TryLoadSDKSetup(int startIndex, bool tryToReinitialize, params VRTK_SDKSetup[] sdkSetups)
+        {
+            if (startIndex < 0 || startIndex >= sdkSetups.Length) return false;
+            StartCoroutine(Load(sdkSetups[startIndex]));
+            return true;
+        }
+
+        IEnumerator Load(VRTK_SDKSetup setup)
+        {
+            yield return null;
+            setup.gameObject.SetActive(true);
+            loadedSetup = setup;
+            LoadedSetupChanged?.Invoke(this, new LoadedSetupChangeEventArgs { currentSetup = setup });
+        }
     }
 
     public class VRTK_SDKSetup : MonoBehaviour
@@ -27,7 +43,7 @@ namespace VRTK
 
     public static class VRTK_SDK_Bridge
     {
-        // No headset to fade.
+        // The stand-in headset shows nothing, so there is nothing to fade.
         public static void HeadsetFade(Color color, float duration, bool force = false) { }
     }
 }
