@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// A farm: while summer lasts its farmers work it and the crop grows (the building's yield, by
 /// soil fertility, a staffed windmill nearby and master farmers). When summer ends the crop goes
-/// on the field's pile and the farmers carry it to storage.
+/// on the field's pile and the farmers carry it to storage; what is left at the next season's turn rots.
 /// </summary>
 public class Field : Tickable, IResourceProvider
 {
@@ -46,6 +46,7 @@ public class Field : Tickable, IResourceProvider
     protected float growth;
     float bonus = 1f;
     bool wasSummer;
+    Weather.Season season;
     List<Windmill> mills = new List<Windmill>();
 
     void Awake()
@@ -63,6 +64,7 @@ public class Field : Tickable, IResourceProvider
     {
         RefreshBonuses();
         wasSummer = Weather.inst.season == Weather.Season.Summer;
+        season = Weather.inst.season;
     }
 
     void OnFinishedLoad()
@@ -124,6 +126,9 @@ public class Field : Tickable, IResourceProvider
             return;
         bool summer = Weather.inst.season == Weather.Season.Summer;
         b.PauseYield = !summer || !CanGrow();
+        if (Weather.inst.season != season)
+            Rot();
+        season = Weather.inst.season;
         if (summer && !wasSummer)
             RefreshBonuses();
         else if (!summer && wasSummer)
@@ -148,6 +153,14 @@ public class Field : Tickable, IResourceProvider
         for (int i = 0; i < b.jobs.Count; i++)
             if (b.jobs[i] is HarvesterJob)
                 (b.jobs[i] as HarvesterJob).Harvest();
+    }
+
+    /// <summary>At the season's turn the crop nobody has claimed rots in the field.</summary>
+    void Rot()
+    {
+        int rot = cropStack.AvailableAmount().Get(FreeResourceType.Wheat);
+        cropStack.Remove(rot);
+        Player.inst.GetCurrConsumption(LandMass()).foodRot += rot;
     }
 
     void OnDemolished()

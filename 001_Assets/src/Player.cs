@@ -228,6 +228,7 @@ public class Player : MonoBehaviour
         CurrYear++;
         if (IsCreativeModeOptionOn(CreativeOptions.VillagersLeaveIfUnhappy))
             UnhappyLeave();
+        NewPeopleArrive();
         KingdomLog.TryLog("year", string.Format(ScriptLocalization.LogGameUIYear, CurrYear), KingdomLog.LogStatus.Neutral, 0f, null, true);
         for (int i = 0; i < currProduction.Length; i++)
         {
@@ -568,6 +569,7 @@ public class Player : MonoBehaviour
     void UpdateVillagers(float dt)
     {
         bool eat = IsCreativeModeOptionOn(CreativeOptions.VillagersEat);
+        int oldAge = 0;
         for (int i = Workers.Count - 1; i >= 0; i--)
         {
             Villager v = Workers.data[i];
@@ -591,8 +593,13 @@ public class Player : MonoBehaviour
                 continue;
             }
             if (v.life <= 0f)
+            {
+                if (IsOnPlayerLandMass(v.landMass)) oldAge++;
                 Die(v, null);
+            }
         }
+        if (oldAge > 0)
+            KingdomLog.TryLog("oldagedeath", LocalizationManager.GetTranslation(oldAge == 1 ? ScriptTerms.LogPlayerOldAgeDeath : ScriptTerms.LogPlayerOldAgeDeathMultiple), KingdomLog.LogStatus.Neutral, 20f);
     }
 
     bool TryEat(Villager v)
@@ -891,6 +898,30 @@ public class Player : MonoBehaviour
                     DestroyPerson(Workers.data[i]);
                     leave--;
                 }
+        }
+    }
+
+    /// <summary>
+    /// At the year's turn visitors come to each of the player's landmasses: none while it is too
+    /// unhappy, else as many stay as its happiness draws, while free homes last.
+    /// </summary>
+    void NewPeopleArrive()
+    {
+        ArrayExt<int> owned = PlayerLandmassOwner.ownedLandMasses;
+        for (int o = 0; o < owned.Count; o++)
+        {
+            int lm = owned.data[o], h = HappinessOf(x => x == lm), visitors = 5 + TotalWorkersForLandMass(lm) / 5, count = 0;
+            int stay = Mathf.CeilToInt(visitors * (h > 0 ? h : 100) / 100f);
+            bool any = false;
+            string term = ScriptTerms.LogPlayerPersonAddTooUnhappy;
+            if (h <= 0 || h >= UnhappyBelow)
+            {
+                TrySettlePeople(lm, stay, ref count, ref any);
+                term = !any ? ScriptTerms.LogPlayerPersonAddNeedMoreHomes : count < stay ? ScriptTerms.LogPlayerPersonAddFoundHomes
+                    : stay < visitors / 2 ? ScriptTerms.LogPlayerPersonAddLow : stay < visitors ? ScriptTerms.LogPlayerPersonAddVisitedSomeStayed
+                    : ScriptTerms.LogPlayerPersonAddLifeIsGood;
+            }
+            KingdomLog.TryLog("personadd", LocalizationManager.GetTranslation(term), any ? KingdomLog.LogStatus.Neutral : KingdomLog.LogStatus.Warning, 0f);
         }
     }
 
