@@ -504,7 +504,11 @@ public class Player : MonoBehaviour
     {
         Assets.FreeResource prefab = FreeResourceManager.inst.GetPrefabFor(FreeResourceType.DeadVillager);
         if (prefab)
-            prefab.CreateResource(v.pos, v.landMass).GetComponent<DeadVillager>().CopyDataFromPerson(v);
+        {
+            Assets.FreeResource body = prefab.CreateResource(v.pos, v.landMass);
+            body.Holder = null; // lying loose, for the cemetery keeper's workers to find
+            body.GetComponent<DeadVillager>().CopyDataFromPerson(v);
+        }
         if (logTerm != null && IsOnPlayerLandMass(v.landMass))
             KingdomLog.TryLog(logTerm, string.Format(LocalizationManager.GetTranslation(logTerm), v.name), KingdomLog.LogStatus.Warning, 20f, v.pos);
         DestroyPerson(v);

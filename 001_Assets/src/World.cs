@@ -358,6 +358,7 @@ public class World : MonoBehaviour
             villagersPerLandMass = new ArrayExt<Villager>[num];
             for (int i = 0; i < num; i++)
                 villagersPerLandMass[i] = new ArrayExt<Villager>(32);
+            Cemetery.ResetCemeteries();
         }
         if (reset)
             LandMassOwnerLookup.Clear();

@@ -20,13 +20,35 @@ public class PopulationTests
     // The kingdom log's rows.
     static string Log() => string.Join("\n", KingdomLog.inst.Content.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text));
 
-    [Fact]
-    public void PeopleComeAtTheYearsTurnWhileHomesAreFree()
+    // A new game with its keep built and the camera brought home to it (its landmass in focus).
+    static Building Keep()
     {
         NewGame();
         Building keep = Place("Town", "keep");
         RunUntil(keep.IsBuilt);
         Run("key Backspace", "frames 30");
+        return keep;
+    }
+
+    [Fact]
+    public void TheCemeteryKeeperBuriesTheDead()
+    {
+        Keep k = Keep().GetComponent<Keep>();
+        k.woodStack.Add(20); // the stock for a keeper and a cemetery
+        k.stoneStack.Add(20);
+        Building keeper = Place("Town", "cemeterykeeper"), cemetery = Place("Town", "cemetery");
+        RunUntil(() => keeper.IsBuilt() && cemetery.IsBuilt());
+        Cemetery graves = cemetery.GetComponent<Cemetery>();
+        int open = graves.OpenGraves();
+        Player.inst.Homeless[0].BecomeSick(1); // dead of the plague within a minute
+        RunUntil(() => graves.OpenGraves() < open);
+        Assert.Equal(open - 1, graves.OpenGraves());
+    }
+
+    [Fact]
+    public void PeopleComeAtTheYearsTurnWhileHomesAreFree()
+    {
+        Keep();
         Building house = Place("Town", "smallhouse");
         RunUntil(house.IsBuilt);
         Run("frames 30");
