@@ -67,4 +67,37 @@ public class PopulationTests
         Assert.Equal(home.MaxResidents, p.TotalWorkers());
         Assert.Contains("People want to come, but there are not enough homes.", Log());
     }
+
+    // A crop put on a rival's field late in the fall, where its farmers cannot carry it all off before winter.
+    [Fact]
+    public void CropLeftInAFieldRotsAndTheRivalWhoseFoodRottedOrdersAGranary()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
+            "call MainMenuMode.OnClickedRegenSeed 1234");
+        RivalKingdomSettingsUI.inst.addRivalButton.onClick.Invoke();
+        Run("call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        AIKingdom ai = Assert.Single(AIBrainsContainer.inst.AIs);
+        Assert.NotNull(Place("Town", "keep")); // the player's keep: the years turn
+        int lm = ai.Layout.LandMass;
+        // The rival sets out a farm as its food intention does.
+        ai.enoughFoodIntention.AddSubIntention<Intention_BuildBuilding>("build new farm").Init("farm", AIBuildingBlockType.Food, ai.Layout.KingdomStart);
+        Building Farm() => Player.inst.Buildings.FirstOrDefault(b => b.UniqueName == "farm" && b.IsBuilt());
+        Run("call Assets.TimeManager.SetPlay3");
+        RunUntil(() => Farm() != null);
+        Building farm = Farm();
+        Assert.Equal(lm, farm.LandMass());
+        Weather.inst.SetSeason(Weather.Season.Fall);
+        Run("frames 1");
+        Field field = farm.GetComponent<Field>();
+        field.cropStack.Add(40);
+        Weather.inst.SeasonTime = Weather.inst.FallTime - 0.1f;
+        Run("frames 5");
+        float rot = Player.inst.GetCurrConsumption(lm).foodRot;
+        Assert.InRange(rot, 1, 40);
+        Assert.Equal(0, field.cropStack.AvailableAmount().Get(FreeResourceType.Wheat));
+        YearTurns();
+        Assert.Equal(rot, Player.inst.GetLastConsumption(lm).foodRot);
+        Assert.Contains(ai.enoughFoodIntention.subIntentions, i => i.name == "build new granary" && !i.Done);
+    }
 }
