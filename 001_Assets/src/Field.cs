@@ -155,12 +155,14 @@ public class Field : Tickable, IResourceProvider
                 (b.jobs[i] as HarvesterJob).Harvest();
     }
 
-    /// <summary>At the season's turn the crop nobody has claimed rots in the field.</summary>
+    /// <summary>At the season's turn the crop nobody has claimed rots in the field; the player's food advisor tells of it.</summary>
     void Rot()
     {
         int rot = cropStack.AvailableAmount().Get(FreeResourceType.Wheat);
         cropStack.Remove(rot);
         Player.inst.GetCurrConsumption(LandMass()).foodRot += rot;
+        if (rot > 0 && Player.inst.keep && Player.inst.PlayerLandmassOwner.OwnsLandMass(LandMass()))
+            Player.inst.keep.SetAdvisorMessage("croprot");
     }
 
     void OnDemolished()

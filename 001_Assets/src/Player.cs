@@ -228,8 +228,8 @@ public class Player : MonoBehaviour
         CurrYear++;
         if (IsCreativeModeOptionOn(CreativeOptions.VillagersLeaveIfUnhappy))
             UnhappyLeave();
-        NewPeopleArrive();
         KingdomLog.TryLog("year", string.Format(ScriptLocalization.LogGameUIYear, CurrYear), KingdomLog.LogStatus.Neutral, 0f, null, true);
+        NewPeopleArrive();
         for (int i = 0; i < currProduction.Length; i++)
         {
             lastProduction[i] = currProduction[i];
