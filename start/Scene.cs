@@ -25,6 +25,7 @@ public static class Scene
             Canvas canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
             canvas.worldCamera = cam.GetComponent<Camera>();
             GameUI ui = Get<GameUI>();
+            Decrees(canvas.transform);
             ui.MainCanvas = canvas;
             ui.CellHighlighterPrefab = SelectorPrefab();
             ui.CellSelectorPrefab = SelectorPrefab();
@@ -64,6 +65,7 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
+            MenuScreens(state.GetComponent<MainMenuMode>(), ui);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -89,6 +91,65 @@ public static class Scene
         }).ToArray();
     }
 
+    // The screens without a static inst, on the panels the game shows (inactive until shown), and the one creative options panel.
+    static void MenuScreens(MainMenuMode menu, GameUI ui)
+    {
+        menu.settingsUI = Panel(menu, "settingsUI", typeof(SettingsMenuUI), typeof(ResolutionManager)); // its ResolutionManager: the scene's one
+        menu.topLevelUI = Panel(menu, "topLevelUI", typeof(ChangeLanguage)); // the title screen, with the language buttons
+        // The credits the menu loads from Resources: CrowdinCredits with its prefabs, its content built once by Rebuild as the editor did.
+        var credits = Resources.Load<GameObject>("CreditsUI-5_22_2018").AddComponent<CrowdinCredits>();
+        credits.layoutGroup = credits.gameObject.AddComponent<VerticalLayoutGroup>();
+        credits.contentSizeFitter = credits.gameObject.AddComponent<ContentSizeFitter>();
+        credits.creditsContainer = Children(credits.gameObject, 1)[0].transform;
+        credits.titlePrefab = Host.MakeAsset(new GameObject("Title", typeof(TMPro.TextMeshProUGUI), typeof(I2.Loc.Localize))).GetComponent<TMPro.TextMeshProUGUI>();
+        credits.layoutPrefab = Host.MakeAsset(new GameObject("Names"));
+        credits.creditPrefab = Host.MakeAsset(new GameObject("Name", typeof(TMPro.TextMeshProUGUI))).GetComponent<TMPro.TextMeshProUGUI>();
+        var font = new TMPro.TMP_FontAsset { name = "Font" }; // a font with every character of the basic plane
+        for (int c = 0; c < 0x10000; c++) font.characterDictionary[c] = new TMPro.TMP_Glyph();
+        credits.fontsToPickFrom = new[] { font };
+        credits.Rebuild();
+        PickNameUI pick = (menu.nameBannerUI = Panel(menu, "nameBannerUI", typeof(PickNameUI), typeof(CustomBannerUI))).GetComponent<PickNameUI>();
+        pick.bannerTex = Enumerable.Range(0, 4).Select(i => new Sprite { texture = new Texture2D(1, 1) }).ToArray(); // the stock banners
+        Get<Player>().banners = pick.bannerTex.Select(b => (Texture)b.texture).ToArray();
+        menu.mapEditUI = Panel(menu, "mapEditUI", typeof(MapEdit));
+        CreativeModeOptions creative = Get<CreativeModeOptions>();
+        ui.creativeModeOptions = creative.gameObject;
+        creative.optionRoot = Panel(creative, "optionRoot").transform; // closed: the Player's defaults stand until it is opened
+    }
+    static GameObject Panel(Component owner, string name, params Type[] screens)
+    {
+        var g = Host.MakeBlank(new GameObject(name, screens));
+        g.transform.SetParent(owner.transform, false);
+        g.SetActive(false);
+        return g;
+    }
+
+    // The job-priority screen (DecreeUI, key J) on the canvas at the screen's middle: the list of the jobs worked and the list
+    // of those switched off side by side, each the content of a scroll view, a card a row under the one before; the windows
+    // grow to full size as they open.
+    static void Decrees(Transform canvas)
+    {
+        Get<GameUI>().scaleInCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        DecreeUI decrees = Get<DecreeUI>();
+        decrees.transform.SetParent(canvas, false);
+        decrees.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        RectTransform List(string name, float x)
+        {
+            var view = new GameObject(name);
+            view.transform.SetParent(decrees.transform, false);
+            view.transform.localPosition = new Vector3(x, 0, 0);
+            var viewport = new GameObject("Viewport");
+            viewport.transform.SetParent(view.transform, false);
+            var content = new GameObject("Content", typeof(VerticalLayoutGroup), typeof(ContentSizeFitter)).GetComponent<RectTransform>();
+            content.SetParent(viewport.transform, false);
+            content.sizeDelta = new Vector2(300, 980);
+            return content;
+        }
+        decrees.enabledList = List("Enabled", -250);
+        decrees.disabledList = List("Disabled", 250);
+        decrees.itemPrefab = Host.MakeAsset(new GameObject("DecreeItem", typeof(DragableDecreeItem), typeof(UnityEngine.EventSystems.EventTrigger))).GetComponent<DragableDecreeItem>();
+        decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
+    }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
     {
