@@ -9,7 +9,8 @@ using UnityEngine;
 /// <summary>
 /// A farm: while summer lasts its farmers work it and the crop grows (the building's yield, by
 /// soil fertility, a staffed windmill nearby and master farmers). When summer ends the crop goes
-/// on the field's pile and the farmers carry it to storage; what is left at the next season's turn rots.
+/// on the field's pile and the farmers carry it to storage; what lies there at the next season's
+/// turn rots.
 /// </summary>
 public class Field : Tickable, IResourceProvider
 {
