@@ -64,6 +64,7 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
+            Inspecting(canvas);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -87,6 +88,31 @@ public static class Scene
             auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
             return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
         }).ToArray();
+    }
+
+    // The main menu's two confirmation dialogs, hidden; the panels a click on a building or a villager opens; the villager
+    // prefab with the collider that click hits: the sphere GameUI.WillSelectPerson tests, one radius above the feet. Its
+    // model stands in blank, not the villager itself, so that the click finds on it a villager only.
+    static void Inspecting(Canvas canvas)
+    {
+        MainMenuMode menu = Get<MainMenuMode>();
+        menu.confirm = Dialog(menu, "Confirm");
+        menu.QuitConfirmation = Dialog(menu, "QuitConfirmation");
+        foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
+        var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
+        Host.MakeBlank(Children(villager, 1)[0]);
+        SphereCollider hit = villager.GetComponent<SphereCollider>();
+        hit.radius = 0.166f;
+        hit.center = new Vector3(0f, hit.radius, 0f);
+        Get<World>().personModel = villager.GetComponent<Villager>();
+    }
+
+    static Assets.Code.UI.Confirmation Dialog(Component owner, string name)
+    {
+        var g = Host.MakeBlank(new GameObject(name, typeof(Assets.Code.UI.Confirmation)));
+        g.transform.SetParent(owner.transform, false);
+        g.SetActive(false);
+        return g.GetComponent<Assets.Code.UI.Confirmation>();
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
