@@ -15,11 +15,11 @@ public class WiringTests
         MainMenuMode menu = GameState.inst.mainMenuMode;
         menu.mapEditUI.GetComponent<MapEdit>(); // the editor on its panel
         Run("call MapEdit.ClearMap", "call MainMenuMode.OnClickedStartMap");
-        menu.confirm.noButton.onClick.Invoke();
+        Assert.Contains("press Confirmation.noButton", Program.Screen());
+        Run("press Confirmation.noButton");
         Assert.Contains("MainMenuMode.newMapUI", Program.Screen());
         Assert.DoesNotContain("MainMenuMode.nameBannerUI", Program.Screen());
-        Run("call MainMenuMode.OnClickedStartMap");
-        menu.confirm.yesButton.onClick.Invoke();
+        Run("call MainMenuMode.OnClickedStartMap", "press Confirmation.yesButton");
         Assert.Contains("MainMenuMode.nameBannerUI", Program.Screen());
     }
 
