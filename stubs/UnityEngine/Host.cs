@@ -77,8 +77,8 @@ namespace UnityEngine
         /// <summary>Fills the null public or [SerializeField] engine-object fields (not [HideInInspector]) of the game's components, in the scene
         /// and in assets: a game's component type gets the scene's one live component of that type, else a shared placeholder asset
         /// (a GameObject holding that component, itself wired); an engine component, GameObject or Transform field a blank part of
-        /// its own under its owner (one named as a prefab: a blank asset); another asset type a new blank one. As the engine's loading leaves them, null strings become "", null lists and arrays
-        /// empty, null [Serializable] objects new.</summary>
+        /// its own under its owner (one named as a prefab: a blank asset); another asset type a new blank one. As the engine's
+        /// loading leaves them, null strings become "", null lists and arrays empty, null [Serializable] objects new.</summary>
         public static void WireInspectorFields()
         {
             var made = new Dictionary<Type, Object>();
@@ -121,7 +121,8 @@ namespace UnityEngine
         internal static object New(Type t) => t.IsAbstract || !t.IsSerializable && !typeof(IList).IsAssignableFrom(t) ? null
             : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
             ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-        // A game's component type: a scene component's field gets a placeholder of its own (made is null); an asset's fields share one a type.
+        // A game's component type with no one live object: a scene component's field gets a placeholder of its own (made is
+        // null); an asset's fields share one a type.
         static Object Placeholder(Type t, string name, Dictionary<Type, Object> made, Queue<Component> todo, Component owner)
         {
             // A GameObject, Transform or engine component field that names no prefab holds a part of its owner (a panel, a
