@@ -67,6 +67,7 @@ public static class Scene
             new GameObject("Add").transform.SetParent(layout, false);
             MenuScreens(state.GetComponent<MainMenuMode>(), ui);
             VRRig();
+            Inspecting(canvas);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -146,6 +147,23 @@ public static class Scene
         sdk.setups = new[] { setup };
     }
 
+    // The main menu's two confirmation dialogs, hidden; the panels a click on a building or a villager opens; the villager
+    // prefab with the collider that click hits: the sphere GameUI.WillSelectPerson tests, one radius above the feet. Its
+    // model stands in blank, not the villager itself, so that the click finds on it a villager only.
+    static void Inspecting(Canvas canvas)
+    {
+        MainMenuMode menu = Get<MainMenuMode>();
+        menu.confirm = Panel(menu, "Confirm", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        menu.QuitConfirmation = Panel(menu, "QuitConfirmation", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
+        var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
+        Host.MakeBlank(Children(villager, 1)[0]);
+        SphereCollider hit = villager.GetComponent<SphereCollider>();
+        hit.radius = 0.166f;
+        hit.center = new Vector3(0f, hit.radius, 0f);
+        Get<World>().personModel = villager.GetComponent<Villager>();
+    }
+
     // The job-priority screen (DecreeUI, key J) on the canvas at the screen's middle: the list of the jobs worked and the list
     // of those switched off side by side, each the content of a scroll view, a card a row under the one before; the windows
     // grow to full size as they open.
@@ -172,6 +190,7 @@ public static class Scene
         decrees.itemPrefab = Host.MakeAsset(new GameObject("DecreeItem", typeof(DragableDecreeItem), typeof(UnityEngine.EventSystems.EventTrigger))).GetComponent<DragableDecreeItem>();
         decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
     }
+
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
     {
