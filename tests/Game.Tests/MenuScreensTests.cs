@@ -71,7 +71,8 @@ public class MenuScreensTests
     public void CreativeOptionsStartAtThePlayersDefaultsAndABrushActsOnce()
     {
         Program.Start();
-        Play.Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedStartMap",
+        Play.Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
+            "call MainMenuMode.OnClickedStartMap",
             "call MainMenuMode.OnClickedAcceptNameBanner", "frames 30");
         Assert.True(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.VillagersEat));
         Assert.False(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.BuildForFree));
