@@ -226,8 +226,7 @@ public static class Scene
             if (b.GetComponent<TransportShipLaunch>() is TransportShipLaunch launch)
                 launch.actualTransformShipPrefab = b.UniqueName == "transportship" ? ships.transportShipPrefab : ships.troopTransportShipPrefab;
     }
-    // The merchant's window, on the canvas: its tabs are the transaction panel's (where its buttons are looked up), and a row a kind of
-    // goods is a prefab with its own order field and texts.
+    // The merchant's window, on the canvas; its tabs are the transaction panel's, where its buttons are looked up.
     static void MerchantWindow(GameUI ui)
     {
         MerchantUI merchant = ui.merchantUI = new GameObject("MerchantUI", typeof(MerchantUI)).GetComponent<MerchantUI>();
@@ -238,14 +237,6 @@ public static class Scene
         (merchant.buyTab = tabs[0]).name = "buyTab";
         (merchant.sellTab = tabs[1]).name = "sellTab";
         (merchant.specialTab = tabs[2]).name = "specialTab";
-        var row = Host.MakeBlank(Host.MakeAsset(new GameObject("ResourceLineItem", typeof(ResourceLineItemUI)))).GetComponent<ResourceLineItemUI>();
-        GameObject[] parts = Children(row.gameObject, 5);
-        row.orderAmt = parts[0].AddComponent<TMPro.TMP_InputField>();
-        row.resourceImage = parts[1].AddComponent<Image>();
-        row.priceUI = parts[2].AddComponent<TMPro.TextMeshProUGUI>();
-        row.availableUI = parts[3].AddComponent<TMPro.TextMeshProUGUI>();
-        row.costUI = parts[4].AddComponent<TMPro.TextMeshProUGUI>();
-        merchant.lineItemPrefab = row.transform;
     }
     // A ship whose hold is a stockpile of nine slots, each a pile of up to 25 of one kind of goods.
     static Transform HoldShip(Type kind)
