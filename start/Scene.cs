@@ -52,6 +52,7 @@ public static class Scene
             RaiderSystem raids = Get<RaiderSystem>();
             Ships(state.GetComponent<GameState>());
             MerchantWindow(ui);
+            ShipWindow(ui);
             raids.raiderTransportShipPrefab = TroopShip(ShipBase.ShipType.VikingTroopTransport);
             raids.ogreTransportShipPrefab = TroopShip(ShipBase.ShipType.OgreTroopTransport);
             var ogre = Host.MakeAsset(new GameObject("Ogre", typeof(SiegeMonster))).GetComponent<SiegeMonster>(); // its model: an animator, a skinned mesh
@@ -237,6 +238,26 @@ public static class Scene
         (merchant.buyTab = tabs[0]).name = "buyTab";
         (merchant.sellTab = tabs[1]).name = "sellTab";
         (merchant.specialTab = tabs[2]).name = "specialTab";
+    }
+    // The transport ship's window, on the canvas, and its rows: a destination (its dock to pick, then the goods to load or
+    // unload, then the button that adds goods, last) and an entry of goods (which, load or unload, how many). Goods are
+    // picked by their images: one a kind, blank.
+    static void ShipWindow(GameUI ui)
+    {
+        ShipUI window = ui.shipUI = new GameObject("ShipUI", typeof(ShipUI)).GetComponent<ShipUI>();
+        window.transform.SetParent(ui.MainCanvas.transform, false);
+        var destination = Host.MakeAsset(new GameObject("Destination", typeof(ShipDestinationUI))).GetComponent<ShipDestinationUI>();
+        GameObject[] rows = Children(destination.gameObject, 3);
+        GameObject[] header = Children(rows[0], 4);
+        (destination.deleteButton, destination.moveUpButton, destination.moveDownButton) = (header[0].AddComponent<Button>(), header[1].AddComponent<Button>(), header[2].AddComponent<Button>());
+        destination.destinationDrop = header[3].AddComponent<TMPro.TMP_Dropdown>();
+        rows[2].AddComponent<Button>();
+        window.destinationPrefab = destination.transform;
+        var entry = Host.MakeBlank(Host.MakeAsset(new GameObject("ResourceEntry", typeof(ResourceEntryUI)))).GetComponent<ResourceEntryUI>();
+        entry.loadUnloadDrop = Children(entry.gameObject, 1)[0].AddComponent<TMPro.TMP_Dropdown>();
+        entry.loadUnloadDrop.AddOptions(new System.Collections.Generic.List<string> { "Load", "Unload" });
+        window.resourceEntryPrefab = entry.transform;
+        Get<Player>().resourceTextures = Enumerable.Range(0, (int)FreeResourceType.NumTypes).Select(i => new Sprite { name = ((FreeResourceType)i).ToString() }).ToList();
     }
     // A ship whose hold is a stockpile of nine slots, each a pile of up to 25 of one kind of goods.
     static Transform HoldShip(Type kind)

@@ -88,6 +88,21 @@ public class ShipTests
         Assert.Equal(held - bought + 2, merchant.GetShipData().hold.Get(kind));
     }
 
+    // A destination added in the ship's window: the dock picked, a row of goods added, wood picked, load (0) or unload
+    // (1), and 10 typed.
+    static void Order(Building dock, int unload)
+    {
+        Run("call ShipUI.OnClickedAddDestination");
+        ShipDestinationUI destination = GameUI.inst.shipUI.destinationsContainer.GetComponentsInChildren<ShipDestinationUI>().Last();
+        destination.destinationDrop.value = Player.inst.GetBuildingList("dock").data.ToList().IndexOf(dock);
+        destination.AddResourceEntry();
+        ResourceEntryUI goods = destination.GetComponentInChildren<ResourceEntryUI>();
+        goods.resourceDrop.value = (int)FreeResourceType.Tree;
+        goods.loadUnloadDrop.value = unload;
+        goods.valueTxt.text = "10";
+        Run("frames 1");
+    }
+
     [Fact]
     public void TransportShipBuiltOnWaterCarriesGoodsToAnotherLandmass()
     {
@@ -118,9 +133,12 @@ public class ShipTests
         Assert.NotEqual(home.LandMass(), far.LandMass());
         ResourceAmount wood = ResourceAmount.Make(FreeResourceType.Tree, 10);
         home.GetComponent<Stockpile>().Deposit(ref wood);
-        // Its orders, as the ship's window saves them: load 10 wood at home, unload them at the far dock.
-        ship.AddOrder(home.guid, ResourceAmount.Make(FreeResourceType.Tree, 10), new ResourceAmount());
-        ship.AddOrder(far.guid, new ResourceAmount(), ResourceAmount.Make(FreeResourceType.Tree, 10));
+        // The mark over the ship opens its window: load 10 wood at home, unload them at the far dock.
+        Point(ship.GetComponentInChildren<InWorldExclamation>().transform.position);
+        Run("click");
+        Assert.True(GameUI.inst.shipUI.gameObject.activeSelf);
+        Order(home, 0);
+        Order(far, 1);
         RunUntil(() => Stock(far).Get(FreeResourceType.Tree) > 0, 40);
         Assert.Equal(10, Stock(far).Get(FreeResourceType.Tree));
         Assert.Equal(0, Stock(home).Get(FreeResourceType.Tree));
