@@ -141,8 +141,10 @@ public static class Scene
         // The controllers' helpers; the right one points from where it is held, off until VR turns it on.
         setup.actualLeftController.AddComponent<LeftVRControllerHelper>();
         setup.actualRightController.AddComponent<RightVRContollerHelper>();
-        setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>().customOrigin = setup.actualRightController.transform;
-        setup.actualRightController.AddComponent<VRController>().enabled = false;
+        var pointer = setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>();
+        pointer.customOrigin = setup.actualRightController.transform;
+        VRController vrController = setup.actualRightController.AddComponent<VRController>();
+        (vrController.pointer, vrController.enabled) = (pointer, false);
         sdk.setups = new[] { setup };
     }
 

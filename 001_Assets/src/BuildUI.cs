@@ -47,10 +47,13 @@ public class BuildUI : UIWindowBase
     public Button itemPrefab;
     public Transform itemContainer;
     public TextMeshProUGUI tabTitle;
+    /// <summary>A card of the VR menu.</summary>
+    public BuildItemVR vrItemPrefab;
 
     string activeTab;
     bool vrMenu;
     readonly List<Item> items = new List<Item>();
+    readonly List<BuildItemVR> vrItems = new List<BuildItemVR>();
     Item hovered;
 
     public override void AwakeInternal()
@@ -81,8 +84,8 @@ public class BuildUI : UIWindowBase
     public void SetTabVRActive(string tab)
     {
         SetVisible(true);
-        SetTabActive(tab);
         vrMenu = VR.inVR;
+        SetTabActive(tab);
     }
 
     /// <summary>Rebuilds the cards for the tab's buildings that exist as prefabs.</summary>
@@ -93,6 +96,9 @@ public class BuildUI : UIWindowBase
         foreach (Item old in items)
             Destroy(old.button.gameObject);
         items.Clear();
+        foreach (BuildItemVR old in vrItems)
+            Destroy(old.gameObject);
+        vrItems.Clear();
         Tab t = Array.Find(tabs, x => x.name == tab);
         if (tabTitle)
             tabTitle.text = I2.Loc.LocalizationManager.GetTranslation(tab);
@@ -103,6 +109,16 @@ public class BuildUI : UIWindowBase
             Building prefab = GameState.inst.internalPrefabs.Find(b => b && b.UniqueName == uniqueName);
             if (prefab == null)
                 continue;
+            if (vrMenu)
+            {
+                BuildItemVR vrItem = Instantiate(vrItemPrefab);
+                vrItem.transform.SetParent(itemContainer, false);
+                vrItem.prefab = prefab;
+                vrItem.buildingObject = prefab.gameObject;
+                vrItem.titleText.text = prefab.FriendlyName;
+                vrItems.Add(vrItem);
+                continue;
+            }
             Item item = new Item { building = prefab, button = Instantiate(itemPrefab) };
             item.button.name = uniqueName;
             item.button.transform.SetParent(itemContainer, false);

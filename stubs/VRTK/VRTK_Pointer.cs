@@ -1,4 +1,5 @@
-// Stand-in for VRTK's pointer, pointer renderer, interactable object and UI canvas: nothing points or touches.
+// Stand-in for VRTK's pointer, pointer renderer, interactable object and UI canvas: nothing points or touches; an
+// interactable object is used when the pointer's use (StartUsing) reaches it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,6 +22,7 @@ namespace VRTK
     public class VRTK_InteractableObject : MonoBehaviour
     {
         public event InteractableObjectEventHandler InteractableObjectUsed;
+        public void StartUsing() { InteractableObjectUsed?.Invoke(this, new InteractableObjectEventArgs()); }
         public List<GameObject> GetTouchingObjects() { return new List<GameObject>(); }
     }
 

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 using static Play;
 
@@ -17,9 +18,16 @@ public class VRTests
             Assert.Equal(20f, VR.eyeSize.transform.localScale.x);
             Assert.IsType<VRController>(PointingSystem.GetPointer());
             NewGameFromMenu();
-            Run("frames 300", "call LeftVRControllerHelper.ShowCastleBuildMenu", "frames 30");
+            Run("frames 300", "call LeftVRControllerHelper.ShowTownBuildMenu", "frames 30");
             Assert.True(BuildUI.inst.VRMenuActive());
-            Assert.Contains("BuildUI.tabTitle: Castle", Program.Screen());
+            Assert.Contains("BuildUI.tabTitle: Town", Program.Screen());
+            // The tab's VR build items; the VR pointer uses the keep's, which goes onto the cursor.
+            BuildItemVR[] items = Object.FindObjectsOfType<BuildItemVR>();
+            Assert.Contains("BuildItemVR.titleText: " + items[0].prefab.FriendlyName, Program.Screen());
+            System.Array.Find(items, i => i.prefab.UniqueName == "keep").interactObject.StartUsing();
+            Run("frames 10");
+            Assert.False(BuildUI.inst.VRMenuActive());
+            Assert.Contains(Object.FindObjectsOfType<Building>(), b => b.UniqueName == "keep");
         }
         finally { VR.inVR = false; VR.OnVRMode = null; }
     }
