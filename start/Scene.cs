@@ -73,6 +73,7 @@ public static class Scene
         // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
+        VRTilePanel();
         SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
         foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
@@ -146,6 +147,16 @@ public static class Scene
         VRController vrController = setup.actualRightController.AddComponent<VRController>();
         (vrController.pointer, vrController.enabled) = (pointer, false);
         sdk.setups = new[] { setup };
+    }
+
+    // The tile panel floats in VR (VRUtil.FloatUI): the child of its GenericUIVR canvas, off until VR converts it, with
+    // no mount point (it floats toward the cell shown).
+    static void VRTilePanel()
+    {
+        var vr = new GameObject("TileInfoUIVR", typeof(Canvas)).AddComponent<GenericUIVR>();
+        TileInfoUI tile = TileInfoUI.inst;
+        (vr.canvas, vr.childRect, vr.enabled) = (vr.GetComponent<Canvas>(), tile.GetComponent<RectTransform>(), false);
+        tile.transform.SetParent(vr.transform, false);
     }
 
     // The job-priority screen (DecreeUI, key J) on the canvas at the screen's middle: the list of the jobs worked and the list

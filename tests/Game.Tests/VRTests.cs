@@ -10,6 +10,9 @@ public class VRTests
     {
         VR.OnVRMode = null; // as in a fresh process: every scene built in this one added its VR again
         Program.Start();
+        var faults = new System.IO.StringWriter(); // a frame's fault goes to standard error
+        System.IO.TextWriter err = System.Console.Error;
+        System.Console.SetError(faults);
         try
         {
             Run("call VR.EnableVR", "frames 30");
@@ -28,7 +31,8 @@ public class VRTests
             Run("frames 10");
             Assert.False(BuildUI.inst.VRMenuActive());
             Assert.Contains(Object.FindObjectsOfType<Building>(), b => b.UniqueName == "keep");
+            Assert.Equal("", faults.ToString());
         }
-        finally { VR.inVR = false; VR.OnVRMode = null; }
+        finally { VR.inVR = false; VR.OnVRMode = null; System.Console.SetError(err); }
     }
 }
