@@ -273,7 +273,7 @@ public class TerrainGen : MonoBehaviour
     public Color GetOverlayPixelColor(int x, int z)
     {
         EnsureGrid();
-        return overlay.GetPixels()[z * width + x];
+        return overlay.GetPixel(x, z);
     }
 
     public void SetOverlayPixelColor(int x, int z, Color c)

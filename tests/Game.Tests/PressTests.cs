@@ -33,4 +33,25 @@ public class PressTests
         Assert.False(p.IsJobLegalInTheNameOfTheKing(builder));
         Assert.StartsWith("drag Builders", Program.Screen().Single(s => s.EndsWith("(1210 1015)")));
     }
+
+    // A great library's research (ResearchUI): pressing a research's row buys it for its cost in gold, once the gold is there.
+    [Fact]
+    public void PressingAResearchRowBuysIt()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
+            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90", "press Build for free");
+        Place("Town", "keep");
+        Place("Castle", "throneroom"); // where the gold is kept
+        Building library = Place("Town", "greatlibrary");
+        Point(library.Center());
+        Run("click", "call ResearchUI.Show", "call CreativeModeOptions.AddGold");
+        GreatLibrary research = library.GetComponent<GreatLibrary>();
+        Assert.Contains("press Better Bread Ovens", Program.Screen());
+        Run("press Better Bread Ovens"); // 250 gold is short of its cost
+        Assert.Equal(Player.UpgradeType.None, research.research);
+        Run("call CreativeModeOptions.AddGold", "press Better Bread Ovens");
+        Assert.Equal(Player.UpgradeType.BetterBreadOvens, research.research);
+        Assert.Equal(500 - research.GetCost(Player.UpgradeType.BetterBreadOvens), Player.inst.PlayerLandmassOwner.Gold);
+    }
 }
