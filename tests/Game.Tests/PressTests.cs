@@ -40,7 +40,8 @@ public class PressTests
     {
         Program.Start();
         Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
-            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90", "press Build for free");
+            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90",
+            "call CreativeModeOptions.OnToggleOptions", "press Build for free", "call CreativeModeOptions.OnToggleOptions");
         Place("Town", "keep");
         Place("Castle", "throneroom"); // where the gold is kept
         Building library = Place("Town", "greatlibrary");
