@@ -168,6 +168,7 @@ public static class Scene
         MainMenuMode menu = Get<MainMenuMode>();
         menu.confirm = Panel(menu, "Confirm", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
         menu.QuitConfirmation = Panel(menu, "QuitConfirmation", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        Get<SeedButtonUI>().confirm = menu.confirm; // the seed buttons ask the menu's dialog
         foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
         var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
         Host.MakeBlank(Children(villager, 1)[0]);
