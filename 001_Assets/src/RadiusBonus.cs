@@ -22,11 +22,36 @@ public class RadiusBonus : MonoBehaviour, Assets.Code.Interface.IOverlayUser, IO
     private void OnBuilt()
     {
         this.center = base.GetComponent<Building>().Center();
+        this.SetInfluence(true);
     }
 
     private void OnFinishedLoad()
     {
         this.center = base.GetComponent<Building>().Center();
+        if (base.GetComponent<Building>().IsBuilt())
+        {
+            this.SetInfluence(true);
+        }
+    }
+
+    private void OnDemolished()
+    {
+        this.SetInfluence(false);
+    }
+
+    private void OnWrecked()
+    {
+        this.SetInfluence(false);
+    }
+
+    // The cells within radiusMax list this bonus while it stands; GetHappinessAt reads them.
+    private void SetInfluence(bool add)
+    {
+        World.inst.ForEachTileTouchingRadius(this.center, this.radiusMax, delegate(int x, int z, Cell cell)
+        {
+            if (add) World.inst.GetCellInfluenceDataClamped(x, z).radiusBonuses.Add(this);
+            else World.inst.GetCellInfluenceDataClamped(x, z).radiusBonuses.Remove(this);
+        });
     }
 
     public int GetMaximumHappiness()

@@ -175,7 +175,7 @@ public class RaiderSystem : MonoBehaviour, ICamTrackable
 
     void Update()
     {
-        if (!orderTimer.Update(Time.deltaTime))
+        if (!orderTimer.Update(Time.deltaTime * Player.inst.timeScale))
             return;
         // Raiders ashore not yet bound for a building, or with nothing left to fight or smash, pick the nearest building.
         for (int i = 0; i < raiders.Count; i++)

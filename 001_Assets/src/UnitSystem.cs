@@ -402,7 +402,7 @@ public class UnitSystem : MonoBehaviour
 
     void Update()
     {
-        float dt = Time.deltaTime;
+        float dt = Time.deltaTime * Player.inst.timeScale;
         for (int i = armies.Count - 1; i >= 0; i--)
         {
             if (i < armies.Count)

@@ -187,7 +187,7 @@ public class Weather : MonoBehaviour
 
     void Update()
     {
-        float dt = Time.deltaTime;
+        float dt = Time.deltaTime * Player.inst.timeScale;
         SeasonTime += dt;
         while (SeasonTime >= SeasonLength(season))
         {

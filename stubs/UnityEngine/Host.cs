@@ -185,6 +185,7 @@ namespace UnityEngine
             if (obj is GameObject g)
             {
                 GameObject[] tree = g.Tree(true).ToArray();
+                foreach (GameObject o in tree) foreach (Component c in o.comps.ToArray()) c.Sleep(); // all disabled before any goes
                 foreach (GameObject o in tree) foreach (Component c in o.comps.ToArray()) DestroyNow(c);
                 foreach (GameObject o in tree) o.destroyed = o.transform.destroyed = true;
                 g.transform.parent?.children.Remove(g.transform);
