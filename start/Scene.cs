@@ -64,6 +64,7 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
+            TaxAndGold(canvas.transform);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -89,6 +90,12 @@ public static class Scene
         }).ToArray();
     }
 
+    // The tax rate's panel (its up and down buttons, the rate) and the gold panel: screens with no static inst.
+    static void TaxAndGold(Transform canvas)
+    {
+        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(canvas, false);
+        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(canvas, false);
+    }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
     {

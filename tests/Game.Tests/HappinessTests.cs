@@ -31,4 +31,32 @@ public class HappinessTests
         Run("click", "frames 1");
         Assert.Equal(alone, home.GetHappiness());
     }
+
+    // The rate's buttons work once the focused landmass has a throne room; the gold panel opens on examine.
+    [Fact]
+    public void TaxRateUIsButtonsRaiseAndLowerTheRateAndGoldInfoShowsTheGold()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
+            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        int lm = keep.LandMass();
+        Run("key Backspace", "frames 30");
+        foreach (string brush in new[] { "Wood", "Stone", "Stone" }) // a pile of 100 a click, beside the keep
+        {
+            Run("call CreativeModeOptions.SetBrushMode" + brush);
+            Point(keep.Center() + new Vector3(0f, 0f, -3f));
+            Run("click");
+        }
+        Run("call CreativeModeOptions.HideOptions", "frames 30");
+        Assert.NotNull(Place("Castle", "throneroom"));
+        Run("frames 2", "press TaxRateUI.increase");
+        Assert.Equal(1.5f, Player.inst.GetTaxRate(lm));
+        Assert.Contains("TaxRateUI.taxRateTxt: 15%", Program.Screen());
+        Run("press TaxRateUI.decrease", "press TaxRateUI.decrease");
+        Assert.Equal(0.5f, Player.inst.GetTaxRate(lm));
+        Run("call GoldInfo.OnClickedExamine", "frames 1");
+        Assert.Contains(Program.Screen(), t => t.StartsWith("GoldInfo.Text: ") && t.Contains("Taxes: 0"));
+    }
 }
