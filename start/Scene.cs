@@ -65,6 +65,7 @@ public static class Scene
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
             TaxAndGold(canvas.transform);
+            SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -95,6 +96,29 @@ public static class Scene
     {
         new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(canvas, false);
         new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(canvas, false);
+    }
+    // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
+    // confirmations, and the screen that sends a save with its own row: screens with no static inst, hidden until shown.
+    static void SaveScreens(MainMenuMode menu, Transform canvas)
+    {
+        var list = new GameObject("SaveLoadUI", typeof(Assets.Code.UI.SaveLoadUI)).GetComponent<Assets.Code.UI.SaveLoadUI>();
+        list.transform.SetParent(canvas, false);
+        var row = Host.MakeAsset(new GameObject("SaveLoadOption", typeof(Button), typeof(Assets.Code.UI.SaveLoadOption))).GetComponent<Assets.Code.UI.SaveLoadOption>();
+        row.clickable = row.GetComponent<Button>();
+        list.saveLoadOptionPrefab = row;
+        Assets.Code.UI.Confirmation[] asks = new[] { "Load", "Save", "Delete" }.Select(n =>
+        {
+            var g = new GameObject("Confirm" + n, typeof(Assets.Code.UI.Confirmation));
+            g.transform.SetParent(list.transform, false);
+            g.SetActive(false);
+            return g.GetComponent<Assets.Code.UI.Confirmation>();
+        }).ToArray();
+        (list.loadConfirmation, list.saveConfirmation, list.deleteConfirmation) = (asks[0], asks[1], asks[2]);
+        (menu.saveLoadUI = list).gameObject.SetActive(false);
+        var send = new GameObject("SendSaveUI", typeof(SendSave)).GetComponent<SendSave>();
+        send.transform.SetParent(canvas, false);
+        (send.option = new GameObject("Option", typeof(Assets.Code.UI.SaveLoadOption)).GetComponent<Assets.Code.UI.SaveLoadOption>()).transform.SetParent(send.transform, false);
+        (menu.SendSaveUI = send).gameObject.SetActive(false);
     }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
