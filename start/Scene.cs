@@ -65,7 +65,7 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
-            TaxAndGold(canvas.transform);
+            TaxAndGold(state.GetComponent<PlayingMode>(), canvas.transform);
             SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
@@ -118,20 +118,26 @@ public static class Scene
         decrees.itemPrefab = Host.MakeAsset(new GameObject("DecreeItem", typeof(DragableDecreeItem), typeof(UnityEngine.EventSystems.EventTrigger))).GetComponent<DragableDecreeItem>();
         decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
     }
-    // The tax rate's panel (its up and down buttons, the rate) and the gold panel: screens with no static inst.
-    static void TaxAndGold(Transform canvas)
+    // The tax rate's panel (its up and down buttons, the rate) and the gold panel: screens with no static inst, in the
+    // game's panel that PlayingMode shows while playing and hides in the menus.
+    static void TaxAndGold(PlayingMode play, Transform canvas)
     {
-        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(canvas, false);
-        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(canvas, false);
+        if (play.GameUIParent == null) { (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false); play.GameUIParent.SetActive(false); }
+        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
+        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
     }
     // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
-    // confirmations, and the screen that sends a save with its own row: screens with no static inst, hidden until shown.
+    // confirmations, and the screen that sends a save with its own row: screens with no static inst, in the menus' panel,
+    // hidden until shown.
     static void SaveScreens(MainMenuMode menu, Transform canvas)
     {
+        if (menu.mainMenuUI == null) (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
         var list = new GameObject("SaveLoadUI", typeof(Assets.Code.UI.SaveLoadUI)).GetComponent<Assets.Code.UI.SaveLoadUI>();
-        list.transform.SetParent(canvas, false);
+        list.transform.SetParent(menu.mainMenuUI.transform, false);
         var row = Host.MakeAsset(new GameObject("SaveLoadOption", typeof(Button), typeof(Assets.Code.UI.SaveLoadOption))).GetComponent<Assets.Code.UI.SaveLoadOption>();
         row.clickable = row.GetComponent<Button>();
+        (row.deleteButton = new GameObject("deleteButton", typeof(Button)).GetComponent<Button>()).transform.SetParent(row.transform, false);
+        row.deleteButton.gameObject.SetActive(false); // shown on the rows of saves (OnDelete)
         list.saveLoadOptionPrefab = row;
         Assets.Code.UI.Confirmation[] asks = new[] { "Load", "Save", "Delete" }.Select(n =>
         {
@@ -143,7 +149,7 @@ public static class Scene
         (list.loadConfirmation, list.saveConfirmation, list.deleteConfirmation) = (asks[0], asks[1], asks[2]);
         (menu.saveLoadUI = list).gameObject.SetActive(false);
         var send = new GameObject("SendSaveUI", typeof(SendSave)).GetComponent<SendSave>();
-        send.transform.SetParent(canvas, false);
+        send.transform.SetParent(menu.mainMenuUI.transform, false);
         (send.option = new GameObject("Option", typeof(Assets.Code.UI.SaveLoadOption)).GetComponent<Assets.Code.UI.SaveLoadOption>()).transform.SetParent(send.transform, false);
         (menu.SendSaveUI = send).gameObject.SetActive(false);
     }
