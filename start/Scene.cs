@@ -127,7 +127,7 @@ public static class Scene
         new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
     }
     // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
-    // confirmations, and the screen that sends a save with its own row: screens with no static inst, in the menus' panel,
+    // confirmations, and the screen that sends a save with a row of its own: screens with no static inst, in the menus' panel,
     // hidden until shown.
     static void SaveScreens(MainMenuMode menu, Transform canvas)
     {
@@ -150,7 +150,7 @@ public static class Scene
         (menu.saveLoadUI = list).gameObject.SetActive(false);
         var send = new GameObject("SendSaveUI", typeof(SendSave)).GetComponent<SendSave>();
         send.transform.SetParent(menu.mainMenuUI.transform, false);
-        (send.option = new GameObject("Option", typeof(Assets.Code.UI.SaveLoadOption)).GetComponent<Assets.Code.UI.SaveLoadOption>()).transform.SetParent(send.transform, false);
+        (send.option = UnityEngine.Object.Instantiate(row)).transform.SetParent(send.transform, false); // a row as the list's
         (menu.SendSaveUI = send).gameObject.SetActive(false);
     }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
