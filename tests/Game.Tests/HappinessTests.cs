@@ -26,6 +26,9 @@ public class HappinessTests
         Assert.Equal("garden", garden.UniqueName);
         RunUntil(garden.IsBuilt);
         Assert.True(home.GetHappiness() > alone);
+        Point(garden.Center());
+        Run("click"); // selected, the garden's overlay tints the cells it reaches
+        Assert.True(TerrainGen.inst.GetOverlayPixelColor(house.GetCell().x, house.GetCell().z).a > 0f);
         Run("call GameUI.SetCursorModeDemolish");
         Point(garden.Center());
         Run("click", "frames 1");
