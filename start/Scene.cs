@@ -68,6 +68,8 @@ public static class Scene
             MenuScreens(state.GetComponent<MainMenuMode>(), ui);
             VRRig();
             Inspecting(canvas);
+            TaxAndGold(state.GetComponent<PlayingMode>(), canvas.transform);
+            SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -205,6 +207,41 @@ public static class Scene
         decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
     }
 
+    // The tax rate's panel (its up and down buttons, the rate) and the gold panel: screens with no static inst, in the
+    // game's panel that PlayingMode shows while playing and hides in the menus.
+    static void TaxAndGold(PlayingMode play, Transform canvas)
+    {
+        if (play.GameUIParent == null) { (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false); play.GameUIParent.SetActive(false); }
+        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
+        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
+    }
+    // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
+    // confirmations, and the screen that sends a save with a row of its own: screens with no static inst, in the menus' panel,
+    // hidden until shown.
+    static void SaveScreens(MainMenuMode menu, Transform canvas)
+    {
+        if (menu.mainMenuUI == null) (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
+        var list = new GameObject("SaveLoadUI", typeof(Assets.Code.UI.SaveLoadUI)).GetComponent<Assets.Code.UI.SaveLoadUI>();
+        list.transform.SetParent(menu.mainMenuUI.transform, false);
+        var row = Host.MakeAsset(new GameObject("SaveLoadOption", typeof(Button), typeof(Assets.Code.UI.SaveLoadOption))).GetComponent<Assets.Code.UI.SaveLoadOption>();
+        row.clickable = row.GetComponent<Button>();
+        (row.deleteButton = new GameObject("deleteButton", typeof(Button)).GetComponent<Button>()).transform.SetParent(row.transform, false);
+        row.deleteButton.gameObject.SetActive(false); // shown on the rows of saves (OnDelete)
+        list.saveLoadOptionPrefab = row;
+        Assets.Code.UI.Confirmation[] asks = new[] { "Load", "Save", "Delete" }.Select(n =>
+        {
+            var g = new GameObject("Confirm" + n, typeof(Assets.Code.UI.Confirmation));
+            g.transform.SetParent(list.transform, false);
+            g.SetActive(false);
+            return g.GetComponent<Assets.Code.UI.Confirmation>();
+        }).ToArray();
+        (list.loadConfirmation, list.saveConfirmation, list.deleteConfirmation) = (asks[0], asks[1], asks[2]);
+        (menu.saveLoadUI = list).gameObject.SetActive(false);
+        var send = new GameObject("SendSaveUI", typeof(SendSave)).GetComponent<SendSave>();
+        send.transform.SetParent(menu.mainMenuUI.transform, false);
+        (send.option = UnityEngine.Object.Instantiate(row)).transform.SetParent(send.transform, false); // a row as the list's
+        (menu.SendSaveUI = send).gameObject.SetActive(false);
+    }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
     {

@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static Play;
+
+// Issue 22: a happiness building cheers the homes in its radius while it stands; taxes are set with TaxRateUI's buttons.
+public class HappinessTests
+{
+    static void RunUntil(Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Run("frames 30"); }
+
+    [Fact]
+    public void AHomeBesideAGardenIsHappierUntilTheGardenIsDemolished()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        Run("key Backspace", "frames 30");
+        Building house = Place("Town", "smallhouse");
+        RunUntil(house.IsBuilt);
+        Home home = house.GetComponent<Home>();
+        int alone = home.GetHappiness();
+        Run("call GameUI.OnShowBuildTabClicked Town", "call BuildUI.OnItemClicked garden");
+        Point(house.GetCell().Center + new Vector3(-2f, 0f, 0f)); // two cells west of the house
+        Run("click");
+        Building garden = Player.inst.Buildings[Player.inst.Buildings.Count - 1];
+        Assert.Equal("garden", garden.UniqueName);
+        RunUntil(garden.IsBuilt);
+        Assert.True(home.GetHappiness() > alone);
+        Point(garden.Center());
+        Run("click"); // selected, the garden's overlay tints the cells it reaches
+        Assert.True(TerrainGen.inst.GetOverlayPixelColor(house.GetCell().x, house.GetCell().z).a > 0f);
+        Run("call GameUI.SetCursorModeDemolish");
+        Point(garden.Center());
+        Run("click", "frames 1");
+        Assert.Equal(alone, home.GetHappiness());
+    }
+
+    // The rate's buttons work once the focused landmass has a throne room; the gold panel opens on examine.
+    [Fact]
+    public void TaxRateUIsButtonsRaiseAndLowerTheRateAndGoldInfoShowsTheGold()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
+            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        int lm = keep.LandMass();
+        Run("key Backspace", "frames 30");
+        foreach (string brush in new[] { "Wood", "Stone", "Stone" }) // a pile of 100 a click, beside the keep
+        {
+            Run("call CreativeModeOptions.SetBrushMode" + brush);
+            Point(keep.Center() + new Vector3(0f, 0f, -3f));
+            Run("click");
+        }
+        Run("call CreativeModeOptions.HideOptions", "frames 30");
+        Assert.NotNull(Place("Castle", "throneroom"));
+        Run("frames 2", "press TaxRateUI.increase");
+        Assert.Equal(1.5f, Player.inst.GetTaxRate(lm));
+        Assert.Contains("TaxRateUI.taxRateTxt: 15%", Program.Screen());
+        Run("press TaxRateUI.decrease", "press TaxRateUI.decrease");
+        Assert.Equal(0.5f, Player.inst.GetTaxRate(lm));
+        Run("call GoldInfo.OnClickedExamine", "frames 1");
+        Assert.Contains(Program.Screen(), t => t.StartsWith("GoldInfo.Text: ") && t.Contains("Taxes: 0"));
+    }
+}
