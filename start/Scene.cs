@@ -228,13 +228,7 @@ public static class Scene
         (row.deleteButton = new GameObject("deleteButton", typeof(Button)).GetComponent<Button>()).transform.SetParent(row.transform, false);
         row.deleteButton.gameObject.SetActive(false); // shown on the rows of saves (OnDelete)
         list.saveLoadOptionPrefab = row;
-        Assets.Code.UI.Confirmation[] asks = new[] { "Load", "Save", "Delete" }.Select(n =>
-        {
-            var g = new GameObject("Confirm" + n, typeof(Assets.Code.UI.Confirmation));
-            g.transform.SetParent(list.transform, false);
-            g.SetActive(false);
-            return g.GetComponent<Assets.Code.UI.Confirmation>();
-        }).ToArray();
+        Assets.Code.UI.Confirmation[] asks = new[] { "Load", "Save", "Delete" }.Select(n => Panel(list, "Confirm" + n, typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>()).ToArray();
         (list.loadConfirmation, list.saveConfirmation, list.deleteConfirmation) = (asks[0], asks[1], asks[2]);
         (menu.saveLoadUI = list).gameObject.SetActive(false);
         var send = new GameObject("SendSaveUI", typeof(SendSave)).GetComponent<SendSave>();
