@@ -32,6 +32,7 @@ public static class Scene
             thought.Images = new Texture[Enum.GetValues(typeof(ThoughtBubble.ThoughtImage)).Length]; // one image a thought
             Get<Player>().thoughtPrefab = thought;
             new GameObject("BuildInfoUI", typeof(BuildInfoUI)).transform.SetParent(canvas.transform, false); // the placing building's tooltip
+            WitchAndBarracksPanels(ui, canvas);
             Get<FreeResourceManager>().prefabs = Enum.GetValues(typeof(FreeResourceType)).Cast<FreeResourceType>().Where(t => t < FreeResourceType.NumTypes).Select(t =>
             { // the loose goods villagers carry: a free resource prefab a kind
                 var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), typeof(Assets.FreeResource)))).GetComponent<Assets.FreeResource>();
@@ -87,6 +88,42 @@ public static class Scene
             auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
             return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
         }).ToArray();
+    }
+
+    // The witch's panel, with a spell entry a spell (its button; its name, cost and cooldown texts), and the witch hut
+    // with its missions (Resources/WitchMissions.txt); the barracks' and the archer school's panels; the banner's
+    // voter colour.
+    static void WitchAndBarracksPanels(GameUI ui, Canvas canvas)
+    {
+        ui.witchUI = Panel<WitchUI>(canvas, "WitchUI");
+        ui.witchUI.spellContainer = new GameObject("Spells");
+        ui.witchUI.spellContainer.transform.SetParent(ui.witchUI.transform, false);
+        ui.witchUI.spellList = new GameObject("SpellList");
+        ui.witchUI.spellList.transform.SetParent(ui.witchUI.spellContainer.transform, false);
+        foreach (GameObject spell in Children(ui.witchUI.spellList, (int)WitchHut.Spells.NumSpells))
+        {
+            spell.AddComponent<Button>();
+            foreach (GameObject text in Children(spell, 3)) text.AddComponent<TMPro.TextMeshProUGUI>();
+            spell.transform.GetChild(0).gameObject.AddComponent<I2.Loc.Localize>();
+        }
+        ui.witchUI.settleFirstContainer = new GameObject("SettleFirst", typeof(TMPro.TextMeshProUGUI), typeof(I2.Loc.Localize));
+        ui.witchUI.settleFirstContainer.transform.SetParent(ui.witchUI.transform, false);
+        ui.witchUI.settleFirstContainer.GetComponent<I2.Loc.Localize>().mTerm = I2.Loc.ScriptTerms.WitchSettleLandFirst;
+        WitchHut hut = Host.MakeBlank(Host.MakeAsset(new GameObject("WitchHut", typeof(WitchHut)))).GetComponent<WitchHut>();
+        foreach (string[] m in Resources.Load<TextAsset>("WitchMissions").text.Split('\n').Select(l => l.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(m => m.Length == 4))
+            hut.missions.Add(new WitchHut.Mission { description = m[0], resources = Assets.Code.ResourceAmount.Make(Enum.Parse<FreeResourceType>(m[1]), int.Parse(m[2])), yearReq = int.Parse(m[3]) });
+        Get<World>().witchHutPrefab = hut;
+        (ui.barracksUI = Panel<BarracksUI>(canvas, "BarracksUI")).activatingBuildingUniqueName = "barracks";
+        (ui.archerUI = Panel<BarracksUI>(canvas, "ArcherUI")).activatingBuildingUniqueName = "archerschool";
+        Get<EffectBanner>().bannerVoterColor = Color.white;
+    }
+    // A panel of the canvas the game shows when it is wanted.
+    static T Panel<T>(Canvas canvas, string name) where T : Component
+    {
+        var g = new GameObject(name, typeof(T));
+        g.transform.SetParent(canvas.transform, false);
+        g.SetActive(false);
+        return g.GetComponent<T>();
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.

@@ -133,7 +133,7 @@ public class Field : Tickable, IResourceProvider
 
     void OnYieldResources(ResourceAmount yield)
     {
-        growth += yield.Get(FreeResourceType.Wheat) * bonus * (b.DoSkillBonus() ? skillBonus : 1f);
+        growth += yield.Get(FreeResourceType.Wheat) * bonus * (b.DoSkillBonus() ? skillBonus : 1f) * (StreamerEffects.Flag_BetterCropYield ? 2 : 1);
     }
 
     void Harvest()

@@ -123,7 +123,7 @@ public class WitchHut : MonoBehaviour
         outSpell = null;
         var i = (int)spell;
         var landMass = World.inst.GetCellData(transform.position).landMassIdx;
-        if (World.GetLandmassOwner(landMass).Gold < GetSpellCost(i))
+        if ((World.GetLandmassOwner(landMass)?.Gold ?? 0) < GetSpellCost(i))
             return 1;
 
         if (currSpellCooldown[i] > 0)

@@ -174,7 +174,7 @@ public class WitchUI : MonoBehaviour
         }
         // Gold is stored per landmass owner rather than in the per-landmass resources, so it is
         // written into the store before comparing against the mission cost.
-        resourceStore.Set( FreeResourceType.Gold, World.GetLandmassOwner( landMass ).Gold );
+        resourceStore.Set( FreeResourceType.Gold, World.GetLandmassOwner( landMass )?.Gold ?? 0 );
 
         missionDesc.Term = witch.CurrMission().description;
         sendResourceDesc.text = witch.CurrMission().GetResourceCost().NeedCost( resourceStore, " " );

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Play;
+
+// Issue 25: the witch hut's panel casts her spells for gold; the crop-yield vote makes fields yield more.
+public class WitchTests
+{
+    static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
+
+    static WitchHut Hut() => UnityEngine.Object.FindObjectsOfType<WitchHut>().Single();
+    static Cell HutCell() => World.inst.GetCellData(Hut().transform.position);
+    static WitchUI Panel => GameUI.inst.witchUI;
+    // The player clicks the hut, then a spell's button (a click does nothing on a button not shown or not interactable).
+    static void SelectHut() { Point(HutCell().Center); Run("click"); }
+    static void PressSpell(WitchHut.Spells s) { Panel.spellList.transform.GetChild((int)s).GetComponent<Button>().OnPointerClick(null); Run("frames 1"); }
+
+    [Fact]
+    public void ASpellIsCastForItsGoldThenCoolsDown()
+    {
+        NewGame();
+        // The keep on the witch's landmass: the free site nearest her hut that takes it.
+        Cell hut = HutCell();
+        Cam.inst.SetDesiredTrackingPos(hut.Center); // the player pans there
+        Run("frames 60", "call GameUI.OnShowBuildTabClicked Town", "call BuildUI.OnItemClicked keep");
+        World w = World.inst;
+        foreach (Cell c in Enumerable.Range(0, w.GridWidth * w.GridHeight).Select(i => w.GetCellData(i % w.GridWidth, i / w.GridWidth))
+            .Where(c => c.landMassIdx == hut.landMassIdx && Math.Abs(c.x - hut.x) + Math.Abs(c.z - hut.z) > 4 && Enumerable.Range(-2, 5)
+                .All(d => Enumerable.Range(-2, 5).All(e => w.GetCellDataClamped(c.x + d, c.z + e).Type == ResourceType.None)))
+            .OrderBy(c => Math.Abs(c.x - hut.x) + Math.Abs(c.z - hut.z)).Take(20))
+        {
+            Point(c.Center);
+            Run("click");
+            if (Player.inst.Buildings.Count > 0) break;
+        }
+        RunUntil(Player.inst.Buildings[0].IsBuilt);
+        LandmassOwner owner = World.GetLandmassOwner(hut.landMassIdx);
+        owner.MaxGoldStorage = 100;
+        owner.Gold = 5;
+        typeof(WitchHut).GetField("latestSpell", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Hut(), WitchHut.Spells.FeedEveryone); // a spell she has taught
+        SelectHut();
+        Assert.True(Panel.gameObject.activeSelf);
+        Assert.False(Panel.settleFirstContainer.activeSelf);
+        int cost = Hut().GetSpellCost(0);
+        PressSpell(WitchHut.Spells.FeedEveryone); // too little gold: refused
+        Assert.Equal(5, owner.Gold);
+        Assert.True(Panel.gameObject.activeSelf);
+        owner.Gold = 100;
+        PressSpell(WitchHut.Spells.FeedEveryone);
+        Assert.Equal(100 - cost, owner.Gold);
+        Assert.False(Panel.gameObject.activeSelf);
+        Assert.Contains("EffectBanner.bannerVoterName: Chosen by", string.Join("\n", Program.Screen()));
+        Run("call EffectBanner.DismissBanner", "frames 5");
+        SelectHut();
+        PressSpell(WitchHut.Spells.FeedEveryone); // cooling down: not cast again
+        Assert.Equal(100 - cost, owner.Gold);
+        Assert.True(Panel.gameObject.activeSelf);
+    }
+
+    // On a landmass nobody has settled, the panel says to settle first and a spell casts nothing.
+    [Fact]
+    public void OnUnsettledLandThePanelSaysToSettleFirst()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        Assert.Null(World.GetLandmassOwner(HutCell().landMassIdx));
+        typeof(WitchHut).GetField("latestSpell", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Hut(), WitchHut.Spells.FeedEveryone);
+        GameUI.inst.SelectCell(HutCell(), false, false);
+        Run("frames 2");
+        Assert.True(Panel.gameObject.activeSelf);
+        Assert.Equal("Settle some land first.", Panel.settleFirstContainer.GetComponent<TMPro.TMP_Text>().text);
+        PressSpell(WitchHut.Spells.FeedEveryone);
+        Assert.True(Panel.gameObject.activeSelf);
+        Assert.Equal(0, Hut().GetSpellCooldown(0));
+    }
+}
