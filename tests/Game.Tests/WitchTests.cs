@@ -77,4 +77,25 @@ public class WitchTests
         Assert.True(Panel.gameObject.activeSelf);
         Assert.Equal(0, Hut().GetSpellCooldown(0));
     }
+
+    // A staffed field through the same span of summer, before and during the crop-yield vote's effect.
+    [Fact]
+    public void AFieldYieldsDoubleDuringTheCropVote()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        Run("key Backspace", "frames 30");
+        Building farm = Place("Food", "farm");
+        RunUntil(() => farm.IsBuilt() && farm.GetWorkerPercent() == 1);
+        Field field = farm.GetComponent<Field>();
+        int Summer() { Weather.inst.SetSeason(Weather.Season.Summer); Run("frames 600"); Weather.inst.SetSeason(Weather.Season.Fall); Run("frames 1"); return field.cropStack.Count(); }
+        int crop = Summer();
+        Assert.NotEqual(0, crop);
+        EffectBanner.inst.ShowBannerVoteSystem(TwitchBonus.VotablesOnly.First(v => v.Implementation == typeof(Assets.StreamerEffect_BetterCropYield)), "ann");
+        Run("call EffectBanner.DismissBanner", "frames 1");
+        Assert.True(Assets.StreamerEffects.Flag_BetterCropYield);
+        field.cropStack.Clear();
+        Assert.InRange(Summer(), 2 * crop - 1, 2 * crop + 1);
+    }
 }
