@@ -25,6 +25,7 @@ public static class Scene
             Canvas canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
             canvas.worldCamera = cam.GetComponent<Camera>();
             GameUI ui = Get<GameUI>();
+            Decrees(canvas.transform);
             ui.MainCanvas = canvas;
             ui.CellHighlighterPrefab = SelectorPrefab();
             ui.CellSelectorPrefab = SelectorPrefab();
@@ -65,6 +66,9 @@ public static class Scene
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
             new GameObject("Add").transform.SetParent(layout, false);
+            MenuScreens(state.GetComponent<MainMenuMode>(), ui);
+            VRRig();
+            Inspecting(canvas);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -95,7 +99,7 @@ public static class Scene
     // voter colour.
     static void WitchAndBarracksPanels(GameUI ui, Canvas canvas)
     {
-        ui.witchUI = Panel<WitchUI>(canvas, "WitchUI");
+        ui.witchUI = Panel(canvas, "WitchUI", typeof(WitchUI)).GetComponent<WitchUI>();
         ui.witchUI.spellContainer = new GameObject("Spells");
         ui.witchUI.spellContainer.transform.SetParent(ui.witchUI.transform, false);
         ui.witchUI.spellList = new GameObject("SpellList");
@@ -113,17 +117,107 @@ public static class Scene
         foreach (string[] m in Resources.Load<TextAsset>("WitchMissions").text.Split('\n').Select(l => l.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(m => m.Length == 4))
             hut.missions.Add(new WitchHut.Mission { description = m[0], resources = Assets.Code.ResourceAmount.Make(Enum.Parse<FreeResourceType>(m[1]), int.Parse(m[2])), yearReq = int.Parse(m[3]) });
         Get<World>().witchHutPrefab = hut;
-        (ui.barracksUI = Panel<BarracksUI>(canvas, "BarracksUI")).activatingBuildingUniqueName = "barracks";
-        (ui.archerUI = Panel<BarracksUI>(canvas, "ArcherUI")).activatingBuildingUniqueName = "archerschool";
+        (ui.barracksUI = Panel(canvas, "BarracksUI", typeof(BarracksUI)).GetComponent<BarracksUI>()).activatingBuildingUniqueName = "barracks";
+        (ui.archerUI = Panel(canvas, "ArcherUI", typeof(BarracksUI)).GetComponent<BarracksUI>()).activatingBuildingUniqueName = "archerschool";
         Get<EffectBanner>().bannerVoterColor = Color.white;
     }
-    // A panel of the canvas the game shows when it is wanted.
-    static T Panel<T>(Canvas canvas, string name) where T : Component
+
+    // The screens without a static inst, on the panels the game shows (inactive until shown), and the one creative options panel.
+    static void MenuScreens(MainMenuMode menu, GameUI ui)
     {
-        var g = new GameObject(name, typeof(T));
-        g.transform.SetParent(canvas.transform, false);
+        menu.settingsUI = Panel(menu, "settingsUI", typeof(SettingsMenuUI), typeof(ResolutionManager)); // its ResolutionManager: the scene's one
+        menu.topLevelUI = Panel(menu, "topLevelUI", typeof(ChangeLanguage)); // the title screen, with the language buttons
+        // The credits the menu loads from Resources: CrowdinCredits with its prefabs, its content built once by Rebuild as the editor did.
+        var credits = Resources.Load<GameObject>("CreditsUI-5_22_2018").AddComponent<CrowdinCredits>();
+        credits.layoutGroup = credits.gameObject.AddComponent<VerticalLayoutGroup>();
+        credits.contentSizeFitter = credits.gameObject.AddComponent<ContentSizeFitter>();
+        credits.creditsContainer = Children(credits.gameObject, 1)[0].transform;
+        credits.titlePrefab = Host.MakeAsset(new GameObject("Title", typeof(TMPro.TextMeshProUGUI), typeof(I2.Loc.Localize))).GetComponent<TMPro.TextMeshProUGUI>();
+        credits.layoutPrefab = Host.MakeAsset(new GameObject("Names"));
+        credits.creditPrefab = Host.MakeAsset(new GameObject("Name", typeof(TMPro.TextMeshProUGUI))).GetComponent<TMPro.TextMeshProUGUI>();
+        var font = new TMPro.TMP_FontAsset { name = "Font" }; // a font with every character of the basic plane
+        for (int c = 0; c < 0x10000; c++) font.characterDictionary[c] = new TMPro.TMP_Glyph();
+        credits.fontsToPickFrom = new[] { font };
+        credits.Rebuild();
+        PickNameUI pick = (menu.nameBannerUI = Panel(menu, "nameBannerUI", typeof(PickNameUI), typeof(CustomBannerUI))).GetComponent<PickNameUI>();
+        pick.bannerTex = Enumerable.Range(0, 4).Select(i => new Sprite { texture = new Texture2D(1, 1) }).ToArray(); // the stock banners
+        Get<Player>().banners = pick.bannerTex.Select(b => (Texture)b.texture).ToArray();
+        menu.mapEditUI = Panel(menu, "mapEditUI", typeof(MapEdit));
+        CreativeModeOptions creative = Get<CreativeModeOptions>();
+        ui.creativeModeOptions = creative.gameObject;
+        creative.optionRoot = Panel(creative, "optionRoot").transform; // closed: the Player's defaults stand until it is opened
+    }
+    static GameObject Panel(Component owner, string name, params Type[] screens)
+    {
+        var g = Host.MakeBlank(new GameObject(name, screens));
+        g.transform.SetParent(owner.transform, false);
         g.SetActive(false);
-        return g.GetComponent<T>();
+        return g;
+    }
+
+    // VRTK's SDK manager with its one setup, SteamSDK, loaded when the game enters VR: the play area (its scale the
+    // player's eye size) holding the headset and the two controllers with their helpers.
+    static void VRRig()
+    {
+        var sdk = new GameObject("[VRTK_SDKManager]").AddComponent<VRTK.VRTK_SDKManager>();
+        var setup = new GameObject("SteamSDK").AddComponent<VRTK.VRTK_SDKSetup>();
+        setup.transform.SetParent(sdk.transform, false);
+        setup.gameObject.SetActive(false);
+        setup.actualBoundaries = new GameObject("[CameraRig]", typeof(VREyeSize));
+        setup.actualBoundaries.transform.SetParent(setup.transform, false);
+        GameObject[] parts = Children(setup.actualBoundaries, 3);
+        (setup.actualHeadset, setup.actualLeftController, setup.actualRightController) = (parts[0], parts[1], parts[2]);
+        (parts[0].name, parts[1].name, parts[2].name) = ("Headset", "LeftController", "RightController");
+        // The controllers' helpers; the right one points from where it is held, off until VR turns it on.
+        setup.actualLeftController.AddComponent<LeftVRControllerHelper>();
+        setup.actualRightController.AddComponent<RightVRContollerHelper>();
+        setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>().customOrigin = setup.actualRightController.transform;
+        setup.actualRightController.AddComponent<VRController>().enabled = false;
+        sdk.setups = new[] { setup };
+    }
+
+    // The main menu's two confirmation dialogs, hidden; the panels a click on a building or a villager opens; the villager
+    // prefab with the collider that click hits: the sphere GameUI.WillSelectPerson tests, one radius above the feet. Its
+    // model stands in blank, not the villager itself, so that the click finds on it a villager only.
+    static void Inspecting(Canvas canvas)
+    {
+        MainMenuMode menu = Get<MainMenuMode>();
+        menu.confirm = Panel(menu, "Confirm", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        menu.QuitConfirmation = Panel(menu, "QuitConfirmation", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
+        var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
+        Host.MakeBlank(Children(villager, 1)[0]);
+        SphereCollider hit = villager.GetComponent<SphereCollider>();
+        hit.radius = 0.166f;
+        hit.center = new Vector3(0f, hit.radius, 0f);
+        Get<World>().personModel = villager.GetComponent<Villager>();
+    }
+
+    // The job-priority screen (DecreeUI, key J) on the canvas at the screen's middle: the list of the jobs worked and the list
+    // of those switched off side by side, each the content of a scroll view, a card a row under the one before; the windows
+    // grow to full size as they open.
+    static void Decrees(Transform canvas)
+    {
+        Get<GameUI>().scaleInCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        DecreeUI decrees = Get<DecreeUI>();
+        decrees.transform.SetParent(canvas, false);
+        decrees.transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        RectTransform List(string name, float x)
+        {
+            var view = new GameObject(name);
+            view.transform.SetParent(decrees.transform, false);
+            view.transform.localPosition = new Vector3(x, 0, 0);
+            var viewport = new GameObject("Viewport");
+            viewport.transform.SetParent(view.transform, false);
+            var content = new GameObject("Content", typeof(VerticalLayoutGroup), typeof(ContentSizeFitter)).GetComponent<RectTransform>();
+            content.SetParent(viewport.transform, false);
+            content.sizeDelta = new Vector2(300, 980);
+            return content;
+        }
+        decrees.enabledList = List("Enabled", -250);
+        decrees.disabledList = List("Disabled", 250);
+        decrees.itemPrefab = Host.MakeAsset(new GameObject("DecreeItem", typeof(DragableDecreeItem), typeof(UnityEngine.EventSystems.EventTrigger))).GetComponent<DragableDecreeItem>();
+        decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
     }
 
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.

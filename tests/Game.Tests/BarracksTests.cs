@@ -29,11 +29,11 @@ public class BarracksTests
         LandmassOwner owner = World.GetLandmassOwner(b.LandMass());
         owner.MaxGoldStorage = owner.Gold = 100; // the gold a throne room would hold
         Point(b.Center());
-        Run("click");
+        Run("click", "frames 5");
         Assert.True(GameUI.inst.barracksUI.gameObject.activeSelf);
         Assert.False(GameUI.inst.archerUI.gameObject.activeSelf);
         int villagers = Player.inst.Workers.Count;
-        Run("call BarracksUI.OnTrain");
+        Run("press BarracksUI.TrainButton");
         RunUntil(() => UnitSystem.inst.GetPlayerArmies() > 0, 90);
         // The conscripts walked in and came out a squad with its general.
         Assert.Equal(villagers - Barracks.SquadSize, Player.inst.Workers.Count);

@@ -14,9 +14,9 @@ public class WitchTests
     static WitchHut Hut() => UnityEngine.Object.FindObjectsOfType<WitchHut>().Single();
     static Cell HutCell() => World.inst.GetCellData(Hut().transform.position);
     static WitchUI Panel => GameUI.inst.witchUI;
-    // The player clicks the hut, then a spell's button (a click does nothing on a button not shown or not interactable).
-    static void SelectHut() { Point(HutCell().Center); Run("click"); }
-    static void PressSpell(WitchHut.Spells s) { Panel.spellList.transform.GetChild((int)s).GetComponent<Button>().OnPointerClick(null); Run("frames 1"); }
+    // The player clicks the hut, then a spell's button, named by the spell's title on it.
+    static void SelectHut() { Point(HutCell().Center); Run("click", "frames 5"); }
+    static void PressSpell(WitchHut.Spells s) => Run("press " + I2.Loc.LocalizationManager.GetTranslation(Hut().GetSpellData((int)s).locKey));
 
     [Fact]
     public void ASpellIsCastForItsGoldThenCoolsDown()
@@ -70,7 +70,7 @@ public class WitchTests
         Assert.Null(World.GetLandmassOwner(HutCell().landMassIdx));
         typeof(WitchHut).GetField("latestSpell", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Hut(), WitchHut.Spells.FeedEveryone);
         GameUI.inst.SelectCell(HutCell(), false, false);
-        Run("frames 2");
+        Run("frames 5");
         Assert.True(Panel.gameObject.activeSelf);
         Assert.Equal("Settle some land first.", Panel.settleFirstContainer.GetComponent<TMPro.TMP_Text>().text);
         PressSpell(WitchHut.Spells.FeedEveryone);
