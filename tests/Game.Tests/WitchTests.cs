@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static Play;
 
@@ -14,8 +13,8 @@ public class WitchTests
     static WitchHut Hut() => UnityEngine.Object.FindObjectsOfType<WitchHut>().Single();
     static Cell HutCell() => World.inst.GetCellData(Hut().transform.position);
     static WitchUI Panel => GameUI.inst.witchUI;
-    // The player clicks the hut, then a spell's button, named by the spell's title on it.
-    static void SelectHut() { Point(HutCell().Center); Run("click", "frames 5"); }
+    // The player pans to the hut and clicks it, then a spell's button, named by the spell's title on it.
+    static void SelectHut() { Cam.inst.SetDesiredTrackingPos(HutCell().Center); Run("frames 60"); Point(HutCell().Center); Run("click", "frames 5"); }
     static void PressSpell(WitchHut.Spells s) => Run("press " + I2.Loc.LocalizationManager.GetTranslation(Hut().GetSpellData((int)s).locKey));
 
     [Fact]
@@ -53,7 +52,7 @@ public class WitchTests
         Assert.Equal(100 - cost, owner.Gold);
         Assert.False(Panel.gameObject.activeSelf);
         Assert.Contains("EffectBanner.bannerVoterName: Chosen by", string.Join("\n", Program.Screen()));
-        Run("call EffectBanner.DismissBanner", "frames 5");
+        Run("press EffectBanner.dismissButton", "frames 5");
         SelectHut();
         PressSpell(WitchHut.Spells.FeedEveryone); // cooling down: not cast again
         Assert.Equal(100 - cost, owner.Gold);
@@ -69,8 +68,7 @@ public class WitchTests
         RunUntil(keep.IsBuilt);
         Assert.Null(World.GetLandmassOwner(HutCell().landMassIdx));
         typeof(WitchHut).GetField("latestSpell", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Hut(), WitchHut.Spells.FeedEveryone);
-        GameUI.inst.SelectCell(HutCell(), false, false);
-        Run("frames 5");
+        SelectHut();
         Assert.True(Panel.gameObject.activeSelf);
         Assert.Equal("Settle some land first.", Panel.settleFirstContainer.GetComponent<TMPro.TMP_Text>().text);
         PressSpell(WitchHut.Spells.FeedEveryone);
@@ -93,7 +91,7 @@ public class WitchTests
         int crop = Summer();
         Assert.NotEqual(0, crop);
         EffectBanner.inst.ShowBannerVoteSystem(TwitchBonus.VotablesOnly.First(v => v.Implementation == typeof(Assets.StreamerEffect_BetterCropYield)), "ann");
-        Run("call EffectBanner.DismissBanner", "frames 1");
+        Run("press EffectBanner.dismissButton", "frames 1");
         Assert.True(Assets.StreamerEffects.Flag_BetterCropYield);
         field.cropStack.Clear();
         Assert.InRange(Summer(), 2 * crop - 1, 2 * crop + 1);
