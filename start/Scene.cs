@@ -75,6 +75,7 @@ public static class Scene
         // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
+        VRTilePanel();
         SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
         foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
@@ -171,9 +172,21 @@ public static class Scene
         // The controllers' helpers; the right one points from where it is held, off until VR turns it on.
         setup.actualLeftController.AddComponent<LeftVRControllerHelper>();
         setup.actualRightController.AddComponent<RightVRContollerHelper>();
-        setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>().customOrigin = setup.actualRightController.transform;
-        setup.actualRightController.AddComponent<VRController>().enabled = false;
+        var pointer = setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>();
+        pointer.customOrigin = setup.actualRightController.transform;
+        VRController vrController = setup.actualRightController.AddComponent<VRController>();
+        (vrController.pointer, vrController.enabled) = (pointer, false);
         sdk.setups = new[] { setup };
+    }
+
+    // The tile panel floats in VR (VRUtil.FloatUI): the child of its GenericUIVR canvas, off until VR converts it, with
+    // no mount point (it floats toward the cell shown).
+    static void VRTilePanel()
+    {
+        var vr = new GameObject("TileInfoUIVR", typeof(Canvas)).AddComponent<GenericUIVR>();
+        TileInfoUI tile = TileInfoUI.inst;
+        (vr.canvas, vr.childRect, vr.enabled) = (vr.GetComponent<Canvas>(), tile.GetComponent<RectTransform>(), false);
+        tile.transform.SetParent(vr.transform, false);
     }
 
     // The main menu's two confirmation dialogs, hidden; the panels a click on a building or a villager opens; the villager
@@ -184,6 +197,7 @@ public static class Scene
         MainMenuMode menu = Get<MainMenuMode>();
         menu.confirm = Panel(menu, "Confirm", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
         menu.QuitConfirmation = Panel(menu, "QuitConfirmation", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        Get<SeedButtonUI>().confirm = menu.confirm; // the seed buttons ask the menu's dialog
         foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
         var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
         Host.MakeBlank(Children(villager, 1)[0]);
