@@ -33,6 +33,7 @@ public static class Scene
             thought.Images = new Texture[Enum.GetValues(typeof(ThoughtBubble.ThoughtImage)).Length]; // one image a thought
             Get<Player>().thoughtPrefab = thought;
             new GameObject("BuildInfoUI", typeof(BuildInfoUI)).transform.SetParent(canvas.transform, false); // the placing building's tooltip
+            WitchAndBarracksPanels(ui, canvas);
             Get<FreeResourceManager>().prefabs = Enum.GetValues(typeof(FreeResourceType)).Cast<FreeResourceType>().Where(t => t < FreeResourceType.NumTypes).Select(t =>
             { // the loose goods villagers carry: a free resource prefab a kind
                 var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), typeof(Assets.FreeResource)))).GetComponent<Assets.FreeResource>();
@@ -71,12 +72,15 @@ public static class Scene
             MenuScreens(state.GetComponent<MainMenuMode>(), ui);
             VRRig();
             Inspecting(canvas);
+            TaxAndGold(state.GetComponent<PlayingMode>(), canvas.transform);
+            SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
         // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
+        VRTilePanel();
         SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
         foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
@@ -94,6 +98,34 @@ public static class Scene
             auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
             return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
         }).ToArray();
+    }
+
+    // The witch's panel, with a spell entry a spell (its button; its name, cost and cooldown texts), and the witch hut
+    // with its missions (Resources/WitchMissions.txt); the barracks' and the archer school's panels; the banner's
+    // voter colour.
+    static void WitchAndBarracksPanels(GameUI ui, Canvas canvas)
+    {
+        ui.witchUI = Panel(canvas, "WitchUI", typeof(WitchUI)).GetComponent<WitchUI>();
+        ui.witchUI.spellContainer = new GameObject("Spells");
+        ui.witchUI.spellContainer.transform.SetParent(ui.witchUI.transform, false);
+        ui.witchUI.spellList = new GameObject("SpellList");
+        ui.witchUI.spellList.transform.SetParent(ui.witchUI.spellContainer.transform, false);
+        foreach (GameObject spell in Children(ui.witchUI.spellList, (int)WitchHut.Spells.NumSpells))
+        {
+            spell.AddComponent<Button>();
+            foreach (GameObject text in Children(spell, 3)) text.AddComponent<TMPro.TextMeshProUGUI>();
+            spell.transform.GetChild(0).gameObject.AddComponent<I2.Loc.Localize>();
+        }
+        ui.witchUI.settleFirstContainer = new GameObject("SettleFirst", typeof(TMPro.TextMeshProUGUI), typeof(I2.Loc.Localize));
+        ui.witchUI.settleFirstContainer.transform.SetParent(ui.witchUI.transform, false);
+        ui.witchUI.settleFirstContainer.GetComponent<I2.Loc.Localize>().mTerm = I2.Loc.ScriptTerms.WitchSettleLandFirst;
+        WitchHut hut = Host.MakeBlank(Host.MakeAsset(new GameObject("WitchHut", typeof(WitchHut)))).GetComponent<WitchHut>();
+        foreach (string[] m in Resources.Load<TextAsset>("WitchMissions").text.Split('\n').Select(l => l.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(m => m.Length == 4))
+            hut.missions.Add(new WitchHut.Mission { description = m[0], resources = Assets.Code.ResourceAmount.Make(Enum.Parse<FreeResourceType>(m[1]), int.Parse(m[2])), yearReq = int.Parse(m[3]) });
+        Get<World>().witchHutPrefab = hut;
+        (ui.barracksUI = Panel(canvas, "BarracksUI", typeof(BarracksUI)).GetComponent<BarracksUI>()).activatingBuildingUniqueName = "barracks";
+        (ui.archerUI = Panel(canvas, "ArcherUI", typeof(BarracksUI)).GetComponent<BarracksUI>()).activatingBuildingUniqueName = "archerschool";
+        Get<EffectBanner>().bannerVoterColor = Color.white;
     }
 
     // The screens without a static inst, on the panels the game shows (inactive until shown), and the one creative options panel.
@@ -145,9 +177,21 @@ public static class Scene
         // The controllers' helpers; the right one points from where it is held, off until VR turns it on.
         setup.actualLeftController.AddComponent<LeftVRControllerHelper>();
         setup.actualRightController.AddComponent<RightVRContollerHelper>();
-        setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>().customOrigin = setup.actualRightController.transform;
-        setup.actualRightController.AddComponent<VRController>().enabled = false;
+        var pointer = setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>();
+        pointer.customOrigin = setup.actualRightController.transform;
+        VRController vrController = setup.actualRightController.AddComponent<VRController>();
+        (vrController.pointer, vrController.enabled) = (pointer, false);
         sdk.setups = new[] { setup };
+    }
+
+    // The tile panel floats in VR (VRUtil.FloatUI): the child of its GenericUIVR canvas, off until VR converts it, with
+    // no mount point (it floats toward the cell shown).
+    static void VRTilePanel()
+    {
+        var vr = new GameObject("TileInfoUIVR", typeof(Canvas)).AddComponent<GenericUIVR>();
+        TileInfoUI tile = TileInfoUI.inst;
+        (vr.canvas, vr.childRect, vr.enabled) = (vr.GetComponent<Canvas>(), tile.GetComponent<RectTransform>(), false);
+        tile.transform.SetParent(vr.transform, false);
     }
 
     // The main menu's two confirmation dialogs, hidden; the panels a click on a building or a villager opens; the villager
@@ -158,6 +202,7 @@ public static class Scene
         MainMenuMode menu = Get<MainMenuMode>();
         menu.confirm = Panel(menu, "Confirm", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
         menu.QuitConfirmation = Panel(menu, "QuitConfirmation", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+        Get<SeedButtonUI>().confirm = menu.confirm; // the seed buttons ask the menu's dialog
         foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
         var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
         Host.MakeBlank(Children(villager, 1)[0]);
@@ -194,6 +239,35 @@ public static class Scene
         decrees.itemPrefab.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 30);
     }
 
+    // The tax rate's panel (its up and down buttons, the rate) and the gold panel: screens with no static inst, in the
+    // game's panel that PlayingMode shows while playing and hides in the menus.
+    static void TaxAndGold(PlayingMode play, Transform canvas)
+    {
+        if (play.GameUIParent == null) { (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false); play.GameUIParent.SetActive(false); }
+        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
+        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
+    }
+    // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
+    // confirmations, and the screen that sends a save with a row of its own: screens with no static inst, in the menus' panel,
+    // hidden until shown.
+    static void SaveScreens(MainMenuMode menu, Transform canvas)
+    {
+        if (menu.mainMenuUI == null) (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
+        var list = new GameObject("SaveLoadUI", typeof(Assets.Code.UI.SaveLoadUI)).GetComponent<Assets.Code.UI.SaveLoadUI>();
+        list.transform.SetParent(menu.mainMenuUI.transform, false);
+        var row = Host.MakeAsset(new GameObject("SaveLoadOption", typeof(Button), typeof(Assets.Code.UI.SaveLoadOption))).GetComponent<Assets.Code.UI.SaveLoadOption>();
+        row.clickable = row.GetComponent<Button>();
+        (row.deleteButton = new GameObject("deleteButton", typeof(Button)).GetComponent<Button>()).transform.SetParent(row.transform, false);
+        row.deleteButton.gameObject.SetActive(false); // shown on the rows of saves (OnDelete)
+        list.saveLoadOptionPrefab = row;
+        Assets.Code.UI.Confirmation[] asks = new[] { "Load", "Save", "Delete" }.Select(n => Panel(list, "Confirm" + n, typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>()).ToArray();
+        (list.loadConfirmation, list.saveConfirmation, list.deleteConfirmation) = (asks[0], asks[1], asks[2]);
+        (menu.saveLoadUI = list).gameObject.SetActive(false);
+        var send = new GameObject("SendSaveUI", typeof(SendSave)).GetComponent<SendSave>();
+        send.transform.SetParent(menu.mainMenuUI.transform, false);
+        (send.option = UnityEngine.Object.Instantiate(row)).transform.SetParent(send.transform, false); // a row as the list's
+        (menu.SendSaveUI = send).gameObject.SetActive(false);
+    }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
     {
