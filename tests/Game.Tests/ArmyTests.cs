@@ -51,8 +51,8 @@ public class ArmyTests
         // The player selects the army and sends it at them (left click on it, right click on them).
         Point(army.GetPos());
         Run("click");
-        Point(raider.GetPos());
-        Run("click 1");
+        Vector3 at = Camera.main.WorldToScreenPoint(raider.GetPos()); // pointed at and clicked at once: raiders ashore move on
+        Run($"mouse {at.x} {at.y}", "click 1");
         Assert.Same(raider, army.GetMoveTarget());
         RunUntil(() => !RaiderSystem.inst.IsRaidInProgress());
         Assert.False(UnitSystem.inst.IsAlive(raider));
