@@ -8,17 +8,13 @@ using static Play;
 // Issue 9: a barracks trains a squad into an army; viking raids land, fight the player's army and are counted.
 public class ArmyTests
 {
-    static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
-
     static UnitSystem.Army Raider() => Enumerable.Range(0, UnitSystem.inst.ArmyCount()).Select(UnitSystem.inst.GetAmry).FirstOrDefault(a => a.teamId == 1);
 
     // A new game with its keep built and a barracks placed, paid from the keep's stock, and finished.
     static Building Barracks()
     {
         NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30");
+        Building keep = KeepBuilt();
         keep.GetComponent<Keep>().woodStack.Add(40);
         keep.GetComponent<Keep>().stoneStack.Add(40);
         Run("frames 2");

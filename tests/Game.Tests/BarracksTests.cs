@@ -8,15 +8,11 @@ using static Play;
 // Issue 29: a barracks, selected, shows its panel; its train button trains villagers into an army that takes orders.
 public class BarracksTests
 {
-    static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
-
     [Fact]
     public void TheBarracksPanelTrainsAnArmyThatTakesAMoveOrder()
     {
         NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30");
+        Building keep = KeepBuilt();
         for (int i = 0; i < 20; i++) Player.inst.AddVillager(keep.Center()); // a town grown enough for a squad
         keep.GetComponent<Keep>().woodStack.Add(40);
         keep.GetComponent<Keep>().stoneStack.Add(40);

@@ -6,15 +6,11 @@ using static Play;
 // Issue 22: a happiness building cheers the homes in its radius while it stands; taxes are set with TaxRateUI's buttons.
 public class HappinessTests
 {
-    static void RunUntil(Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Run("frames 30"); }
-
     [Fact]
     public void AHomeBesideAGardenIsHappierUntilTheGardenIsDemolished()
     {
         NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30");
+        Building keep = KeepBuilt();
         Building house = Place("Town", "smallhouse");
         RunUntil(house.IsBuilt);
         Home home = house.GetComponent<Home>();
@@ -39,9 +35,7 @@ public class HappinessTests
     [Fact]
     public void TaxRateUIsButtonsRaiseAndLowerTheRateAndGoldInfoShowsTheGold()
     {
-        Program.Start();
-        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
-            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        NewCreativeGame();
         Building keep = Place("Town", "keep");
         RunUntil(keep.IsBuilt);
         int lm = keep.LandMass();

@@ -6,22 +6,11 @@ using static Play;
 // Issue 8: villagers move into a built home; a worked field yields food into storage.
 public class HomesAndFarmsTests
 {
-    static void RunUntil(Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Run("frames 30"); }
-
-    // A new game with its keep built and the camera brought home to it (its landmass in focus).
-    static Building Keep()
-    {
-        NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30");
-        return keep;
-    }
-
     [Fact]
     public void HomelessVillagersMoveIntoABuiltHome()
     {
-        Keep();
+        NewGame();
+        KeepBuilt();
         int homeless = Player.inst.Homeless.Count;
         Assert.NotEqual(0, homeless);
         Building house = Place("Town", "smallhouse");
@@ -38,7 +27,8 @@ public class HomesAndFarmsTests
     [Fact]
     public void AWorkedFieldYieldsItsCropIntoStorage()
     {
-        int lm = Keep().LandMass();
+        NewGame();
+        int lm = KeepBuilt().LandMass();
         Building farm = Place("Food", "farm"), pile = Place("Town", "smallstockpile");
         RunUntil(() => farm.IsBuilt() && pile.IsBuilt());
         Weather.inst.SetSeason(Weather.Season.Summer);

@@ -13,12 +13,29 @@ public static class Play
         System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Environment.ProcessId));
 
     public static void Run(params string[] commands) { foreach (string c in commands) Program.Execute(c); }
+    // Runs frames, 30 at a time, until done, at most n times.
+    public static void RunUntil(System.Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
 
     // A new game from the start's main menu: standard mode, easy, the map of seed 1234, the name and banner.
     public static void NewGame()
     {
         Program.Start();
         NewGameFromMenu();
+    }
+    // A new creative game on the map of seed 1234.
+    public static void NewCreativeGame()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
+            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+    }
+    // The keep placed in the game begun and built, the camera brought home to it (its landmass in focus).
+    public static Building KeepBuilt()
+    {
+        Building keep = Place("Town", "keep");
+        RunUntil(keep.IsBuilt);
+        Run("key Backspace", "frames 30");
+        return keep;
     }
     public static void NewGameFromMenu()
     {

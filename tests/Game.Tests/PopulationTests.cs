@@ -7,8 +7,6 @@ using static Play;
 // in the field rot at the season's turn, and a rival whose food rots orders a granary.
 public class PopulationTests
 {
-    static void RunUntil(Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Run("frames 30"); }
-
     // The last weeks of winter run out: spring, a new year.
     static void YearTurns()
     {
@@ -20,20 +18,11 @@ public class PopulationTests
     // The kingdom log's rows.
     static string Log() => string.Join("\n", KingdomLog.inst.Content.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text));
 
-    // A new game with its keep built and the camera brought home to it (its landmass in focus).
-    static Building Keep()
-    {
-        NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30");
-        return keep;
-    }
-
     [Fact]
     public void TheCemeteryKeeperBuriesTheDead()
     {
-        Keep k = Keep().GetComponent<Keep>();
+        NewGame();
+        Keep k = KeepBuilt().GetComponent<Keep>();
         k.woodStack.Add(20); // the stock for a keeper and a cemetery
         k.stoneStack.Add(20);
         Building keeper = Place("Town", "cemeterykeeper"), cemetery = Place("Town", "cemetery");
@@ -48,7 +37,8 @@ public class PopulationTests
     [Fact]
     public void PeopleComeAtTheYearsTurnWhileHomesAreFree()
     {
-        Keep();
+        NewGame();
+        KeepBuilt();
         Building house = Place("Town", "smallhouse");
         RunUntil(house.IsBuilt);
         Run("frames 30");

@@ -10,16 +10,13 @@ using static Play;
 // stand on water, and the ship carries goods from the home dock to a dock on another landmass.
 public class ShipTests
 {
-    static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
-
     // A new game on the map of seed 1234 with its keep built and wood and stone to build with; the shore is a few cells
     // west of the keep.
     static void Keep()
     {
         NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30", "call Assets.TimeManager.SetPlay3");
+        Building keep = KeepBuilt();
+        Run("call Assets.TimeManager.SetPlay3");
         keep.GetComponent<Keep>().woodStack.Add(100);
         keep.GetComponent<Keep>().stoneStack.Add(40);
         Run("frames 2");

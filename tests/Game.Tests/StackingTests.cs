@@ -8,9 +8,7 @@ public class StackingTests
     [Fact]
     public void BlocksStackOneOnAnotherAndAnArcherTowerStandsOnTop()
     {
-        Program.Start();
-        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedCreativeMode", "call MainMenuMode.OnClickedRegenSeed 1234",
-            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        NewCreativeGame();
         Building keep = Place("Town", "keep");
         for (int i = 0; i < 60 && !keep.IsBuilt(); i++) Run("frames 30");
         Run("key Backspace", "frames 30", "call CreativeModeOptions.SetBrushModeStone"); // the camera home; a pile of stone beside the keep

@@ -62,8 +62,6 @@ public class StreamerTests
         }
     }
 
-    static void RunUntil(Func<bool> done, int frames = 60) { for (int i = 0; i < frames && !done(); i++) Run("frames 30"); }
-
     // A new game with its keep built, in streamer mode, the channel TestStreamer joined, only the given effects votable.
     static Building StreamerGame(Listeners net, params Type[] effects)
     {

@@ -8,8 +8,6 @@ using static Play;
 // Issue 25: the witch hut's panel casts her spells for gold; the crop-yield vote makes fields yield more.
 public class WitchTests
 {
-    static void RunUntil(Func<bool> done, int n = 60) { for (int i = 0; i < n && !done(); i++) Run("frames 30"); }
-
     static WitchHut Hut() => UnityEngine.Object.FindObjectsOfType<WitchHut>().Single();
     static Cell HutCell() => World.inst.GetCellData(Hut().transform.position);
     static WitchUI Panel => GameUI.inst.witchUI;
@@ -81,9 +79,7 @@ public class WitchTests
     public void AFieldYieldsDoubleDuringTheCropVote()
     {
         NewGame();
-        Building keep = Place("Town", "keep");
-        RunUntil(keep.IsBuilt);
-        Run("key Backspace", "frames 30");
+        Building keep = KeepBuilt();
         Building farm = Place("Food", "farm");
         RunUntil(() => farm.IsBuilt() && farm.GetWorkerPercent() == 1);
         Field field = farm.GetComponent<Field>();
