@@ -46,7 +46,6 @@ public class Field : Tickable, IResourceProvider
     protected Building b;
     protected float growth;
     float bonus = 1f;
-    bool wasSummer;
     Weather.Season season;
     List<Windmill> mills = new List<Windmill>();
 
@@ -64,7 +63,6 @@ public class Field : Tickable, IResourceProvider
     void OnBuilt()
     {
         RefreshBonuses();
-        wasSummer = Weather.inst.season == Weather.Season.Summer;
         season = Weather.inst.season;
     }
 
@@ -125,7 +123,7 @@ public class Field : Tickable, IResourceProvider
         base.Tick(dt);
         if (!b.IsBuilt())
             return;
-        bool summer = Weather.inst.season == Weather.Season.Summer;
+        bool summer = Weather.inst.season == Weather.Season.Summer, wasSummer = season == Weather.Season.Summer;
         b.PauseYield = !summer || !CanGrow();
         if (Weather.inst.season != season)
             Rot();
@@ -134,7 +132,6 @@ public class Field : Tickable, IResourceProvider
             RefreshBonuses();
         else if (!summer && wasSummer)
             Harvest();
-        wasSummer = summer;
     }
 
     void OnYieldResources(ResourceAmount yield)
