@@ -141,24 +141,7 @@ public class DebugUI : MonoBehaviour
       var shot = World.inst.CaptureCameraShot(w, h);
 
       // Pixels are stored as packed RGB, 3 bytes each, e.g. 400×300 gives 360000 bytes.
-      ImageData data = new ImageData();
-      data.width = shot.width;
-      data.height = shot.height;
-      data.pixelData = new byte[3 * data.width * data.height];
-
-      int index = 0;
-      // Rows are written from the top of the texture down, because texture y runs from the bottom.
-      for (int y = data.height - 1; y >= 0; y--)
-      {
-        for (int x = 0; x < data.width; x++)
-        {
-          Color pixel = shot.GetPixel(x, y);
-          data.pixelData[index] = (byte)(pixel.r * 255); index++;
-          data.pixelData[index] = (byte)(pixel.g * 255); index++;
-          data.pixelData[index] = (byte)(pixel.b * 255); index++;
-        }
-      }
-      gifMakerManual.AddFrame(data);
+      gifMakerManual.AddFrame(World.GifFrame(shot));
     }
   }
 }

@@ -1253,11 +1253,17 @@ public class World : MonoBehaviour
         gifMakerTimelapse.Create();
     }
 
-    /// <summary>A shot of the town for the share screen, and as a frame of the GIF (packed RGB, rows from the top).</summary>
+    /// <summary>A shot of the town for the share screen, and as a frame of the GIF.</summary>
     void AddTimelapseShot()
     {
         Texture2D shot = CaptureCameraShot(ScreenshotWidth, ScreenshotHeight);
         screenshotTextures.Add(shot);
+        gifMakerTimelapse.AddFrame(GifFrame(shot));
+    }
+
+    /// <summary>A shot as a GIF frame: packed RGB, 3 bytes a pixel, rows from the top of the texture down (its y runs from the bottom).</summary>
+    public static ImageData GifFrame(Texture2D shot)
+    {
         ImageData data = new ImageData { width = shot.width, height = shot.height, pixelData = new byte[3 * shot.width * shot.height] };
         int index = 0;
         for (int y = data.height - 1; y >= 0; y--)
@@ -1270,7 +1276,7 @@ public class World : MonoBehaviour
                 data.pixelData[index++] = (byte)(pixel.b * 255);
             }
         }
-        gifMakerTimelapse.AddFrame(data);
+        return data;
     }
 
     /// <summary>On the next frame, writes the picture of the map as a PNG to path (the save's cover) and then calls onComplete.</summary>
