@@ -243,7 +243,8 @@ public static class Scene
     // game's panel that PlayingMode shows while playing and hides in the menus.
     static void TaxAndGold(PlayingMode play, Transform canvas)
     {
-        if (play.GameUIParent == null) { (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false); play.GameUIParent.SetActive(false); }
+        (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false);
+        play.GameUIParent.SetActive(false);
         new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
         new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
     }
@@ -252,7 +253,7 @@ public static class Scene
     // hidden until shown.
     static void SaveScreens(MainMenuMode menu, Transform canvas)
     {
-        if (menu.mainMenuUI == null) (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
+        (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
         var list = new GameObject("SaveLoadUI", typeof(Assets.Code.UI.SaveLoadUI)).GetComponent<Assets.Code.UI.SaveLoadUI>();
         list.transform.SetParent(menu.mainMenuUI.transform, false);
         var row = Host.MakeAsset(new GameObject("SaveLoadOption", typeof(Button), typeof(Assets.Code.UI.SaveLoadOption))).GetComponent<Assets.Code.UI.SaveLoadOption>();
