@@ -1,6 +1,8 @@
-// Stand-in for I2 Localization's LocalizationManager: terms and languages read from the CSV language source.
+// Stand-in for I2 Localization's LocalizationManager: terms and languages read from the CSV language source; the chosen
+// language is kept in the game's data folder for the next start.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
 using UnityEngine;
 
@@ -12,6 +14,7 @@ namespace I2.Loc
         static List<string> languages;
         static Dictionary<string, string[]> terms;
         static string current;
+        static string Saved => Path.Combine(Application.persistentDataPath, "language.txt");
 
         public static event Action OnLocalizeEvent;
 
@@ -22,7 +25,7 @@ namespace I2.Loc
             {
                 Load();
                 if (value == current || !languages.Contains(value)) return;
-                current = value;
+                File.WriteAllText(Saved, current = value);
                 Localize.LocalizeAll();
                 OnLocalizeEvent?.Invoke();
             }
@@ -48,8 +51,10 @@ namespace I2.Loc
             terms = new Dictionary<string, string[]>();
             for (int r = 1; r < rows.Count; r++)
                 terms[rows[r][0]] = rows[r].GetRange(1, rows[r].Count - 1).ToArray();
-            current = languages[0];
+            current = File.Exists(Saved) && languages.Contains(File.ReadAllText(Saved)) ? File.ReadAllText(Saved) : languages[0];
         }
+        /// <summary>A fresh start reads the language source and the kept language again.</summary>
+        internal static void Reset() => terms = null;
 
         // RFC 4180: fields split by commas, quoted fields may hold commas, line breaks and doubled quotes.
         static List<List<string>> ParseCsv(string text)

@@ -54,13 +54,13 @@ namespace UnityEngine
         }
         static bool Runs(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy;
 
-        /// <summary>Destroys the whole scene (OnDisable/OnDestroy run) and clears the engine's static state, for a fresh scene.</summary>
+        /// <summary>Destroys the whole scene (OnDisable/OnDestroy run) and clears the engine's and the localization's static state, for a fresh scene.</summary>
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
             objects.Clear(); destroys.Clear(); invokes.Clear(); coroutines.Clear(); loads.Clear();
             QuitRequested = false;
-            Time.Reset(); Input.Reset(); Camera.Reset(); Resources.Reset(); Screen.Reset();
+            Time.Reset(); Input.Reset(); Camera.Reset(); Resources.Reset(); Screen.Reset(); I2.Loc.LocalizationManager.Reset();
         }
 
         /// <summary>Builds a scene as the engine loads one: the objects made in build stay dormant, then the inspector
