@@ -12,21 +12,24 @@ public class MenuScreensTests
     {
         Program.Start();
         Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "call SettingsMenuUI.MusicVolumeChanged 0.25",
-            "call SettingsMenuUI.SaveChanges");
+            "call ResolutionManager.ResolutionSelected 0", "press ResolutionManager.FullscreenToggle", "call SettingsMenuUI.SaveChanges");
         Program.Start();
-        Assert.Equal((0.25f, false), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds));
+        Assert.Equal((0.25f, false, 1680, 1050, false), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds, Screen.width, Screen.height, Screen.fullScreen));
         Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "call SettingsMenuUI.MusicVolumeChanged 0.5",
-            "call ResolutionManager.ResolutionSelected 0", "press ResolutionManager.FullscreenToggle");
-        Assert.Equal((true, 1680, false), (Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
+            "call ResolutionManager.ResolutionSelected 3", "press ResolutionManager.FullscreenToggle");
+        Assert.Equal((true, 1920, true), (Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
         Play.Run("call SettingsMenuUI.RevertChanges");
-        Assert.Equal((0.25f, false, 1920, true), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
+        Assert.Equal((0.25f, false, 1680, false), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
+        // The screen the later tests start on: 1920x1080, fullscreen.
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "call ResolutionManager.ResolutionSelected 3", "press ResolutionManager.FullscreenToggle");
     }
 
     [Fact]
-    public void ALanguageButtonChangesTheLocalizedTexts()
+    public void ALanguageButtonChangesTheLocalizedTextsAndTheLanguageComesBackOnAFreshStart()
     {
         Program.Start();
         Play.Run("press ChangeLanguage.languageButton", "press ChangeLanguage.germanButton");
+        Program.Start();
         string german = I2.Loc.ScriptLocalization.Settings;
         Play.Run("press ChangeLanguage.languageButton", "press ChangeLanguage.englishButton");
         Assert.Equal(("Einstellungen", "Settings"), (german, I2.Loc.ScriptLocalization.Settings));
