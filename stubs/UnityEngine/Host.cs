@@ -18,22 +18,22 @@ namespace UnityEngine
 
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
-        /// <summary>Builds a scene by name when the game loads one (SceneManager.LoadSceneAsync); set by the start.</summary>
+        /// <summary>Builds a scene by name when the game loads one (SceneManager.LoadSceneAsync), itself loading it (LoadScene);
+        /// set by the start.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>One frame of dt seconds: Start, Update, invokes, coroutines, LateUpdate, then the destroys due.</summary>
+        /// <summary>One frame of dt seconds: Start (and the invokes of no delay it makes), Update, invokes, coroutines,
+        /// LateUpdate, then the destroys due.</summary>
         public static void Frame(float dt)
         {
             Time.Advance(dt);
             Component[] all = Live(typeof(MonoBehaviour), false).Cast<Component>().ToArray();
+            var waiting = invokes.ToArray();
             foreach (MonoBehaviour mb in all)
                 if (!mb.started && Runs(mb)) { mb.started = true; if (Call(mb, "Start") is IEnumerator e) mb.StartCoroutine(e); }
+            Invokes(invokes.Except(waiting)); // an Invoke of no delay made in Start runs before the Updates, as in the engine
             foreach (MonoBehaviour mb in all) if (mb.started && Runs(mb)) Call(mb, "Update");
-            foreach (var inv in invokes.Where(i => i.time <= Time.time).ToArray())
-            {
-                invokes.Remove(inv);
-                if (inv.mb) Call(inv.mb, inv.name);
-            }
+            Invokes(invokes);
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && c.frame != Time.frameCount && c.owner && c.owner.gameObject.activeInHierarchy) c.Step();
             coroutines.RemoveAll(c => c.done || !c.owner);
@@ -43,12 +43,21 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
             Input.EndFrame();
         }
+        // The invokes of these that are due, each once.
+        static void Invokes(IEnumerable<(MonoBehaviour mb, string name, float time)> those)
+        {
+            foreach (var inv in those.Where(i => i.time <= Time.time).ToArray())
+            {
+                invokes.Remove(inv);
+                if (inv.mb) Call(inv.mb, inv.name);
+            }
+        }
         // A scene load: every root object not kept (DontDestroyOnLoad) goes, the new scene is built.
         static void SwitchScene(AsyncOperation op, string name)
         {
             loads.Remove((op, name));
             foreach (GameObject g in objects.ToArray()) if (g.inScene && g.transform.parent == null && !g.keep) DestroyNow(g);
-            if (SceneBuilder != null) LoadScene(() => SceneBuilder(name));
+            SceneBuilder?.Invoke(name);
             Time.levelLoad = Time.time;
             op.isDone = true;
         }
