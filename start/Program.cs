@@ -20,12 +20,14 @@ public static class Program
             if (!Execute(line)) break;
     }
 
-    /// <summary>A fresh scene, and its first frame (GameState's: the map, then the main menu).</summary>
+    /// <summary>A fresh start: the splash scene, then frames until its SceneSwitcher has let the main scene in (Scene.Build,
+    /// whose GameState makes the map, then the main menu) and gone.</summary>
     public static void Start()
     {
         Host.Reset();
-        Scene.Build();
-        Host.Frame(FrameTime);
+        Host.SceneBuilder = name => Scene.Build();
+        Scene.Splash();
+        for (int i = 0; i < 1800 && Object.FindObjectOfType<Assets.SceneSwitcher>(); i++) Host.Frame(FrameTime);
     }
 
     /// <summary>Runs one typed command; false on quit.</summary>

@@ -20,6 +20,7 @@ public static class Scene
             // The map and the kingdom first, the screens last: the screens read them as they wake.
             foreach (Type t in typeof(GameState).Assembly.GetTypes().Where(IsSceneSingleton).OrderBy(t => Array.IndexOf(First, t.Name) is int i && i >= 0 ? i : t.Name.EndsWith("UI") ? 99 : 50).ThenBy(t => t.Name))
                 if (!state.GetComponent(t) && !cam.GetComponent(t)) new GameObject(t.Name, t);
+            Get<World>().gameObject.name = "WorldLogic"; // where SceneSwitcher finds the world
             state.GetComponent<GameState>().internalPrefabs = Prefabs.Make();
             // Values the scene set on its objects that the code relies on.
             Canvas canvas = new GameObject("MainCanvas").AddComponent<Canvas>();
@@ -98,6 +99,18 @@ public static class Scene
             auto.GetField("DeleteOnEmpty").SetValue(g.GetComponent(auto), true);
             return new FreeResourceManager.ResourceToStackPrefab { type = k.type, prefab = g };
         }).ToArray();
+    }
+
+    /// <summary>The splash scene, the game's first: its canvas, hidden until SplashScreen shows it, and SceneSwitcher with
+    /// the fade's image under it. SceneSwitcher's static state starts as a fresh run's: no switch pending, no world found.</summary>
+    public static void Splash()
+    {
+        foreach (FieldInfo f in typeof(Assets.SceneSwitcher).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(null, null);
+        Host.LoadScene(() =>
+        {
+            new GameObject("SplashCanvas", typeof(Canvas), typeof(SplashScreen)).GetComponent<Canvas>().enabled = false;
+            new GameObject("Fade", typeof(Image)).transform.SetParent(new GameObject("SceneSwitcher", typeof(Assets.SceneSwitcher)).transform, false);
+        });
     }
 
     // The witch's panel, with a spell entry a spell (its button; its name, cost and cooldown texts), and the witch hut

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -8,5 +9,18 @@ public class StartTests
         var input = new System.IO.StringReader("quit\n");
         System.Console.SetIn(input);
         Program.Main(new string[0]);
+    }
+
+    // The splash shows for its minimum load time (3 s), then SceneSwitcher lets the main scene in, finding its world, and
+    // goes: the main menu is shown and nothing of the splash is left.
+    [Fact]
+    public void MainMenuFollowsSplash()
+    {
+        Program.Start();
+        Assert.True(Time.time - Time.timeSinceLevelLoad >= 3f);
+        Assert.Same(World.inst, Assets.SceneSwitcher.world);
+        Assert.Null(Object.FindObjectOfType<Assets.SceneSwitcher>());
+        Assert.Null(Object.FindObjectOfType<SplashScreen>());
+        Assert.Contains("MainMenuMode.mainMenuUI", Program.Screen());
     }
 }
