@@ -62,12 +62,22 @@ public static class Program
         m.Invoke(m.IsStatic ? null : obj, values);
     }
 
-    // press NAME: the shown Button clicked (its onClick) or the shown Toggle flipped (its onValueChanged), as the pointer does.
+    // press NAME: the shown Button clicked (its onClick) or the shown Toggle flipped (its onValueChanged), as the pointer does;
+    // a VR controller's touchpad region: the thumb on it, the touchpad pressed down and, a frame later, up, the thumb off.
     static void Press(string name)
     {
-        Selectable s = Shown(name, Controls());
+        Component s = Shown(name, Controls());
         if (s == null) Console.WriteLine("nothing to press: " + name);
-        else EventSystem.current.Click(s.gameObject, s.transform.position);
+        else if (s is Selectable) EventSystem.current.Click(s.gameObject, s.transform.position);
+        else
+        {
+            var pad = s.GetComponentInParent<VRTK.VRTK_ControllerEvents>();
+            ExecuteEvents.Execute(s.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            pad.Press(VRTK.VRTK_ControllerEvents.ButtonAlias.TouchpadPress, true);
+            Host.Frame(FrameTime);
+            pad.Press(VRTK.VRTK_ControllerEvents.ButtonAlias.TouchpadPress, false);
+            ExecuteEvents.Execute(s.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
+        }
     }
     // drag NAME X Y: the pointer takes the shown UI object NAME (named as for press) where it stands, moves to the screen
     // point X Y and lets go there: BeginDrag, Drag and EndDrag, a frame apart.
@@ -85,7 +95,8 @@ public static class Program
         ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.endDragHandler);
     }
     static IEnumerable<EventTrigger> Draggables() => Object.FindObjectsOfType<EventTrigger>().Where(t => t.triggers.Any(e => e.eventID == EventTriggerType.BeginDrag));
-    static IEnumerable<Selectable> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => s is Button || s is Toggle);
+    static IEnumerable<Component> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => s is Button || s is Toggle)
+        .Concat<Component>(Object.FindObjectsOfType<VRTK.VRTK_ControllerEvents>().SelectMany(e => e.GetComponentsInChildren<EventTrigger>()));
 
     // The one of these shown components named NAME: the field NAME ("Type.field") of a live object, else the one whose
     // own text, or a text under it, reads NAME.
@@ -104,7 +115,8 @@ public static class Program
 
     /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
     /// "Object.field", the texts they show, as "Object.field: text", the buttons and toggles shown, as "press NAME"
-    /// (a toggle with its state), and the UI objects that can be dragged, as "drag NAME (X Y)".</summary>
+    /// (a toggle with its state), the UI objects that can be dragged, as "drag NAME (X Y)", and the VR objects the right
+    /// controller can use, as "use NAME (X Y)".</summary>
     public static string[] Screen()
     {
         var fields = Fields().ToArray();
@@ -115,6 +127,8 @@ public static class Program
             ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
             .Concat(Controls().Select(s => Name(s) is string n ? "press " + n + (s is Toggle t ? t.isOn ? " (on)" : " (off)" : "") : null))
             .Concat(Draggables().Select(d => Name(d) is string n ? $"drag {n} ({d.transform.position.x:0} {d.transform.position.y:0})" : null))
+            .Concat(Object.FindObjectsOfType<VRTK.VRTK_InteractableObject>().Select(i => (n: Texts(i.gameObject).FirstOrDefault(), p: Camera.main.WorldToScreenPoint(i.transform.position)))
+                .Select(i => i.n != null && i.p.z > 0 ? $"use {i.n} ({i.p.x:0} {i.p.y:0})" : null))
             .Where(x => x != null).Distinct().ToArray();
     }
 }

@@ -80,7 +80,7 @@ public static class Scene
         // The windows and the level-up banner start hidden until the game shows them.
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
-        VRTilePanel();
+        VRFloatingPanels();
         SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
         foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
@@ -174,24 +174,62 @@ public static class Scene
         GameObject[] parts = Children(setup.actualBoundaries, 3);
         (setup.actualHeadset, setup.actualLeftController, setup.actualRightController) = (parts[0], parts[1], parts[2]);
         (parts[0].name, parts[1].name, parts[2].name) = ("Headset", "LeftController", "RightController");
-        // The controllers' helpers; the right one points from where it is held, off until VR turns it on.
+        // The controllers' helpers; the right one points from where it is held, off until VR turns it on. The right
+        // controller's one events component serves its pointer, its helper and the VR pointer.
         setup.actualLeftController.AddComponent<LeftVRControllerHelper>();
-        setup.actualRightController.AddComponent<RightVRContollerHelper>();
+        RightVRContollerHelper right = setup.actualRightController.AddComponent<RightVRContollerHelper>();
+        var events = setup.actualRightController.AddComponent<VRTK.VRTK_ControllerEvents>();
         var pointer = setup.actualRightController.AddComponent<VRTK.VRTK_Pointer>();
-        pointer.customOrigin = setup.actualRightController.transform;
+        (pointer.customOrigin, pointer.controller) = (setup.actualRightController.transform, events);
         VRController vrController = setup.actualRightController.AddComponent<VRController>();
-        (vrController.pointer, vrController.enabled) = (pointer, false);
+        (vrController.pointer, vrController.controllerEvents, vrController.enabled) = (pointer, events, false);
+        (right.vrController, right.controllerEvents) = (vrController, events);
+        // The touchpad's accept and cancel regions: the thumb on one arms that button of the VR pointer.
+        GameObject[] pad = Children(Children(setup.actualRightController, 1)[0], 2);
+        Region(pad[0], "Accept", right.StartAcceptHover, right.EndAcceptHover);
+        Region(pad[1], "Cancel", right.StartCancelHover, right.EndCancelHover);
         sdk.setups = new[] { setup };
+        VRBuildMenu(setup.actualLeftController.transform);
+    }
+    static void Region(GameObject g, string text, Action enter, Action exit)
+    {
+        g.AddComponent<TMPro.TextMeshPro>().text = g.name = text;
+        var trigger = g.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+        foreach (var (id, a) in new[] { (UnityEngine.EventSystems.EventTriggerType.PointerEnter, enter), (UnityEngine.EventSystems.EventTriggerType.PointerExit, exit) })
+        {
+            var e = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id };
+            e.callback.AddListener(_ => a());
+            trigger.triggers.Add(e);
+        }
     }
 
-    // The tile panel floats in VR (VRUtil.FloatUI): the child of its GenericUIVR canvas, off until VR converts it, with
-    // no mount point (it floats toward the cell shown).
-    static void VRTilePanel()
+    // The build menu floats in VR on the left hand: the child of its GenericUIVR canvas mounted on the left controller, off
+    // until VR converts it. Its cards stand in a column, each a box the right pointer can hit and use.
+    static void VRBuildMenu(Transform hand)
     {
-        var vr = new GameObject("TileInfoUIVR", typeof(Canvas)).AddComponent<GenericUIVR>();
-        TileInfoUI tile = TileInfoUI.inst;
-        (vr.canvas, vr.childRect, vr.enabled) = (vr.GetComponent<Canvas>(), tile.GetComponent<RectTransform>(), false);
-        tile.transform.SetParent(vr.transform, false);
+        var vr = new GameObject("BuildUIVR", typeof(Canvas)).AddComponent<GenericUIVR>();
+        BuildUI build = Get<BuildUI>();
+        (vr.canvas, vr.childRect, vr.mountPoint, vr.enabled) = (vr.GetComponent<Canvas>(), build.GetComponent<RectTransform>(), hand, false);
+        build.transform.SetParent(vr.transform, false);
+        build.itemContainer = Children(build.gameObject, 1)[0].transform;
+        build.itemContainer.gameObject.AddComponent<VerticalLayoutGroup>();
+        var card = Host.MakeAsset(new GameObject("BuildItemVR", typeof(BuildItemVR), typeof(BoxCollider), typeof(VRTK.VRTK_InteractableObject)));
+        card.GetComponent<RectTransform>().sizeDelta = new Vector2(20, 20);
+        card.GetComponent<BoxCollider>().size = new Vector3(20, 20, 1);
+        build.vrItemPrefab = card.GetComponent<BuildItemVR>();
+        build.vrItemPrefab.interactObject = card.GetComponent<VRTK.VRTK_InteractableObject>();
+    }
+
+    // The tile panel and the building's worker panel float in VR (VRUtil.FloatUI): each the child of its GenericUIVR canvas,
+    // off until VR converts it, with no mount point (it floats toward the cell or building shown).
+    static void VRFloatingPanels()
+    {
+        foreach (Component panel in new Component[] { TileInfoUI.inst, GameUI.inst.workerUI })
+        {
+            var vr = new GameObject(panel.GetType().Name + "VR", typeof(Canvas)).AddComponent<GenericUIVR>();
+            (vr.canvas, vr.childRect, vr.enabled) = (vr.GetComponent<Canvas>(), panel.GetComponent<RectTransform>(), false);
+            panel.transform.SetParent(vr.transform, false);
+        }
     }
 
     // The main menu's two confirmation dialogs, hidden; the panels a click on a building or a villager opens; the villager
