@@ -2,7 +2,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 27: entering VR with the stand-in headset converts the game, and it goes on running in VR.
+// Issues 27, 38: entering VR with the stand-in headset converts the game, and it goes on running in VR; the right
+// controller's hand uses the build menu's cards and the touchpad places or drops the building held.
 public class VRTests
 {
     [Fact]
@@ -24,15 +25,39 @@ public class VRTests
             Run("frames 300", "call LeftVRControllerHelper.ShowTownBuildMenu", "frames 30");
             Assert.True(BuildUI.inst.VRMenuActive());
             Assert.Contains("BuildUI.tabTitle: Town", Program.Screen());
-            // The tab's VR build items; the VR pointer uses the keep's, which goes onto the cursor.
+            // The tab's VR build items; the right controller aimed at the keep's uses it, which goes onto the cursor.
             BuildItemVR[] items = Object.FindObjectsOfType<BuildItemVR>();
             Assert.Contains("BuildItemVR.titleText: " + items[0].prefab.FriendlyName, Program.Screen());
-            System.Array.Find(items, i => i.prefab.UniqueName == "keep").interactObject.StartUsing();
-            Run("frames 10");
+            Use("Keep");
             Assert.False(BuildUI.inst.VRMenuActive());
             Assert.Contains(Object.FindObjectsOfType<Building>(), b => b.UniqueName == "keep");
+            // Aimed at land, the touchpad's accept places it, and the first villagers build it.
+            Run("mouse 254 307", "frames 10", "press Accept");
+            Building keep = Assert.Single(Player.inst.Buildings);
+            Assert.Equal("keep", keep.UniqueName);
+            RunUntil(keep.IsBuilt);
+            Assert.True(keep.IsBuilt());
+            // A card the town cannot pay for is refused; the touchpad's cancel drops a building held.
+            Run("call LeftVRControllerHelper.ShowTownBuildMenu", "frames 10");
+            BuildItemVR cathedral = System.Array.Find(Object.FindObjectsOfType<BuildItemVR>(), i => i.prefab.UniqueName == "cathedral");
+            bool used = false;
+            cathedral.interactObject.InteractableObjectUsed += (o, e) => used = true;
+            Use("Cathedral");
+            Assert.True(used && !cathedral.IsEnabled() && BuildUI.inst.VRMenuActive());
+            Assert.Equal(new[] { keep }, Object.FindObjectsOfType<Building>());
+            Use("Road");
+            Assert.Contains(Object.FindObjectsOfType<Building>(), b => b.UniqueName == "road");
+            Run("press Cancel", "frames 10");
+            Assert.Equal(new[] { keep }, Object.FindObjectsOfType<Building>());
             Assert.Equal("", faults.ToString());
         }
         finally { VR.inVR = false; VR.OnVRMode = null; System.Console.SetError(err); }
+    }
+
+    // The right controller aimed at the shown card NAME (where the screen shows it) and its trigger pulled.
+    static void Use(string name)
+    {
+        string[] at = System.Array.Find(Program.Screen(), l => l.StartsWith("use " + name + " (")).Split('(', ' ', ')');
+        Run($"mouse {at[^3]} {at[^2]}", "click", "frames 10");
     }
 }
