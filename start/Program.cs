@@ -38,10 +38,12 @@ public static class Program
             case "quit": return false;
             case "frames": for (int i = int.Parse(w[1]); i > 0; i--) Host.Frame(FrameTime); break;
             case "key": Host.PressKey(Enum.Parse<KeyCode>(w[1], true)); Host.Frame(FrameTime); break;
-            case "mouse": Host.SetMouse(float.Parse(w[1]), float.Parse(w[2])); Host.Frame(FrameTime); break;
+            case "mouse": EventSystem.current.SetPointerOver(null); Host.SetMouse(float.Parse(w[1]), float.Parse(w[2])); Host.Frame(FrameTime); break;
             case "click": Host.Click(w.Length > 1 ? int.Parse(w[1]) : 0); Host.Frame(FrameTime); Host.Frame(FrameTime); break;
             case "call": Call(w[1], w.Skip(2).ToArray()); Host.Frame(FrameTime); break;
             case "press": Press(string.Join(" ", w.Skip(1))); Host.Frame(FrameTime); break;
+            case "set": Set(w.Skip(1).ToArray()); Host.Frame(FrameTime); break;
+            case "hover": Hover(string.Join(" ", w.Skip(1))); Host.Frame(FrameTime); break;
             case "drag": Drag(string.Join(" ", w.Skip(1).SkipLast(2)), float.Parse(w[^2]), float.Parse(w[^1])); Host.Frame(FrameTime); break;
             case "screen": foreach (string t in Screen()) Console.WriteLine(t); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
@@ -84,37 +86,90 @@ public static class Program
         Host.Frame(FrameTime);
         ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.endDragHandler);
     }
+    // set NAME VALUE: the shown slider moved to VALUE, the dropdown's option VALUE (its text, else its index) picked, or the
+    // input field clicked, VALUE typed in place of its text and Return pressed; each raising its own events.
+    static void Set(string[] w)
+    {
+        for (int i = w.Length - 1; i > 0; i--)
+            if (Shown(string.Join(" ", w.Take(i)), Settables()) is Selectable s)
+            {
+                string v = string.Join(" ", w.Skip(i));
+                int o = Options(s) is string[] opts ? Array.IndexOf(opts, v) is int k && k >= 0 ? k : int.Parse(v) : 0;
+                if (s is Slider sl) sl.value = float.Parse(v, System.Globalization.CultureInfo.InvariantCulture);
+                else if (s is Dropdown d) d.value = o;
+                else if (s is TMPro.TMP_Dropdown td) td.value = o;
+                else if (s is InputField f) f.text = v;
+                else if (s is TMPro.TMP_InputField t)
+                {
+                    EventSystem.current.Click(t.gameObject, t.transform.position);
+                    t.text = v;
+                    t.onSubmit.Invoke(t.text);
+                    t.DeactivateInputField();
+                }
+                return;
+            }
+        Console.WriteLine("nothing to set: " + string.Join(" ", w));
+    }
+    // hover NAME: the pointer leaves the UI object it was on and enters the shown one NAME that handles its entering.
+    static void Hover(string name)
+    {
+        MonoBehaviour h = Shown(name, Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is IPointerEnterHandler));
+        if (h == null) Console.WriteLine("nothing to hover: " + name);
+        else EventSystem.current.SetPointerOver(h.gameObject);
+    }
+    static IEnumerable<Selectable> Settables() => Object.FindObjectsOfType<Selectable>()
+        .Where(s => s is Slider || s is InputField || s is TMPro.TMP_InputField || Options(s) != null);
+    // A dropdown's options as shown: each its text (rich text tags dropped), else its image's name; null for another control.
+    static string[] Options(Selectable s) => (s is Dropdown d ? d.options.Select(o => (o.text, o.image)) : s is TMPro.TMP_Dropdown t ? t.options.Select(o => (o.text, o.image)) : null)
+        ?.Select(o => string.IsNullOrEmpty(o.text) ? o.image?.name : System.Text.RegularExpressions.Regex.Replace(o.text, "<[^>]*>", "")).ToArray();
     static IEnumerable<EventTrigger> Draggables() => Object.FindObjectsOfType<EventTrigger>().Where(t => t.triggers.Any(e => e.eventID == EventTriggerType.BeginDrag));
     static IEnumerable<Selectable> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => s is Button || s is Toggle);
 
     // The one of these shown components named NAME: the field NAME ("Type.field") of a live object, else the one whose
-    // own text, or a text under it, reads NAME.
+    // own text, or a text under it, reads NAME (trimmed), else the one whose object is named NAME; NAME#N: the Nth of them.
     static T Shown<T>(string name, IEnumerable<T> shown) where T : Component
     {
         T[] all = shown.ToArray();
-        return Fields().Where(f => f.name == name).Select(f => f.v).OfType<T>().FirstOrDefault(all.Contains) ?? all.FirstOrDefault(c => Texts(c.gameObject).Contains(name));
+        int h = name.LastIndexOf('#'), n;
+        if (h > 0 && int.TryParse(name.Substring(h + 1), out n)) name = name.Substring(0, h); else n = 1;
+        var held = Fields().Where(f => f.name == name).Select(f => f.v).ToHashSet();
+        return new Func<T, bool>[] { held.Contains, c => Texts(c.gameObject).Contains(name), c => c.name == name }
+            .Select(m => all.Where(m).ToArray()).FirstOrDefault(m => m.Length > 0)?.ElementAtOrDefault(n - 1);
     }
     // The fields of the active scene objects, each named "Type.field".
     static IEnumerable<(string name, Object v)> Fields() => Object.FindObjectsOfType<MonoBehaviour>()
         .SelectMany(mb => mb.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .Select(f => (mb.GetType().Name + "." + f.Name, f.GetValue(mb) as Object)));
-    // The texts an object shows on it and under it.
+    // The texts an object shows on it and under it, trimmed.
     static IEnumerable<string> Texts(GameObject g) => g.GetComponentsInChildren<Component>()
-        .Select(c => c is TMPro.TMP_Text t ? t.text : c is Text u ? u.text : null).Where(t => !string.IsNullOrEmpty(t));
+        .Select(c => (c is TMPro.TMP_Text t ? t.text : c is Text u ? u.text : null)?.Trim()).Where(t => !string.IsNullOrEmpty(t));
+
+    // What a slider, input field or dropdown shows: its number, its text, its chosen option.
+    static string Value(Selectable s) => s is Slider l ? l.value.ToString(System.Globalization.CultureInfo.InvariantCulture) : s is InputField f ? f.text
+        : s is TMPro.TMP_InputField t ? t.text : Options(s).ElementAtOrDefault(s is Dropdown d ? d.value : ((TMPro.TMP_Dropdown)s).value);
 
     /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
     /// "Object.field", the texts they show, as "Object.field: text", the buttons and toggles shown, as "press NAME"
-    /// (a toggle with its state), and the UI objects that can be dragged, as "drag NAME (X Y)".</summary>
+    /// (a toggle with its state), the sliders, dropdowns and input fields shown, as "set NAME (value)" (a dropdown's options after
+    /// "of"), and the UI objects that can be dragged, as "drag NAME (X Y)"; a name shown before numbered "NAME#2", ….</summary>
     public static string[] Screen()
     {
         var fields = Fields().ToArray();
-        // What a user names a shown component by: the first field holding it, else its own text or the first text under it.
-        string Name(Component c) => fields.FirstOrDefault(f => f.v == c).name ?? Texts(c.gameObject).FirstOrDefault();
+        // What a user names a shown component by: the first field holding it, else its own text or the first text under it,
+        // else its object's name.
+        string Name(Component c) => fields.FirstOrDefault(f => f.v == c).name ?? Texts(c.gameObject).FirstOrDefault() ?? c.name;
+        // Each shown component by its name, the second and later of a name numbered "NAME#2", "NAME#3", ….
+        IEnumerable<(T c, string n)> Named<T>(IEnumerable<T> shown) where T : Component
+        {
+            var seen = new Dictionary<string, int>();
+            return shown.Select(c => (c, n: Name(c))).Select(x => (x.c, (seen[x.n] = seen.GetValueOrDefault(x.n) + 1) > 1 ? x.n + "#" + seen[x.n] : x.n)).ToArray();
+        }
         return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
             : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is Text)
             ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
-            .Concat(Controls().Select(s => Name(s) is string n ? "press " + n + (s is Toggle t ? t.isOn ? " (on)" : " (off)" : "") : null))
-            .Concat(Draggables().Select(d => Name(d) is string n ? $"drag {n} ({d.transform.position.x:0} {d.transform.position.y:0})" : null))
+            .Concat(Named(Controls()).Select(x => "press " + x.n + (x.c is Toggle t ? t.isOn ? " (on)" : " (off)" : "")))
+            .Concat(Named(Settables()).Select(x => $"set {x.n} ({Value(x.c)})" + (Options(x.c) is string[] o && o.Length > 0 ? " of " + string.Join(" | ", o) : "")))
+            .Concat(Named(Draggables()).Select(x => $"drag {x.n} ({x.c.transform.position.x:0} {x.c.transform.position.y:0})"))
             .Where(x => x != null).Distinct().ToArray();
     }
 }
