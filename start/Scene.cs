@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Scene
@@ -246,7 +247,16 @@ public static class Scene
         (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false);
         play.GameUIParent.SetActive(false);
         new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
-        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
+        GoldInfo gold = new GameObject("GoldInfo", typeof(GoldInfo), typeof(EventTrigger)).GetComponent<GoldInfo>();
+        gold.transform.SetParent(play.GameUIParent.transform, false);
+        // The pointer on the gold panel shows its examine button; off it, hides the button and the panel.
+        foreach (var (id, on) in new (EventTriggerType, Action)[] { (EventTriggerType.PointerEnter, gold.OnPointerEnter), (EventTriggerType.PointerExit, gold.OnPointerExit) })
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(_ => on());
+            gold.GetComponent<EventTrigger>().triggers.Add(entry);
+        }
+
     }
     // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
     // confirmations, and the screen that sends a save with a row of its own: screens with no static inst, in the menus' panel,
@@ -302,7 +312,8 @@ public static class Scene
             if (b.GetComponent<TransportShipLaunch>() is TransportShipLaunch launch)
                 launch.actualTransformShipPrefab = b.UniqueName == "transportship" ? ships.transportShipPrefab : ships.troopTransportShipPrefab;
     }
-    // The merchant's window, on the canvas; its tabs are the transaction panel's, where its buttons are looked up.
+    // The merchant's window, on the canvas; its tabs are the transaction panel's, where its buttons are looked up, and hold
+    // their rows.
     static void MerchantWindow(GameUI ui)
     {
         MerchantUI merchant = ui.merchantUI = new GameObject("MerchantUI", typeof(MerchantUI)).GetComponent<MerchantUI>();
@@ -313,6 +324,20 @@ public static class Scene
         (merchant.buyTab = tabs[0]).name = "buyTab";
         (merchant.sellTab = tabs[1]).name = "sellTab";
         (merchant.specialTab = tabs[2]).name = "specialTab";
+        merchant.buyContent = Children(tabs[0].gameObject, 1)[0].transform; // each tab's rows, shown with their tab
+        merchant.sellContent = Children(tabs[1].gameObject, 1)[0].transform;
+        // The tabs' buttons, one on at a time: at first the buy tab's, and only its tab shown.
+        var buttons = new GameObject("TabButtons", typeof(ToggleGroup));
+        buttons.transform.SetParent(merchant.transactionRoot, false);
+        foreach (string name in new[] { "Buy", "Sell", "Special" })
+        {
+            var tab = new GameObject(name, typeof(Toggle));
+            tab.transform.SetParent(buttons.transform, false);
+            tab.GetComponent<Toggle>().group = buttons.GetComponent<ToggleGroup>();
+        }
+        buttons.transform.Find("Buy").GetComponent<Toggle>().isOn = true;
+        tabs[1].gameObject.SetActive(false);
+        tabs[2].gameObject.SetActive(false);
     }
     // The transport ship's window, on the canvas, and its rows: a destination (its dock to pick, then the goods to load or
     // unload, then the button that adds goods, last) and an entry of goods (which, load or unload, how many). Goods are
