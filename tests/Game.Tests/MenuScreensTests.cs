@@ -11,12 +11,12 @@ public class MenuScreensTests
     public void SettingsSavedComeBackOnAFreshStartAndRevertRestoresThem()
     {
         Program.Start();
-        Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "call SettingsMenuUI.MusicVolumeChanged 0.25",
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "set SettingsMenuUI.MusicVolume 0.25",
             "call SettingsMenuUI.SaveChanges");
         Program.Start();
         Assert.Equal((0.25f, false), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds));
-        Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "call SettingsMenuUI.MusicVolumeChanged 0.5",
-            "call ResolutionManager.ResolutionSelected 0", "press ResolutionManager.FullscreenToggle");
+        Play.Run("call MainMenuMode.OnClickedShowSettings", "press SettingsMenuUI.ShowClouds", "set SettingsMenuUI.MusicVolume 0.5",
+            "set ResolutionManager.ResolutionDropdown 1680 x 1050 (16:10)", "press ResolutionManager.FullscreenToggle");
         Assert.Equal((true, 1680, false), (Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
         Play.Run("call SettingsMenuUI.RevertChanges");
         Assert.Equal((0.25f, false, 1920, true), (Settings.inst.MasterMusicVolume, Settings.inst.ShowClouds, Screen.width, Screen.fullScreen));
@@ -52,7 +52,7 @@ public class MenuScreensTests
             "call MainMenuMode.OnClickedStartMap", "call PickNameUI.OnPickBanner 2");
         Assert.NotEqual("", TownNameUI.inst.townName);
         Assert.Equal((2, false), (Player.inst.bannerIdx, Player.inst.usingCustomBanner));
-        Play.Run("call CustomBannerUI.OnValueSelected 1"); // the first banner in the banner folder: the reference one the game writes there
+        Play.Run("set CustomBannerUI.dropDown banner_reference.png"); // the reference banner the game writes in the banner folder
         Assert.True(Player.inst.usingCustomBanner && Player.inst.customBannerTexture2D != null);
     }
 

@@ -55,4 +55,19 @@ public class PressTests
         Assert.Equal(Player.UpgradeType.BetterBreadOvens, research.research);
         Assert.Equal(500 - research.GetCost(Player.UpgradeType.BetterBreadOvens), Player.inst.PlayerLandmassOwner.Gold);
     }
+
+    // The pointer resting on the gold panel shows its examine button, and leaving it for the map hides it; a build card is
+    // pressed by its label, though it reads "Keep " when building is free.
+    [Fact]
+    public void HoveringShowsTheGoldPanelsButtonAndACardPressedByItsLabelPicksItsBuilding()
+    {
+        NewCreativeGame();
+        Run("call CreativeModeOptions.OnToggleOptions", "press Build for free", "call CreativeModeOptions.OnToggleOptions", "hover GoldInfo");
+        Assert.Contains("press GoldInfo.ExamineButton", Program.Screen());
+        Run("call GameUI.OnShowBuildTabClicked Town", "press Keep");
+        Point(World.inst.GetCellData(72, 68).Center);
+        Assert.DoesNotContain("press GoldInfo.ExamineButton", Program.Screen());
+        Run("click");
+        Assert.Equal("keep", Player.inst.Buildings.Single().UniqueName);
+    }
 }

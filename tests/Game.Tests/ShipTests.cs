@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Assets.Code;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static Play;
 
@@ -37,9 +36,6 @@ public class ShipTests
 
     static ResourceAmount Stock(Building dock) => ((Assets.Interface.IResourceStorage)dock.GetComponent<Stockpile>()).StoredPublicResources();
 
-    // The player's click on a tab's button (the scene names it by its place in the window only).
-    static void Complete(Transform tab) => tab.Find("CompleteTransaction").GetComponent<Button>().onClick.Invoke();
-
     [Fact]
     public void MerchantComesToTheDockAndTrades()
     {
@@ -49,55 +45,39 @@ public class ShipTests
         Run("call TownNameUI.SetTownName cheat", "key M"); // the merchant's cheat key
         MerchantShip merchant = UnityEngine.Object.FindObjectsOfType<MerchantShip>().Single();
         RunUntil(merchant.ValidToSelect, 80); // waiting at the dock
+        ResourceAmount wood = ResourceAmount.Make(FreeResourceType.Tree, 10);
+        dock.GetComponent<Stockpile>().Deposit(ref wood);
         Point(merchant.GetComponentInChildren<InWorldExclamation>().transform.position);
-        Run("click"); // the mark over the ship opens its window
-        MerchantUI ui = GameUI.inst.merchantUI;
-        Assert.True(ui.gameObject.activeSelf);
+        Run("click", "frames 1"); // the mark over the ship opens its window
+        Assert.True(GameUI.inst.merchantUI.gameObject.activeSelf);
 
         LandmassOwner owner = Player.inst.PlayerLandmassOwner;
-        owner.MaxGoldStorage = owner.Gold = 20; // the gold a treasury would hold
+        (owner.MaxGoldStorage, owner.Gold) = (100, 50); // the gold a treasury would hold
         MerchantShip.ShipData ship = merchant.GetShipData();
         FreeResourceType kind = Enumerable.Range(0, 9).Select(i => (FreeResourceType)i).Single(t => ship.hold.Get(t) > 0);
-        int price = ship.buyFromPrice.Get(kind), held = ship.hold.Get(kind), bought = 20 / price;
-        Transform buy = ui.transactionRoot.Find("buyTab");
-        ResourceLineItemUI row = ui.buyContent.GetComponentsInChildren<ResourceLineItemUI>().Single();
-        // 5 at 5 to 9 gold each is more than 20 gold: pressed at once, before the row cuts it, the purchase is refused.
-        row.orderAmt.text = "5";
-        Complete(buy);
-        Assert.Equal(20, owner.Gold);
-        Assert.Equal(held, merchant.GetShipData().hold.Get(kind));
-        // A frame later the row has cut the order to what 20 gold buys; the goods go from the hold into the dock.
-        Run("frames 1");
-        Assert.Equal(bought.ToString(), row.orderAmt.text);
-        Complete(buy);
-        Assert.Equal(20 - bought * price, owner.Gold);
-        Assert.Equal(held - bought, merchant.GetShipData().hold.Get(kind));
-        Assert.Equal(bought, Stock(dock).Get(kind));
-
-        // Two of them sold back from the dock's stock.
-        ui.transactionRoot.Find("TabButtons").Find("Sell").GetComponent<Toggle>().isOn = true;
-        Run("frames 1");
-        ResourceLineItemUI sellRow = ui.sellContent.GetComponentsInChildren<ResourceLineItemUI>().Single(r => r.availableUI.text == bought.ToString());
-        sellRow.orderAmt.text = "2";
-        Complete(ui.transactionRoot.Find("sellTab"));
-        Assert.Equal(20 - bought * price + 2 * ship.sellToPrice.Get(kind), owner.Gold);
-        Assert.Equal(bought - 2, Stock(dock).Get(kind));
-        Assert.Equal(held - bought + 2, merchant.GetShipData().hold.Get(kind));
+        int held = ship.hold.Get(kind), sold = 50 + 10 * ship.sellToPrice.Get(FreeResourceType.Tree);
+        // The dock's 10 wood sold (the sell tab's rows: wheat, then wood, …).
+        Run("press Sell", "set ResourceLineItemUI.orderAmt#2 10", "press CompleteTransaction");
+        Assert.Equal(sold, owner.Gold);
+        Assert.Equal(0, Stock(dock).Get(FreeResourceType.Tree));
+        // The buy tab's rows: the wood, then the ship's own goods. Each row is cut to what the gold buys, but 5 wood and
+        // as many of its goods as the gold buys are more than the gold together: the purchase is refused.
+        Run("press Buy", "set ResourceLineItemUI.orderAmt 5", "set ResourceLineItemUI.orderAmt#2 99", "press CompleteTransaction");
+        Assert.Equal(sold, owner.Gold);
+        Assert.Equal((10, held), (merchant.GetShipData().hold.Get(FreeResourceType.Tree), merchant.GetShipData().hold.Get(kind)));
+        // The 5 wood alone: they go from the hold into the dock.
+        Run("set ResourceLineItemUI.orderAmt#2 0", "press CompleteTransaction");
+        Assert.Equal(sold - 5 * ship.buyFromPrice.Get(FreeResourceType.Tree), owner.Gold);
+        Assert.Equal((5, 5), (merchant.GetShipData().hold.Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Tree)));
     }
 
-    // A destination added in the ship's window: the dock picked, a row of goods added, wood picked, load (0) or unload
-    // (1), and 10 typed.
-    static void Order(Building dock, int unload)
+    // A destination added in the ship's window (its Nth row): the dock picked, a row of goods added, wood picked, Load or
+    // Unload, and 10 typed.
+    static void Order(Building dock, int n, string loadUnload)
     {
-        Run("call ShipUI.OnClickedAddDestination");
-        ShipDestinationUI destination = GameUI.inst.shipUI.destinationsContainer.GetComponentsInChildren<ShipDestinationUI>().Last();
-        destination.destinationDrop.value = Player.inst.GetBuildingList("dock").data.ToList().IndexOf(dock);
-        destination.AddResourceEntry();
-        ResourceEntryUI goods = destination.GetComponentInChildren<ResourceEntryUI>();
-        goods.resourceDrop.value = (int)FreeResourceType.Tree;
-        goods.loadUnloadDrop.value = unload;
-        goods.valueTxt.text = "10";
-        Run("frames 1");
+        Run("call ShipUI.OnClickedAddDestination", $"set ShipDestinationUI.destinationDrop#{n} {Player.inst.GetBuildingList("dock").data.ToList().IndexOf(dock)}");
+        GameUI.inst.shipUI.destinationsContainer.GetComponentsInChildren<ShipDestinationUI>().Last().AddResourceEntry(); // its "+" button
+        Run($"set ResourceEntryUI.resourceDrop#{n} Tree", $"set ResourceEntryUI.loadUnloadDrop#{n} {loadUnload}", $"set ResourceEntryUI.valueTxt#{n} 10");
     }
 
     [Fact]
@@ -134,8 +114,8 @@ public class ShipTests
         Point(ship.GetComponentInChildren<InWorldExclamation>().transform.position);
         Run("click");
         Assert.True(GameUI.inst.shipUI.gameObject.activeSelf);
-        Order(home, 0);
-        Order(far, 1);
+        Order(home, 1, "Load");
+        Order(far, 2, "Unload");
         RunUntil(() => Stock(far).Get(FreeResourceType.Tree) > 0, 40);
         Assert.Equal(10, Stock(far).Get(FreeResourceType.Tree));
         Assert.Equal(0, Stock(home).Get(FreeResourceType.Tree));
