@@ -305,7 +305,8 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>Adds a placed building to the lists, registers its storages, residence and wages,
-    /// then tells the listeners. A building already listed is left as it is.</summary>
+    /// works the caps out again (a throne room may be built already), then tells the listeners. A
+    /// building already listed is left as it is.</summary>
     void AddBuilding(Building b)
     {
         if (entries.ContainsKey(b))
@@ -328,6 +329,7 @@ public class Player : MonoBehaviour
         }
         if (e.wagePayer) WagePayers.Add(e.wagePayer);
         if (e.residence != null) Residentials.Add(e.residence);
+        CalcMaxResources();
         buildingAddRemove?.Invoke(this, new OnBuildingAddRemove { targetBuilding = b, added = true });
     }
 
