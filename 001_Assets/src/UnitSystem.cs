@@ -354,16 +354,16 @@ public class UnitSystem : MonoBehaviour
         }
     }
 
-    /// <summary>A castle stack collapsed: everyone standing on that cell falls to death.</summary>
+    /// <summary>A castle stack collapsed: everyone standing on it, above that cell's ground, falls to death.</summary>
     public void FallDeathAt(Cell c)
     {
         for (int i = 0; i < armies.Count; i++)
         {
             UnitGroup g = armies[i].group;
             for (int j = 0; j < g.units.Count; j++)
-                if (World.inst.GetCellDataClamped(g.units.data[j].pos) == c)
+                if (World.inst.GetCellDataClamped(g.units.data[j].pos) == c && g.units.data[j].pos.y > c.Center.y)
                     g.units.data[j].life = 0f;
-            if (World.inst.GetCellDataClamped(g.generalPos) == c)
+            if (World.inst.GetCellDataClamped(g.generalPos) == c && g.generalPos.y > c.Center.y)
                 armies[i].generalLife = 0f;
         }
     }
