@@ -76,4 +76,24 @@ public class ArmyTests
         Assert.True(!b || Vector3.Distance(ogre.transform.position, b.Center()) < far - 3f);
         Assert.True(RaiderSystem.inst.IsRaidInProgress());
     }
+
+    // Issue 36: a wrecked castle stack throws down the soldiers on it; raiders on the ground by a wrecked house live on.
+    [Fact]
+    public void ACollapsedStackKillsThoseOnItButNotThoseOnTheGround()
+    {
+        NewCreativeGame();
+        Run("call CreativeModeOptions.OnToggleOptions", "press Build for free", "call CreativeModeOptions.OnToggleOptions");
+        Place("Town", "keep");
+        Building block = Place("Castle", "castleblock");
+        Run("click 1");
+        Building house = Place("Town", "smallhouse");
+        Run("click 1", "frames 2");
+        UnitSystem.Army onWall = UnitSystem.inst.MakeArmy(World.GetCellHeightPos(block.GetCell()), 0, 0, UnitSystem.ArmyType.Default);
+        UnitSystem.Army raiders = UnitSystem.inst.MakeArmy(house.GetCell().Center, 1, 0, UnitSystem.ArmyType.Default);
+        foreach (UnitSystem.Army a in new[] { onWall, raiders }) UnitSystem.inst.AddUnit(a);
+        block.TakeDamage(1000f, block.Center(), "raiders");
+        house.TakeDamage(1000f, house.Center(), "raiders");
+        Assert.Equal((0f, 0f), (onWall.generalLife, onWall.group.units.data[0].life));
+        Assert.Equal((UnitSystem.inst.generalMaxLife, UnitSystem.inst.unitMaxLife), (raiders.generalLife, raiders.group.units.data[0].life));
+    }
 }
