@@ -111,7 +111,7 @@ public static class Program
         // What a user names a shown component by: the first field holding it, else its own text or the first text under it.
         string Name(Component c) => fields.FirstOrDefault(f => f.v == c).name ?? Texts(c.gameObject).FirstOrDefault();
         return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
-            : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is Text)
+            : x.v is Component c && c.gameObject.activeInHierarchy && (c is TMPro.TMP_Text || c is Text)
             ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
             .Concat(Controls().Select(s => Name(s) is string n ? "press " + n + (s is Toggle t ? t.isOn ? " (on)" : " (off)" : "") : null))
             .Concat(Draggables().Select(d => Name(d) is string n ? $"drag {n} ({d.transform.position.x:0} {d.transform.position.y:0})" : null))

@@ -73,6 +73,7 @@ public static class Scene
             VRRig();
             Inspecting(canvas);
             TaxAndGold(state.GetComponent<PlayingMode>(), canvas.transform);
+            BuildingPanels(ui, canvas.transform, state.GetComponent<PlayingMode>().GameUIParent.transform);
             SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
@@ -81,8 +82,10 @@ public static class Scene
         foreach (UIWindowBase w in UnityEngine.Object.FindObjectsOfType<UIWindowBase>()) w.SetVisible(false);
         Get<LevelUpUI>().gameObject.SetActive(false);
         VRTilePanel();
-        SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes
-        foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) t.onValueChanged.AddListener(_ => speed.OnControlChanged(t));
+        SpeedControlUI speed = SpeedControlUI.inst; // the speed buttons report their changes, one of them on at a time
+        ToggleGroup speeds = speed.gameObject.AddComponent<ToggleGroup>();
+        foreach (Toggle t in new[] { speed.pauseButton, speed.playButton1, speed.playButton2, speed.playButton3 }) { t.onValueChanged.AddListener(_ => speed.OnControlChanged(t)); t.group = speeds; }
+        TownNameUI.inst.cityNameInput.interactable = false; // the town's name is edited once its edit button is pressed
         World.inst.personModel.thought = null; // a villager's prefab holds no bubble: each makes its own from Player.thoughtPrefab
         var carry = new Assets.Code.ResourceAmount(); // a villager carries one of any goods but gold, which is never carried
         foreach (FreeResourceType r in Enum.GetValues(typeof(FreeResourceType))) if (r != FreeResourceType.Gold) carry.Add(Assets.Code.ResourceAmount.Make(r, 1));
@@ -133,6 +136,10 @@ public static class Scene
     {
         menu.settingsUI = Panel(menu, "settingsUI", typeof(SettingsMenuUI), typeof(ResolutionManager)); // its ResolutionManager: the scene's one
         menu.topLevelUI = Panel(menu, "topLevelUI", typeof(ChangeLanguage)); // the title screen, with the language buttons
+        menu.topLevelUI.SetActive(true); // shown from the start: the first frame sets up its buttons
+        Languages(menu.topLevelUI.GetComponent<ChangeLanguage>());
+        (menu.newMapUI = new GameObject("newMapUI")).transform.SetParent(ui.MainCanvas.transform, false); // the new map's seed and rivals (hidden by the menu as it opens)
+        foreach (Component c in new Component[] { Get<SeedButtonUI>(), Get<RivalKingdomSettingsUI>() }) c.transform.SetParent(menu.newMapUI.transform, false);
         // The credits the menu loads from Resources: CrowdinCredits with its prefabs, its content built once by Rebuild as the editor did.
         var credits = Resources.Load<GameObject>("CreditsUI-5_22_2018").AddComponent<CrowdinCredits>();
         credits.layoutGroup = credits.gameObject.AddComponent<VerticalLayoutGroup>();
@@ -152,6 +159,27 @@ public static class Scene
         CreativeModeOptions creative = Get<CreativeModeOptions>();
         ui.creativeModeOptions = creative.gameObject;
         creative.optionRoot = Panel(creative, "optionRoot").transform; // closed: the Player's defaults stand until it is opened
+        (creative.optionContainer = new GameObject("optionContainer").transform).SetParent(creative.optionRoot, false);
+    }
+    // The title screen's language button, labelled with the language chosen, and the list it opens (closed): the link, the
+    // catcher behind the list and a button a language, each labelled with its language's own name.
+    static void Languages(ChangeLanguage lang)
+    {
+        lang.languageButton = Part<Button>(lang.transform, "languageButton");
+        lang.languageButtonText = Part<TMPro.TextMeshProUGUI>(lang.languageButton.transform, "Text");
+        lang.dropdownList = Panel(lang, "dropdownList");
+        (lang.linkButton, lang.clickCatcher) = (Part<Button>(lang.dropdownList.transform, "linkButton"), Part<Button>(lang.dropdownList.transform, "clickCatcher"));
+        foreach (var (field, name) in new[] { ("english", "English"), ("german", "Deutsch"), ("french", "Français"), ("sChinese", "简体中文"), ("tChinese", "繁體中文"),
+            ("dutch", "Nederlands"), ("japenese", "日本語"), ("romanian", "Română"), ("brazilianPortuguese", "Português (Brasil)"), ("spanish", "Español"),
+            ("korean", "한국어"), ("italian", "Italiano"), ("polish", "Polski"), ("russian", "Русский"), ("norwegian", "Norsk"), ("ukrainian", "Українська"),
+            ("swedish", "Svenska"), ("turkish", "Türkçe") })
+        {
+            Button b = Part<Button>(lang.dropdownList.transform, field + "Button");
+            typeof(ChangeLanguage).GetField(field + "Button").SetValue(lang, b);
+            var text = Part<TMPro.TextMeshProUGUI>(b.transform, "Text");
+            text.text = name;
+            typeof(ChangeLanguage).GetField(field + "Name").SetValue(lang, text);
+        }
     }
     static GameObject Panel(Component owner, string name, params Type[] screens)
     {
@@ -204,6 +232,12 @@ public static class Scene
         menu.QuitConfirmation = Panel(menu, "QuitConfirmation", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
         Get<SeedButtonUI>().confirm = menu.confirm; // the seed buttons ask the menu's dialog
         foreach (Type t in new[] { typeof(WorkerUI), typeof(PersonUI) }) new GameObject(t.Name, t).transform.SetParent(canvas.transform, false);
+        WorkerUI worker = Get<WorkerUI>(); // its row of actions holds the building's own button, with its title, text and image
+        (worker.generalInteraction = new GameObject("generalInteraction")).transform.SetParent(worker.transform, false);
+        Button custom = Part<Button>(worker.generalInteraction.transform, "customButton");
+        worker.customButton = custom.gameObject;
+        (worker.customButtonTitle, worker.customButtonText) = (Part<TMPro.TextMeshProUGUI>(custom.transform, "Title"), Part<TMPro.TextMeshProUGUI>(custom.transform, "Text"));
+        worker.customButtonImage = Part<Image>(custom.transform, "Image");
         var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
         Host.MakeBlank(Children(villager, 1)[0]);
         SphereCollider hit = villager.GetComponent<SphereCollider>();
@@ -240,17 +274,75 @@ public static class Scene
     }
 
     // The tax rate's panel (its up and down buttons, the rate) and the gold panel: screens with no static inst, in the
-    // game's panel that PlayingMode shows while playing and hides in the menus.
+    // game's panel that PlayingMode shows while playing and hides in the menus (from the first frame on), with the speed
+    // buttons, the tools' panel and the town's name. The gold panel shows its examine button while the pointer is over it;
+    // the button opens the details.
     static void TaxAndGold(PlayingMode play, Transform canvas)
     {
         (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false);
-        play.GameUIParent.SetActive(false);
         new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
-        new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
+        GoldInfo gold = Part<GoldInfo>(play.GameUIParent.transform, "GoldInfo");
+        gold.ExamineButton = Part<Button>(gold.transform, "ExamineButton");
+        gold.ExamineButton.onClick.AddListener(gold.OnClickedExamine);
+        (gold.info = new GameObject("info")).transform.SetParent(gold.transform, false);
+        gold.Text = Part<TMPro.TextMeshProUGUI>(gold.info.transform, "Text");
+        var hover = gold.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+        foreach (var (id, call) in new (UnityEngine.EventSystems.EventTriggerType, UnityEngine.Events.UnityAction)[] { (UnityEngine.EventSystems.EventTriggerType.PointerEnter, gold.OnPointerEnter), (UnityEngine.EventSystems.EventTriggerType.PointerExit, gold.OnPointerExit) })
+        {
+            var entry = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(_ => call());
+            hover.triggers.Add(entry);
+        }
+        foreach (Component c in new Component[] { Get<SpeedControlUI>(), Get<ToolInfo>(), Get<TownNameUI>() }) c.transform.SetParent(play.GameUIParent.transform, false);
+    }
+    // The panels a click on a building opens beside the worker panel, on the canvas (GameUI hides them as it starts and shows
+    // those the building selected has): its construction; its output, with a tile a category; a store's filter (a toggle a
+    // kind of goods) and order form (a row a kind: icon, amount wanted, amount stored, -, lock); the destruction crew's; the
+    // dock's; the blacksmith's filter; the chamber of war's hazard pay; an army's; a rubble's. The resource bar in the game's
+    // panel, the dragon's and the raiders' countdowns under it. The share screen, whose upload button sends the timelapse, and
+    // the record screen with its status and record texts, hidden.
+    static void BuildingPanels(GameUI ui, Transform canvas, Transform game)
+    {
+        ui.constructUI = Part<ConstructUI>(canvas, "ConstructUI");
+        ui.outputUI = Part<OutputUI>(canvas, "OutputUI");
+        Assets.OutputTileUI tiles = ui.outputUI.OutputTileUi = Part<Assets.OutputTileUI>(ui.outputUI.transform, "OutputTileUi");
+        tiles.Tiles = Children(tiles.gameObject, (int)Assets.OutputTileUI.InfoTileUiCategory.NumTiles).Select(t => { t.AddComponent<TooltipHook>(); return t.AddComponent<OnOffElement>().gameObject; }).ToArray();
+        Toggles(ui.resourceFilterUI = Part<ResourceFilterUI>(canvas, "ResourceFilterUI"), "Wood", "Stone", "Charcoal", "Iron", "Tools", "Armament");
+        ui.resourceOrderFormUI = Part<ResourceOrderFormUI>(canvas, "ResourceOrderFormUI");
+        GameObject[] line = Children(Host.MakeAsset(new GameObject("OrderLine")), 5);
+        foreach (var (i, t) in new[] { (0, typeof(Image)), (1, typeof(TMPro.TMP_InputField)), (2, typeof(TMPro.TextMeshProUGUI)), (4, typeof(Toggle)) }) line[i].AddComponent(t);
+        ui.resourceOrderFormUI.orderLinePrefab = line[0].transform.parent;
+        ui.destructionCrewUI = Part<DestructionCrewUI>(canvas, "DestructionCrewUI");
+        ui.dockUI = Part<DockUI>(canvas, "DockUI");
+        Toggles(ui.blacksmithUI = Part<BlacksmithFilterUI>(canvas, "BlacksmithFilterUI"), "Tools", "Armament");
+        ChamberOfWarUI war = ui.chamberOfWarUI = Part<ChamberOfWarUI>(canvas, "ChamberOfWarUI");
+        war.batchMaterial = (war.hazardPayToggle = Part<Toggle>(war.transform, "hazardPayToggle")).gameObject.AddComponent<BatchMaterial>();
+        ui.generalLargeUI = Part<GeneralUILarge>(canvas, "GeneralUILarge");
+        ui.rubbleUI = Part<RubbleUI>(canvas, "RubbleUI");
+        ui.resourceUI = Part<ResourceUI>(game, "ResourceUI");
+        ui.nextDragonUI = Part<NextDragonProgressUI>(ui.resourceUI.transform, "NextDragonProgressUI");
+        ui.nextVikingUI = Part<NextVikingProgressUI>(ui.resourceUI.transform, "NextVikingProgressUI");
+        AnimatedTimeline share = Part<AnimatedTimeline>(canvas, "ShareUI");
+        (ui.ShareUI = share.gameObject).SetActive(false);
+        share.buttonText = Part<Text>((share.submitButton = Part<Button>(share.transform, "submitButton")).transform, "Text");
+        share.submitButton.onClick.AddListener(share.StartExport);
+        (ui.RecordUI = new GameObject("RecordUI")).transform.SetParent(canvas, false);
+        foreach (string text in new[] { "status", "record" }) Part<Text>(ui.RecordUI.transform, text);
+        ui.RecordUI.SetActive(false);
+    }
+    // A ResourceToggleButton a kind of goods, the field KindToggleButton of panel, its button labelled with the kind.
+    static void Toggles(Component panel, params string[] kinds)
+    {
+        foreach (string kind in kinds)
+        {
+            var toggle = Part<ResourceToggleButton>(panel.transform, kind);
+            Part<TMPro.TextMeshProUGUI>((toggle.button = Part<Button>(toggle.transform, "button")).transform, "Text").text = kind;
+            panel.GetType().GetField(kind + "ToggleButton").SetValue(panel, toggle);
+        }
     }
     // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
-    // confirmations, and the screen that sends a save with a row of its own: screens with no static inst, in the menus' panel,
-    // hidden until shown.
+    // confirmations, the screen that sends a save with a row of its own, and the dialog a save that fails to load opens (send
+    // it?): screens with no static inst, in the menus' panel, hidden until shown.
     static void SaveScreens(MainMenuMode menu, Transform canvas)
     {
         (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
@@ -268,6 +360,7 @@ public static class Scene
         send.transform.SetParent(menu.mainMenuUI.transform, false);
         (send.option = UnityEngine.Object.Instantiate(row)).transform.SetParent(send.transform, false); // a row as the list's
         (menu.SendSaveUI = send).gameObject.SetActive(false);
+        menu.LoadErrorSendSave = Panel(menu.mainMenuUI.transform, "LoadErrorSendSave", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
     }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()
@@ -326,7 +419,8 @@ public static class Scene
         GameObject[] header = Children(rows[0], 4);
         (destination.deleteButton, destination.moveUpButton, destination.moveDownButton) = (header[0].AddComponent<Button>(), header[1].AddComponent<Button>(), header[2].AddComponent<Button>());
         destination.destinationDrop = header[3].AddComponent<TMPro.TMP_Dropdown>();
-        rows[2].AddComponent<Button>();
+        Part<TMPro.TextMeshProUGUI>(rows[2].AddComponent<Button>().transform, "Text").text = "+";
+        rows[2].GetComponent<Button>().onClick.AddPersistentListener(destination, nameof(ShipDestinationUI.AddResourceEntry));
         window.destinationPrefab = destination.transform;
         var entry = Host.MakeBlank(Host.MakeAsset(new GameObject("ResourceEntry", typeof(ResourceEntryUI)))).GetComponent<ResourceEntryUI>();
         entry.loadUnloadDrop = Children(entry.gameObject, 1)[0].AddComponent<TMPro.TMP_Dropdown>();
@@ -356,6 +450,13 @@ public static class Scene
         (entry = new GameObject(name + "Entry")).transform.SetParent(list, false);
         entry.SetActive(false);
         return list;
+    }
+    // A part of a panel: a child named name holding a T.
+    static T Part<T>(Transform parent, string name) where T : Component
+    {
+        var g = new GameObject(name, typeof(T));
+        g.transform.SetParent(parent, false);
+        return g.GetComponent<T>();
     }
     static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Child" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 

@@ -41,10 +41,12 @@ public class ResourceOrderFormUI : MonoBehaviour {
         // Covers resource types 0 to 8; the same 9 is used in every loop below.
         for (int i = 0; i < 9; i++)
         {
-            // Gold gets no row and, unlike a missing texture, no slot either, so any types after
-            // it would sit one place lower in the list.
+            // Gold gets no row: its slot stays null, as a missing texture's does.
             if (i == (int)FreeResourceType.Gold)
+            {
+                resourceOrders.Add(null);
                 continue;
+            }
             // Textured goods other than Gold get a row; a good without a texture gets a null slot.
             if (Player.inst.resourceTextures[i])
             {
@@ -102,7 +104,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
                 orderable = orderables[j];
                 for (int i = 0; i < 9; i++)
                 {
-                    if (Player.inst.resourceTextures[i])
+                    if (resourceOrders[i] != null)
                     {
                         resourceOrders[i].inputField.text = orderables[j].DesiredResources.Get((FreeResourceType)i).ToString();
                         resourceOrders[i].nonSurplusPrivate.gameObject.SetActive(orderables[j].ShowLockNonSurplus());
@@ -157,7 +159,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
             {
                 for (int i = 0; i < 9; i++)
                 {
-                    if (Player.inst.resourceTextures[i])
+                    if (resourceOrders[i] != null)
                     {
                         resourceOrders[i].currText.text = rs.StoredPublicResources().Get((FreeResourceType)i).ToString();
                     }
@@ -199,7 +201,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
             ResourceAmount ra = new ResourceAmount();
             for (int i = 0; i < 9; i++)
             {
-                if (Player.inst.resourceTextures[i])
+                if (resourceOrders[i] != null)
                 {
                     int v;
                     if (int.TryParse(resourceOrders[i].inputField.text, out v))

@@ -43,4 +43,27 @@ public class WiringTests
         Assert.Contains("PersonUI.nameText: " + v.name, screen);
         Assert.Contains(screen, s => s.StartsWith("PersonUI.ageText: ") && s.EndsWith(" years old"));
     }
+
+    // Issue 34: a click on a building under construction opens its construction panel; one on a built stockpile its order
+    // form, with its stock and room, and no longer the construction panel; the resource bar shows the stock.
+    [Fact]
+    public void ConstructionSiteAndStockpileOpenTheirPanels()
+    {
+        NewGame();
+        Building keep = Place("Town", "keep");
+        Point(keep.Center());
+        Run("click", "frames 1");
+        Assert.Contains("ConstructUI.buildingTitle: Keep", Program.Screen());
+        RunUntil(keep.IsBuilt);
+        Run("key Backspace", "frames 30");
+        Building pile = Place("Town", "smallstockpile");
+        RunUntil(pile.IsBuilt);
+        Point(pile.Center());
+        Run("click", "frames 30");
+        string[] screen = Program.Screen();
+        Assert.DoesNotContain(screen, s => s.StartsWith("ConstructUI."));
+        Assert.Contains("ResourceOrderFormUI.currTxt: 0", screen);
+        Assert.Contains("ResourceOrderFormUI.maxTxt: 10", screen); // four slots less three, ten each
+        Assert.Contains("ResourceUI.woodTextUI: " + Player.inst.FocusedResources.Get(FreeResourceType.Tree), screen);
+    }
 }
