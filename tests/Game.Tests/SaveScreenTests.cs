@@ -26,5 +26,14 @@ public class SaveScreenTests
         Assert.Equal("Ashford", TownNameUI.inst.townName);
         Run("call PlayingMode.OnClickedMenu", "call MainMenuMode.OnClickedLoad", "press SaveLoadOption.deleteButton", "press Confirmation.yesButton");
         Assert.Equal(new[] { "SaveLoadOption.title: Ashford" }, Rows());
+        // Its world file cut short, Ashford no longer loads: the dialog asks whether to send the save; no goes back to the title.
+        string world = LoadSave.LastLoadDirectory + "/world";
+        System.IO.File.WriteAllBytes(world, System.IO.File.ReadAllBytes(world)[..100]);
+        Program.Start();
+        Run("call MainMenuMode.OnClickedLoad", "press Ashford");
+        Assert.Contains("press Confirmation.noButton", Program.Screen());
+        Run("press Confirmation.noButton");
+        Assert.Contains("MainMenuMode.topLevelUI", Program.Screen());
+        Assert.DoesNotContain("press Confirmation.noButton", Program.Screen());
     }
 }

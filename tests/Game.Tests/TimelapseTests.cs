@@ -38,7 +38,7 @@ public class TimelapseTests
             Assert.Contains(share.image.texture, shots);
             using (var gif = SixLabors.ImageSharp.Image.Load(World.inst.gifMakerTimelapse.GifPath))
                 Assert.Equal(shots.Count, gif.Frames.Count);
-            Run("call AnimatedTimeline.StartExport");
+            Run("press AnimatedTimeline.submitButton");
             Assert.True(upload.Wait(10000));
             Assert.Contains("image=R0lGOD", upload.Result); // the GIF, base64
             Run("frames 30");

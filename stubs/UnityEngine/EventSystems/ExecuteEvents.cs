@@ -26,12 +26,18 @@ namespace UnityEngine.EventSystems
         public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
         public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
 
-        // Calls the handler on each component of target that implements T and is active and enabled; true if any did.
+        // Calls the handler on each component of target that implements T and is active and enabled (a handler's fault is
+        // logged, as a frame's is); true if any did.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             bool handled = false;
             foreach (Component c in target.GetComponents<Component>())
-                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) { functor(h, eventData); handled = true; }
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled))
+                {
+                    try { functor(h, eventData); }
+                    catch (System.Exception e) { Host.LogException(e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e); }
+                    handled = true;
+                }
             return handled;
         }
 
