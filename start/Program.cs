@@ -179,7 +179,7 @@ public static class Program
             return shown.Select(c => (c, n: Name(c))).Select(x => (x.c, (seen[x.n] = seen.GetValueOrDefault(x.n) + 1) > 1 ? x.n + "#" + seen[x.n] : x.n)).ToArray();
         }
         return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
-            : x.v is Component c && c.gameObject.activeSelf && (c is TMPro.TMP_Text || c is Text)
+            : x.v is Component c && c.gameObject.activeInHierarchy && (c is TMPro.TMP_Text || c is Text)
             ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
             .Concat(Named(Controls()).Select(x => "press " + x.n + (x.c is Toggle t ? t.isOn ? " (on)" : " (off)" : "")))
             .Concat(Named(Settables()).Select(x => $"set {x.n} ({Value(x.c)})" + (Options(x.c) is string[] o && o.Length > 0 ? " of " + string.Join(" | ", o) : "")))

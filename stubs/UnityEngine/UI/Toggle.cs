@@ -1,5 +1,5 @@
-// Stand-in for the engine's UnityEngine.UI.Toggle: an on/off switch raising onValueChanged when it changes; one turned on turns
-// the others of its group off.
+// Stand-in for the engine's UnityEngine.UI.Toggle: an on/off switch raising onValueChanged when it changes; in an active
+// group, turned on it turns the group's others off, and the group's last one on stays on unless the group allows none.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -21,14 +21,18 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (value && group != null) foreach (Toggle t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group) t.isOn = false;
-                onValueChanged.Invoke(value);
+                if (group != null && group.isActiveAndEnabled && IsActive() && (m_IsOn || !group.AnyTogglesOn() && !group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    group.NotifyToggleOn(this);
+                }
+                onValueChanged.Invoke(m_IsOn);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable() && (!isOn || group == null || group.allowSwitchOff)) isOn = !isOn;
+            if (IsActive() && IsInteractable()) isOn = !isOn;
         }
     }
 }
