@@ -1,9 +1,11 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 8: villagers move into a built home; a worked field yields food into storage.
+// Issue 8: villagers move into a built home; a worked field yields food into storage. Issue 40: trees marked with the
+// chop cursor are felled into the keep's wood; a forester plants trees.
 public class HomesAndFarmsTests
 {
     [Fact]
@@ -43,6 +45,43 @@ public class HomesAndFarmsTests
         RunUntil(() => Food(lm) == before + crop);
         Assert.Equal(before + crop, Food(lm));
         Assert.Equal(0, field.cropStack.Count());
+    }
+
+    // A bare cell takes no chop job; a cell of trees is felled and its logs carried to the keep, shown in the wood count on
+    // the top bar. A forester then plants trees on bare cells around it.
+    [Fact]
+    public void TreesMarkedWithTheChopCursorAreFelledIntoTheKeepAndAForesterPlants()
+    {
+        NewGame();
+        Building keep = KeepBuilt();
+        int lm = keep.LandMass();
+        World w = World.inst;
+        Cell Nearest(Func<Cell, bool> where) => w.GetCellsData().Where(c => c.landMassIdx == lm && !c.Busy && where(c))
+            .OrderBy(c => (c.Center - keep.Center()).sqrMagnitude).First();
+        Cell trees = Nearest(c => c.TreeAmount > 0), bare = Nearest(c => c.Type == ResourceType.None && c.TreeAmount == 0 && c.OccupyingStructure.Count == 0);
+        var cutting = JobSystem.inst.jobs.data[lm].data[(int)JobCategory.WoodCutting];
+        int wood = Player.inst.FocusedResources.Get(FreeResourceType.Tree);
+        Run("key Alpha3", "call GameUI.SetCursorModeChop"); // the fastest speed
+        Point(bare.Center);
+        Run("click");
+        Assert.Empty(cutting);
+        Point(trees.Center);
+        Run("click");
+        Assert.Single(cutting);
+        RunUntil(() => trees.TreeAmount == 0);
+        int felled = (int)Player.inst.GetCurrProduction(lm).woodClearCutting;
+        Assert.NotEqual(0, felled);
+        RunUntil(() => Player.inst.FocusedResources.Get(FreeResourceType.Tree) == wood + felled);
+        Assert.Equal(wood + felled, Player.inst.FocusedResources.Get(FreeResourceType.Tree));
+
+        Run("key Escape"); // the chop cursor put away
+        Building forester = Place("Industry", "forester");
+        Run("click 1");
+        RunUntil(forester.IsBuilt);
+        Cell[] around = w.GetCellsData().Where(c => Mathff.DistXZ(c.Center, forester.Center()) < forester.GetComponent<Forester>().Radius
+            && c.TreeAmount == 0 && TreeGrowth.IsValidForTreePlanting(c)).ToArray();
+        RunUntil(() => around.Any(c => c.TreeAmount > 0), 20);
+        Assert.Contains(around, c => c.TreeAmount > 0);
     }
 
     // The food in the landmass's storages, with what was eaten or rotted from them.
