@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 7: a year of game time turns the seasons; a villager's foot path goes around water.
+// Issue 7: a year of game time turns the seasons; a villager's foot path goes around water. Issue 40: the speed keys and
+// toggles set the game's pace, paused it stands still; the water system waters a bathhouse; villagers put out a fire.
 public class SystemsTests
 {
     // The game's autosave is set to every season.
@@ -22,6 +23,33 @@ public class SystemsTests
         Assert.Equal(new[] { Weather.Season.Fall, Weather.Season.Winter, Weather.Season.Spring, Weather.Season.Summer }, seen);
         Assert.Equal(Weather.Season.Summer, w.season);
         Assert.True(System.IO.File.GetLastWriteTime(LoadSave.GetSaveDir() + "/" + LoadSave.autosaveBaseId + "/summary") >= begun);
+    }
+
+    // How far the season's time goes in a second of frames after the command.
+    static float Pace(string command)
+    {
+        Run(command);
+        float t = Weather.inst.SeasonTime;
+        Run("frames 30");
+        return Weather.inst.SeasonTime - t;
+    }
+
+    [Fact]
+    public void SpeedKeysAndTogglesSetThePaceAndPausedOrInThePauseMenuTheSeasonStandsStill()
+    {
+        NewGame();
+        Assert.Equal(1.1f, Pace("key Alpha2"), 3);
+        Assert.Equal(2f, Pace("key Alpha3"), 3);
+        Assert.Equal(0.75f, Pace("key Alpha1"), 3);
+        Assert.Equal(0f, Pace("key Space"));
+        Assert.Contains("press SpeedControlUI.pauseButton (on)", Program.Screen());
+        Assert.Equal(0.75f, Pace("key Space"), 3); // back to the speed before the pause
+        Assert.Equal(2f, Pace("press SpeedControlUI.playButton3"), 3);
+        Assert.Equal(0f, Pace("press SpeedControlUI.pauseButton"));
+        Assert.Equal(1.1f, Pace("press SpeedControlUI.playButton2"), 3);
+        Assert.Equal(0f, Pace("key Escape"));
+        Assert.Contains("MainMenuMode.pauseMenuUI", Program.Screen());
+        Assert.Equal(0.75f, Pace("call MainMenuMode.OnClickedReturnToGame"), 3);
     }
 
     // Two land cells of one landmass with only water on the straight line between them, across the narrowest water.
@@ -58,5 +86,57 @@ public class SystemsTests
         Assert.True(request.TryConsume(ref got));
         Assert.Equal(path, got);
         Assert.False(request.TryConsume(ref got));
+    }
+
+    // Creative mode, built for free beside the keep. A fire lit with the fire brush on a forester beside a well: villagers come
+    // to it and put it out, and the forester stands. Then a noria, two aqueducts and a reservoir in a line, a bathhouse at its
+    // end and one a cell off it: only the one on the line gets water (shown in its pool) and the happiness it gives.
+    [Fact]
+    public void TheWaterLineWatersTheBathhouseOnItAndVillagersPutOutAFire()
+    {
+        NewCreativeGame();
+        Run("call CreativeModeOptions.OnToggleOptions", "press Build for free", "call CreativeModeOptions.HideOptions");
+        Building keep = KeepBuilt();
+        World w = World.inst;
+        bool Free(Cell n) => n != null && n.landMassIdx == keep.LandMass() && n.Type == ResourceType.None && n.TreeAmount == 0 && n.OccupyingStructure.Count == 0;
+        Cell Nearest(System.Func<Cell, bool> free) => w.GetCellsData().Where(free).OrderBy(c => (c.Center - keep.Center()).sqrMagnitude).First();
+        // The building held by its first cell (its lowest x and z) over the cell, placed there.
+        Building At(string tab, string name, Cell c)
+        {
+            Run("call GameUI.OnShowBuildTabClicked " + tab, "call BuildUI.OnItemClicked " + name);
+            Point(c.Center);
+            Run("click", "click 1");
+            return Player.inst.Buildings[Player.inst.Buildings.Count - 1];
+        }
+        Cell site = Nearest(c => Free(c) && Free(w.GetCellData(c.x, c.z + 1)));
+        Building forester = At("Industry", "forester", site);
+        At("Town", "well", w.GetCellData(site.x, site.z + 1));
+        Run("call Weather.TrySetClearWeather"); // the clear-weather cheat: no rain to help put the fire out
+        Run("call CreativeModeOptions.OnToggleOptions", "call CreativeModeOptions.SetBrushModeFire");
+        Point(forester.Center());
+        Run("click", "call CreativeModeOptions.HideOptions");
+        Fire fire = Object.FindObjectsOfType<Fire>().Single();
+        bool helped = false;
+        for (int i = 0; i < 60 && !fire.Dying; i++)
+        {
+            Run("frames 10");
+            helped |= Player.inst.Workers.data.Take(Player.inst.Workers.Count).Any(v => Mathff.DistXZ(v.pos, fire.transform.position) < 1.5f);
+        }
+        Assert.True(fire.Dying);
+        Assert.True(helped);
+        Assert.True(forester);
+        Assert.Contains(forester, Player.inst.Buildings);
+        Cell o = Nearest(c => Enumerable.Range(0, 11).All(d => Enumerable.Range(0, 7).All(e => Free(w.GetCellData(c.x + d, c.z + e)))));
+        Cell O(int dx, int dz) => w.GetCellData(o.x + dx, o.z + dz);
+        At("Town", "noria", O(0, 0));
+        At("Town", "aqueduct", O(2, 0));
+        At("Town", "aqueduct", O(3, 0));
+        At("Town", "reservoir", O(4, 0));
+        Bathhouse on = At("Town", "bathhouse", O(7, 0)).GetComponent<Bathhouse>(), off = At("Town", "bathhouse", O(7, 4)).GetComponent<Bathhouse>();
+        Run("frames 60"); // the noria's workers come; the line is traced once a second
+        Assert.True(on.water.activeSelf);
+        Assert.Equal("Happiness +10", on.GetTitle());
+        Assert.False(off.water.activeSelf);
+        Assert.Equal("Happiness +0", off.GetTitle());
     }
 }
