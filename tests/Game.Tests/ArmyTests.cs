@@ -5,7 +5,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 9: a barracks trains a squad into an army; viking raids land, fight the player's army and are counted.
+// Issue 9: a barracks trains a squad into an army; viking raids land, fight the player's army and are counted. Issue 40:
+// dragons come on Hard with enough people; a wolf den keeps houses off; the cheat raid waits for a building.
 public class ArmyTests
 {
     static UnitSystem.Army Raider() => Enumerable.Range(0, UnitSystem.inst.ArmyCount()).Select(UnitSystem.inst.GetAmry).FirstOrDefault(a => a.teamId == 1);
@@ -75,5 +76,56 @@ public class ArmyTests
         Run("frames 600"); // nearer by then, or there and the barracks smashed (a landing may be close by)
         Assert.True(!b || Vector3.Distance(ogre.transform.position, b.Center()) < far - 3f);
         Assert.True(RaiderSystem.inst.IsRaidInProgress());
+    }
+
+    static string Log() => string.Join("\n", KingdomLog.inst.Content.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text));
+
+    // On Hard (no wolf dens on Easy) the town renamed "cheat" turns the cheat keys on. The raid key brings no raid before
+    // there is a building; with the keep, a house held beside a wolf den is refused with the rule shown, and the key's raid comes.
+    [Fact]
+    public void AHouseBesideAWolfDenIsRefusedAndTheCheatRaidWaitsForABuilding()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedHardMode",
+            "call MainMenuMode.OnClickedRegenSeed 1234", "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        Run("call TownNameUI.SetTownName cheat", "key K", "frames 30");
+        Assert.DoesNotContain("Vikings are invading!", Log());
+        Building keep = Place("Town", "keep");
+        WolfDen den = WolfDen.wolfDens.Where(d => World.inst.GetCellData(d.transform.position).landMassIdx == keep.LandMass())
+            .OrderBy(d => (d.transform.position - keep.Center()).sqrMagnitude).First();
+        Cam.inst.SetDesiredTrackingPos(den.transform.position); // the player pans there
+        Run("frames 60", "call GameUI.OnShowBuildTabClicked Town", "call BuildUI.OnItemClicked smallhouse");
+        Point(den.transform.position + new Vector3(2.5f, 0f, 0.5f)); // two cells east of the den
+        Assert.Contains("BuildInfoUI.ruleTextUI: Too close to a wolf den.", Program.Screen());
+        Run("click", "click 1");
+        Assert.Equal(new[] { keep }, Player.inst.Buildings.ToArray());
+        Run("key K", "frames 30");
+        Assert.Contains("Vikings are invading!", Log());
+    }
+
+    // Creative mode (dragon attacks on) with 70 people, 60 of them set down with the villager brush: the season turns without
+    // a dragon on Easy; on Hard, chosen in the creative options, a dragon comes at the next season's turn.
+    [Fact]
+    public void OnHardWithEnoughPeopleADragonComesAtTheSeasonsTurnOnEasyNone()
+    {
+        NewCreativeGame();
+        Building keep = KeepBuilt();
+        Run("call CreativeModeOptions.OnToggleOptions", "call CreativeModeOptions.SetBrushModeVillager");
+        Point(keep.Center() + new Vector3(0f, 0f, -3f));
+        for (int i = 0; i < 12; i++) Run("click");
+        Assert.Contains("PopulationUI.workerTextUI: 70", Program.Screen());
+        void SeasonTurns()
+        {
+            Weather.inst.SetSeason(Weather.Season.Summer);
+            Weather.inst.SeasonTime = Weather.inst.SummerTime - 0.1f;
+            Run("frames 5");
+        }
+        SeasonTurns();
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<DragonController>());
+        // The options' difficulty dropdown set to Hard, as a hand picks it, and its handler.
+        UnityEngine.Object.FindObjectOfType<CreativeModeOptions>().difficultChangeDrop.value = (int)Player.Difficulty.Hard;
+        Run("call CreativeModeOptions.OnDifficultyChanged 2", "call CreativeModeOptions.HideOptions");
+        SeasonTurns();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<DragonController>());
     }
 }
