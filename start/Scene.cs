@@ -174,6 +174,7 @@ public static class Scene
         ui.creativeModeOptions = creative.gameObject;
         creative.optionRoot = Panel(creative, "optionRoot").transform; // closed: the Player's defaults stand until it is opened
         (creative.optionContainer = new GameObject("optionContainer").transform).SetParent(creative.optionRoot, false);
+        (creative.difficultChangeDrop = Part<TMPro.TMP_Dropdown>(creative.optionRoot, "difficultChangeDrop")).onValueChanged.AddListener(creative.OnDifficultyChanged);
     }
     // The title screen's language button, labelled with the language chosen, and the list it opens (closed): the link, the
     // catcher behind the list and a button a language, each labelled with its language's own name.
