@@ -53,7 +53,7 @@ public class HappinessTests
         Assert.Contains("TaxRateUI.taxRateTxt: 15%", Program.Screen());
         Run("press TaxRateUI.decrease", "press TaxRateUI.decrease");
         Assert.Equal(0.5f, Player.inst.GetTaxRate(lm));
-        Run("call GoldInfo.OnClickedExamine", "frames 1");
+        Run("hover GoldInfo", "press GoldInfo.ExamineButton");
         Assert.Contains(Program.Screen(), t => t.StartsWith("GoldInfo.Text: ") && t.Contains("Taxes: 0"));
     }
 }

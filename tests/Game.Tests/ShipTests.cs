@@ -75,9 +75,8 @@ public class ShipTests
     // Unload, and 10 typed.
     static void Order(Building dock, int n, string loadUnload)
     {
-        Run("call ShipUI.OnClickedAddDestination", $"set ShipDestinationUI.destinationDrop#{n} {Player.inst.GetBuildingList("dock").data.ToList().IndexOf(dock)}");
-        GameUI.inst.shipUI.destinationsContainer.GetComponentsInChildren<ShipDestinationUI>().Last().AddResourceEntry(); // its "+" button
-        Run($"set ResourceEntryUI.resourceDrop#{n} Tree", $"set ResourceEntryUI.loadUnloadDrop#{n} {loadUnload}", $"set ResourceEntryUI.valueTxt#{n} 10");
+        Run("call ShipUI.OnClickedAddDestination", $"set ShipDestinationUI.destinationDrop#{n} {Player.inst.GetBuildingList("dock").data.ToList().IndexOf(dock)}",
+            $"press +#{n}", $"set ResourceEntryUI.resourceDrop#{n} Tree", $"set ResourceEntryUI.loadUnloadDrop#{n} {loadUnload}", $"set ResourceEntryUI.valueTxt#{n} 10");
     }
 
     [Fact]
