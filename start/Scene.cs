@@ -15,7 +15,7 @@ public static class Scene
         Host.LoadScene(() =>
         {
             var state = new GameObject("GameState", typeof(GameState), typeof(PlayingMode), typeof(MainMenuMode));
-            var cam = new GameObject("Cam", typeof(Camera), typeof(Cam), typeof(DebugCam)) { tag = "MainCamera" };
+            var cam = new GameObject("Cam", typeof(Camera), typeof(Cam), typeof(DebugCam), typeof(cakeslice.OutlineEffect)) { tag = "MainCamera" };
             // Every other singleton the game reaches through its static inst field, each a root object of its own.
             // The map and the kingdom first, the screens last: the screens read them as they wake.
             foreach (Type t in typeof(GameState).Assembly.GetTypes().Where(IsSceneSingleton).OrderBy(t => Array.IndexOf(First, t.Name) is int i && i >= 0 ? i : t.Name.EndsWith("UI") ? 99 : 50).ThenBy(t => t.Name))
@@ -35,8 +35,8 @@ public static class Scene
             new GameObject("BuildInfoUI", typeof(BuildInfoUI)).transform.SetParent(canvas.transform, false); // the placing building's tooltip
             WitchAndBarracksPanels(ui, canvas);
             Get<FreeResourceManager>().prefabs = Enum.GetValues(typeof(FreeResourceType)).Cast<FreeResourceType>().Where(t => t < FreeResourceType.NumTypes).Select(t =>
-            { // the loose goods villagers carry: a free resource prefab a kind
-                var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), typeof(Assets.FreeResource)))).GetComponent<Assets.FreeResource>();
+            { // the loose goods villagers carry: a free resource prefab a kind, a dead villager's the only one with a body
+                var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), t == FreeResourceType.DeadVillager ? new[] { typeof(Assets.FreeResource), typeof(DeadVillager) } : new[] { typeof(Assets.FreeResource) }))).GetComponent<Assets.FreeResource>();
                 r.type = t;
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
@@ -74,6 +74,7 @@ public static class Scene
             Inspecting(canvas);
             TaxAndGold(state.GetComponent<PlayingMode>(), canvas.transform);
             SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
+            GameParts(ui);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -245,7 +246,7 @@ public static class Scene
     {
         (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false);
         play.GameUIParent.SetActive(false);
-        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
+        new GameObject("TaxRateUI", typeof(TaxRateUI), typeof(StaticTooltipHook)).transform.SetParent(play.GameUIParent.transform, false); // its tooltip while no throne room
         new GameObject("GoldInfo", typeof(GoldInfo)).transform.SetParent(play.GameUIParent.transform, false);
     }
     // The save and load list with its row prefab (the row itself the button that loads or saves) and its three
@@ -357,6 +358,28 @@ public static class Scene
         entry.SetActive(false);
         return list;
     }
+    // The game's components the code looks for on the scene's objects and prefabs (a blank placeholder holds none of the
+    // game's): the waves, the voting panel's chat client and its rows, the population panel's and the log's slide, the log's
+    // resize handle and row, the witch hut's notice, the merchant's row, the timelapse's share panel.
+    static void GameParts(GameUI ui)
+    {
+        WavePlacer waves = Get<WavePlacer>();
+        (waves.wavePrefabX, waves.wavePrefabZ) = (Prefab<Wave>("WaveX").transform, Prefab<Wave>("WaveZ").transform);
+        StreamerUI streamer = Get<StreamerUI>();
+        streamer.gameObject.AddComponent<TwitchIRC>();
+        streamer.VoteOptionPrefab = Prefab<VotableUI>("VoteOption").gameObject;
+        streamer.VoteHeadingPrefab = Prefab<VoteHeadingUI>("VoteHeading").gameObject;
+        streamer.activeVotePrefab.AddComponent<ActiveVoteUI>();
+        Get<PopulationUI>().gameObject.AddComponent<SlideAnim>();
+        KingdomLog log = Get<KingdomLog>();
+        log.gameObject.AddComponent<SlideAnim>();
+        log.NewEntryPrefab = Prefab<KingdomLogEntry>("LogEntry").gameObject;
+        Children(log.gameObject, 1)[0].AddComponent<DragResizeHandle>().name = "ResizeHandle";
+        Get<World>().witchHutPrefab.issueButtonPrefab = Prefab<InWorldExclamation>("IssueButton").gameObject;
+        ui.merchantUI.lineItemPrefab = Prefab<ResourceLineItemUI>("LineItem").transform;
+        ui.ShareUI = Panel(ui, "ShareUI", typeof(AnimatedTimeline));
+    }
+    static T Prefab<T>(string name) where T : Component => Host.MakeBlank(Host.MakeAsset(new GameObject(name, typeof(T)))).GetComponent<T>();
     static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Child" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 
     static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

@@ -161,7 +161,7 @@ namespace UnityEngine
 
         /// <summary>Makes g (and its children) an asset kept outside the scene, like a prefab: no life cycle until instantiated.</summary>
         public static GameObject MakeAsset(GameObject g) { SetInScene(g, false); return g; }
-        /// <summary>Makes g (and its children) blank: the missing scene's stand-in, holding whatever component or child the code looks for on it.</summary>
+        /// <summary>Makes g (and its children) blank: the missing scene's stand-in, holding whatever child or stand-in component the code looks for on it.</summary>
         public static GameObject MakeBlank(GameObject g) { foreach (GameObject o in g.Tree(true)) o.blank = true; return g; }
 
         // Key and mouse input for the next frame. PressKey/Click go down now and come up after the next frame.
