@@ -4,7 +4,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 7: a year of game time turns the seasons; a villager's foot path goes around water.
+// Issue 7: a year of game time turns the seasons; a villager's foot path goes around water. Issue 33: loose goods stay
+// goods through an autosave.
 public class SystemsTests
 {
     // The game's autosave is set to every season.
@@ -23,6 +24,30 @@ public class SystemsTests
         Assert.Equal(Weather.Season.Summer, w.season);
         Assert.True(System.IO.File.GetLastWriteTime(LoadSave.GetSaveDir() + "/" + LoadSave.autosaveBaseId + "/summary") >= begun);
     }
+
+    // Issue 33: logs of trees chopped by the keep lie loose through a season's autosave and are still logs, not bodies.
+    [Fact]
+    public void ASeasonsAutosaveLeavesLooseGoodsGoods()
+    {
+        NewGame();
+        Building keep = KeepBuilt();
+        World w = World.inst;
+        Run("call GameUI.SetCursorModeChop");
+        foreach (Cell c in Enumerable.Range(0, w.GridWidth * w.GridHeight).Select(i => w.GetCellData(i % w.GridWidth, i / w.GridWidth))
+            .Where(c => c.TreeAmount > 0).OrderBy(c => (c.Center - keep.transform.position).sqrMagnitude).Take(4))
+        {
+            Point(c.Center);
+            Run("click");
+        }
+        RunUntil(() => Loose().Length > 2);
+        Weather.inst.SetSeason(Weather.Season.Summer);
+        Weather.inst.SeasonTime = Weather.inst.SummerTime - 0.1f; // the last of summer runs out: fall, and its autosave
+        Run("frames 5");
+        Assert.Equal(Weather.Season.Fall, Weather.inst.season);
+        Assert.NotEmpty(Loose());
+        Assert.Empty(Object.FindObjectsOfType<DeadVillager>());
+    }
+    static Assets.FreeResource[] Loose() => Object.FindObjectsOfType<Assets.FreeResource>().Where(f => f.type == FreeResourceType.Tree && f.Holder == null).ToArray();
 
     // Two land cells of one landmass with only water on the straight line between them, across the narrowest water.
     [Fact]
