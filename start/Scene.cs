@@ -16,7 +16,7 @@ public static class Scene
         Host.LoadScene(() =>
         {
             var state = new GameObject("GameState", typeof(GameState), typeof(PlayingMode), typeof(MainMenuMode));
-            var cam = new GameObject("Cam", typeof(Camera), typeof(Cam), typeof(DebugCam)) { tag = "MainCamera" };
+            var cam = new GameObject("Cam", typeof(Camera), typeof(Cam), typeof(DebugCam), typeof(cakeslice.OutlineEffect)) { tag = "MainCamera" };
             // Every other singleton the game reaches through its static inst field, each a root object of its own.
             // The map and the kingdom first, the screens last: the screens read them as they wake.
             foreach (Type t in typeof(GameState).Assembly.GetTypes().Where(IsSceneSingleton).OrderBy(t => Array.IndexOf(First, t.Name) is int i && i >= 0 ? i : t.Name.EndsWith("UI") ? 99 : 50).ThenBy(t => t.Name))
@@ -37,8 +37,8 @@ public static class Scene
             new GameObject("BuildInfoUI", typeof(BuildInfoUI)).transform.SetParent(canvas.transform, false); // the placing building's tooltip
             WitchAndBarracksPanels(ui, canvas);
             Get<FreeResourceManager>().prefabs = Enum.GetValues(typeof(FreeResourceType)).Cast<FreeResourceType>().Where(t => t < FreeResourceType.NumTypes).Select(t =>
-            { // the loose goods villagers carry: a free resource prefab a kind
-                var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), typeof(Assets.FreeResource)))).GetComponent<Assets.FreeResource>();
+            { // the loose goods villagers carry: a free resource prefab a kind, a dead villager's the only one with a body
+                var r = Host.MakeBlank(Host.MakeAsset(new GameObject(t.ToString(), t == FreeResourceType.DeadVillager ? new[] { typeof(Assets.FreeResource), typeof(DeadVillager) } : new[] { typeof(Assets.FreeResource) }))).GetComponent<Assets.FreeResource>();
                 r.type = t;
                 return new FreeResourceManager.ResourceToPrefab { type = t, prefab = r };
             }).ToArray();
@@ -77,6 +77,7 @@ public static class Scene
             TaxAndGold(state.GetComponent<PlayingMode>(), canvas.transform);
             BuildingPanels(ui, canvas.transform, state.GetComponent<PlayingMode>().GameUIParent.transform);
             SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
+            GameParts(ui);
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -333,7 +334,7 @@ public static class Scene
     static void TaxAndGold(PlayingMode play, Transform canvas)
     {
         (play.GameUIParent = new GameObject("GameUIParent")).transform.SetParent(canvas, false);
-        new GameObject("TaxRateUI", typeof(TaxRateUI)).transform.SetParent(play.GameUIParent.transform, false);
+        new GameObject("TaxRateUI", typeof(TaxRateUI), typeof(StaticTooltipHook)).transform.SetParent(play.GameUIParent.transform, false);
         GoldInfo gold = Part<GoldInfo>(play.GameUIParent.transform, "GoldInfo");
         gold.ExamineButton = Part<Button>(gold.transform, "ExamineButton");
         gold.ExamineButton.onClick.AddListener(gold.OnClickedExamine);
@@ -526,6 +527,30 @@ public static class Scene
         g.transform.SetParent(parent, false);
         return g.GetComponent<T>();
     }
+    // The game's components the code looks for on the scene's objects and prefabs (a blank placeholder holds none of the
+    // game's): the waves, the voting panel's chat client and its rows, the population panel's and the log's slide, the log's
+    // resize handle and row, the witch hut's notice, the merchant's row, the dragons.
+    static void GameParts(GameUI ui)
+    {
+        WavePlacer waves = Get<WavePlacer>();
+        (waves.wavePrefabX, waves.wavePrefabZ) = (Prefab<Wave>("WaveX").transform, Prefab<Wave>("WaveZ").transform);
+        StreamerUI streamer = Get<StreamerUI>();
+        streamer.gameObject.AddComponent<TwitchIRC>();
+        streamer.VoteOptionPrefab = Prefab<VotableUI>("VoteOption").gameObject;
+        streamer.VoteHeadingPrefab = Prefab<VoteHeadingUI>("VoteHeading").gameObject;
+        streamer.activeVotePrefab.AddComponent<ActiveVoteUI>();
+        Get<PopulationUI>().gameObject.AddComponent<SlideAnim>();
+        KingdomLog log = Get<KingdomLog>();
+        log.gameObject.AddComponent<SlideAnim>();
+        log.NewEntryPrefab = Prefab<KingdomLogEntry>("LogEntry").gameObject;
+        Children(log.gameObject, 1)[0].AddComponent<DragResizeHandle>().name = "ResizeHandle";
+        Get<World>().witchHutPrefab.issueButtonPrefab = Prefab<InWorldExclamation>("IssueButton").gameObject;
+        ui.merchantUI.lineItemPrefab = Prefab<ResourceLineItemUI>("LineItem").transform;
+        DragonSpawn dragons = Get<DragonSpawn>();
+        (dragons.dragonLevel1Prefab, dragons.dragonLevel2Prefab) = (Prefab<DragonController>("Dragon1").gameObject, Prefab<DragonController>("Dragon2").gameObject);
+        foreach (GameObject d in new[] { dragons.dragonLevel1Prefab, dragons.dragonLevel2Prefab }) d.AddComponent<Dragon>();
+    }
+    static T Prefab<T>(string name) where T : Component => Host.MakeBlank(Host.MakeAsset(new GameObject(name, typeof(T)))).GetComponent<T>();
     static GameObject[] Children(GameObject g, int n) => Enumerable.Range(0, n).Select(i => { var c = new GameObject("Child" + i); c.transform.SetParent(g.transform, false); return c; }).ToArray();
 
     static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

@@ -6,6 +6,7 @@ using static Play;
 
 // Issue 7: a year of game time turns the seasons; a villager's foot path goes around water. Issue 40: the speed keys and
 // toggles set the game's pace, paused it stands still; the water system waters a bathhouse; villagers put out a fire.
+// Issue 33: loose goods stay goods through an autosave.
 public class SystemsTests
 {
     // The game's autosave is set to every season.
@@ -51,6 +52,30 @@ public class SystemsTests
         Assert.Contains("MainMenuMode.pauseMenuUI", Program.Screen());
         Assert.Equal(0.75f, Pace("call MainMenuMode.OnClickedReturnToGame"), 3);
     }
+
+    // Issue 33: logs of trees chopped by the keep lie loose through a season's autosave and are still logs, not bodies.
+    [Fact]
+    public void ASeasonsAutosaveLeavesLooseGoodsGoods()
+    {
+        NewGame();
+        Building keep = KeepBuilt();
+        World w = World.inst;
+        Run("call GameUI.SetCursorModeChop");
+        foreach (Cell c in Enumerable.Range(0, w.GridWidth * w.GridHeight).Select(i => w.GetCellData(i % w.GridWidth, i / w.GridWidth))
+            .Where(c => c.TreeAmount > 0).OrderBy(c => (c.Center - keep.transform.position).sqrMagnitude).Take(4))
+        {
+            Point(c.Center);
+            Run("click");
+        }
+        RunUntil(() => Loose().Length > 2);
+        Weather.inst.SetSeason(Weather.Season.Summer);
+        Weather.inst.SeasonTime = Weather.inst.SummerTime - 0.1f; // the last of summer runs out: fall, and its autosave
+        Run("frames 5");
+        Assert.Equal(Weather.Season.Fall, Weather.inst.season);
+        Assert.NotEmpty(Loose());
+        Assert.Empty(Object.FindObjectsOfType<DeadVillager>());
+    }
+    static Assets.FreeResource[] Loose() => Object.FindObjectsOfType<Assets.FreeResource>().Where(f => f.type == FreeResourceType.Tree && f.Holder == null).ToArray();
 
     // Two land cells of one landmass with only water on the straight line between them, across the narrowest water.
     [Fact]
