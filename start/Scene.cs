@@ -153,8 +153,17 @@ public static class Scene
         menu.topLevelUI = Panel(menu, "topLevelUI", typeof(ChangeLanguage)); // the title screen, with the language buttons
         menu.topLevelUI.SetActive(true); // shown from the start: the first frame sets up its buttons
         Languages(menu.topLevelUI.GetComponent<ChangeLanguage>());
-        (menu.newMapUI = new GameObject("newMapUI")).transform.SetParent(ui.MainCanvas.transform, false); // the new map's seed and rivals (hidden by the menu as it opens)
-        foreach (Component c in new Component[] { Get<SeedButtonUI>(), Get<RivalKingdomSettingsUI>() }) c.transform.SetParent(menu.newMapUI.transform, false);
+        (menu.newMapUI = new GameObject("newMapUI")).transform.SetParent(ui.MainCanvas.transform, false); // the new map's seed, rivals and map settings (hidden by the menu as it opens)
+        foreach (Component c in new Component[] { Get<SeedButtonUI>(), Get<RivalKingdomSettingsUI>(), Get<MapSettingsUI>() }) c.transform.SetParent(menu.newMapUI.transform, false);
+        MapSettingsUI map = Get<MapSettingsUI>(); // its dropdowns: the map's size and bias, in their enums' order, on the world's; each read by the one handler
+        World world = Get<World>();
+        foreach (var (drop, names, value) in new[] { (map.mapSizeDropdown = Part<TMPro.TMP_Dropdown>(map.transform, "mapSizeDropdown"), Enum.GetNames(typeof(World.MapSize)), (int)world.mapSize),
+            (map.mapBiasDropdown = Part<TMPro.TMP_Dropdown>(map.transform, "mapBiasDropdown"), Enum.GetNames(typeof(World.MapBias)), (int)world.mapBias) })
+        {
+            drop.AddOptions(names.ToList());
+            drop.value = value;
+            drop.onValueChanged.AddListener(_ => map.OnMapSizeChanged());
+        }
         // The credits the menu loads from Resources: CrowdinCredits with its prefabs, its content built once by Rebuild as the editor did.
         var credits = Resources.Load<GameObject>("CreditsUI-5_22_2018").AddComponent<CrowdinCredits>();
         credits.layoutGroup = credits.gameObject.AddComponent<VerticalLayoutGroup>();
@@ -347,7 +356,7 @@ public static class Scene
             entry.callback.AddListener(_ => call());
             hover.triggers.Add(entry);
         }
-        foreach (Component c in new Component[] { Get<SpeedControlUI>(), Get<ToolInfo>(), Get<TownNameUI>() }) c.transform.SetParent(play.GameUIParent.transform, false);
+        foreach (Component c in new Component[] { Get<SpeedControlUI>(), Get<ToolInfo>(), Get<TownNameUI>(), Get<PopulationUI>(), Get<KingdomLog>() }) c.transform.SetParent(play.GameUIParent.transform, false);
     }
     // The panels a click on a building opens beside the worker panel, on the canvas (GameUI hides them as it starts and shows
     // those the building selected has): its construction; its output, with a tile a category; a store's filter (a toggle a

@@ -12,7 +12,7 @@ public class StartTests
     }
 
     // The splash shows for its minimum load time (3 s), then SceneSwitcher lets the main scene in, finding its world, and
-    // goes: the main menu is shown and nothing of the splash is left.
+    // goes: the main menu is shown, and nothing of the splash, the game's panel or the new map's screen.
     [Fact]
     public void MainMenuFollowsSplash()
     {
@@ -21,6 +21,8 @@ public class StartTests
         Assert.Same(World.inst, Assets.SceneSwitcher.world);
         Assert.Null(Object.FindObjectOfType<Assets.SceneSwitcher>());
         Assert.Null(Object.FindObjectOfType<SplashScreen>());
-        Assert.Contains("MainMenuMode.mainMenuUI", Program.Screen());
+        string[] screen = Program.Screen();
+        Assert.Contains("MainMenuMode.mainMenuUI", screen);
+        Assert.DoesNotContain(screen, s => s.Contains("SpeedControlUI") || s.Contains("PopulationUI") || s.Contains("MapSettingsUI") || s.Contains("SeedButtonUI"));
     }
 }
