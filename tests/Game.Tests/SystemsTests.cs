@@ -47,6 +47,7 @@ public class SystemsTests
         Assert.Equal(0.75f, Pace("key Space"), 3); // back to the speed before the pause
         Assert.Equal(2f, Pace("press SpeedControlUI.playButton3"), 3);
         Assert.Equal(0f, Pace("press SpeedControlUI.pauseButton"));
+        Assert.Equal(2f, Pace("press SpeedControlUI.playButton3"), 3); // one speed on at a time: the pause turned it off
         Assert.Equal(1.1f, Pace("press SpeedControlUI.playButton2"), 3);
         Assert.Equal(0f, Pace("key Escape"));
         Assert.Contains("MainMenuMode.pauseMenuUI", Program.Screen());
