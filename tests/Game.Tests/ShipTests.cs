@@ -51,6 +51,7 @@ public class ShipTests
         Run("click", "frames 1"); // the mark over the ship opens its window
         Assert.True(GameUI.inst.merchantUI.gameObject.activeSelf);
 
+        Run("key Space"); // traded paused: nothing else moves the gold or the goods meanwhile
         LandmassOwner owner = Player.inst.PlayerLandmassOwner;
         (owner.MaxGoldStorage, owner.Gold) = (100, 50); // the gold a treasury would hold
         MerchantShip.ShipData ship = merchant.GetShipData();
