@@ -73,8 +73,8 @@ public class ArmyTests
         Run("frames 60");
         Assert.Same(b, ogre.GetMoveTarget());
         float far = Vector3.Distance(ogre.transform.position, b.Center());
-        Run("frames 600"); // nearer by then, or there and the barracks smashed (a landing may be close by)
-        Assert.True(!b || Vector3.Distance(ogre.transform.position, b.Center()) < far - 3f);
+        Run("frames 600"); // nearer by then, or at it (a landing may be close by), or the barracks smashed
+        Assert.True(!b || Vector3.Distance(ogre.transform.position, b.Center()) < Mathf.Max(far - 3f, 3f));
         Assert.True(RaiderSystem.inst.IsRaidInProgress());
     }
 
