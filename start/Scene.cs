@@ -484,6 +484,11 @@ public static class Scene
         buttons.transform.Find("Buy").GetComponent<Toggle>().isOn = true;
         tabs[1].gameObject.SetActive(false);
         tabs[2].gameObject.SetActive(false);
+        // The ship's progress, shown instead of the trade while it is under way: its text and the error's background.
+        (merchant.progressRoot = new GameObject("progressRoot").transform).SetParent(merchant.transform, false);
+        merchant.progressText = Part<TMPro.TextMeshProUGUI>(merchant.progressRoot, "progressText");
+        merchant.errorbg = new GameObject("errorbg").transform;
+        merchant.errorbg.SetParent(merchant.progressRoot, false);
     }
     // The transport ship's window, on the canvas, and its rows: a destination (its dock to pick, then the goods to load or
     // unload, then the button that adds goods, last) and an entry of goods (which, load or unload, how many). Goods are

@@ -50,6 +50,7 @@ public class ShipTests
         Point(merchant.GetComponentInChildren<InWorldExclamation>().transform.position);
         Run("click", "frames 1"); // the mark over the ship opens its window
         Assert.True(GameUI.inst.merchantUI.gameObject.activeSelf);
+        Assert.DoesNotContain(Program.Screen(), t => t.StartsWith("MerchantUI.progressText")); // docked: the trade, not the way
 
         Run("key Space"); // traded paused: nothing else moves the gold or the goods meanwhile
         LandmassOwner owner = Player.inst.PlayerLandmassOwner;
