@@ -908,15 +908,15 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// At the year's turn visitors come to each of the player's landmasses: none while it is too
-    /// unhappy, else as many stay as its happiness draws, while free homes last.
+    /// At the year's turn visitors come to each owned landmass, the player's and the rivals': none
+    /// while it is too unhappy, else as many stay as its happiness draws, while free homes last.
     /// </summary>
     void NewPeopleArrive()
     {
-        ArrayExt<int> owned = PlayerLandmassOwner.ownedLandMasses;
-        for (int o = 0; o < owned.Count; o++)
+        foreach (LandmassOwner owner in World.LandMassOwners)
+        for (int o = 0; o < owner.ownedLandMasses.Count; o++)
         {
-            int lm = owned.data[o], h = HappinessOf(x => x == lm), visitors = 5 + TotalWorkersForLandMass(lm) / 5, count = 0;
+            int lm = owner.ownedLandMasses.data[o], h = HappinessOf(x => x == lm), visitors = 5 + TotalWorkersForLandMass(lm) / 5, count = 0;
             int stay = Mathf.CeilToInt(visitors * (h > 0 ? h : 100) / 100f);
             bool any = false;
             string term = ScriptTerms.LogPlayerPersonAddTooUnhappy;
@@ -927,7 +927,8 @@ public class Player : MonoBehaviour
                     : stay < visitors / 2 ? ScriptTerms.LogPlayerPersonAddLow : stay < visitors ? ScriptTerms.LogPlayerPersonAddVisitedSomeStayed
                     : ScriptTerms.LogPlayerPersonAddLifeIsGood;
             }
-            KingdomLog.TryLog("personadd", LocalizationManager.GetTranslation(term), any ? KingdomLog.LogStatus.Neutral : KingdomLog.LogStatus.Warning, 0f);
+            if (owner == PlayerLandmassOwner)
+                KingdomLog.TryLog("personadd", LocalizationManager.GetTranslation(term), any ? KingdomLog.LogStatus.Neutral : KingdomLog.LogStatus.Warning, 0f);
         }
     }
 

@@ -3,7 +3,7 @@ using Xunit;
 using static Play;
 
 // Issue 10: rival AI kingdoms. A rival added on the new-map screen takes a landmass of its own, places its keep there and
-// then grows its town on it.
+// then grows its town on it. Issue 33: newcomers settle in a rival's free homes at the year's turn.
 public class RivalTests
 {
     [Fact]
@@ -28,6 +28,27 @@ public class RivalTests
         Building quarry = Assert.Single(Player.inst.Buildings, b => b.UniqueName == "quarry");
         Assert.Equal(ai.Layout.LandMass, quarry.LandMass());
         Assert.True(quarry.GetComponent<Quarry>().FacingRock());
+    }
+
+    // As on the player's land, newcomers settle in a rival's free homes at the year's turn.
+    [Fact]
+    public void PeopleComeToARivalsFreeHomesAtTheYearsTurn()
+    {
+        AIKingdom ai = NewMapWithARival();
+        int lm = ai.Layout.LandMass;
+        Assert.NotNull(Place("Town", "keep")); // the player's keep: the years turn
+        Run("call Assets.TimeManager.SetPlay3");
+        RunUntil(() => Houses().Any(b => b.IsBuilt()));
+        Player p = Player.inst;
+        Home home = Houses().First(b => b.IsBuilt()).GetComponent<Home>();
+        foreach (Villager v in home.Residents.Take(2).ToList()) // two of its homes are free
+            p.DestroyPerson(v);
+        int before = p.TotalWorkersForLandMass(lm);
+        Weather.inst.SetSeason(Weather.Season.Winter);
+        Weather.inst.SeasonTime = Weather.inst.WinterTimeEasy - 0.1f; // the last weeks of winter run out: a new year
+        Run("frames 5");
+        Assert.True(p.TotalWorkersForLandMass(lm) > before);
+        Assert.Equal(home.MaxResidents, home.Residents.Count);
     }
 
     static AIKingdom NewMapWithARival()
