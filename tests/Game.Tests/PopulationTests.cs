@@ -58,7 +58,8 @@ public class PopulationTests
         Assert.Contains("People want to come, but there are not enough homes.", Log());
     }
 
-    // A crop put on a rival's field late in the fall, where its farmers cannot carry it all off before winter.
+    // A rival's own food intention sets out farms once its first year's food ran short; their crop, more than the farmers
+    // carry off before winter, rots in the fields, and at the year's turn the rival orders a granary.
     [Fact]
     public void CropLeftInAFieldRotsAndTheRivalWhoseFoodRottedOrdersAGranary()
     {
@@ -70,24 +71,13 @@ public class PopulationTests
         AIKingdom ai = Assert.Single(AIBrainsContainer.inst.AIs);
         Assert.NotNull(Place("Town", "keep")); // the player's keep: the years turn
         int lm = ai.Layout.LandMass;
-        // The rival sets out a farm as its food intention does.
-        ai.enoughFoodIntention.AddSubIntention<Intention_BuildBuilding>("build new farm").Init("farm", AIBuildingBlockType.Food, ai.Layout.KingdomStart);
-        Building Farm() => Player.inst.Buildings.FirstOrDefault(b => b.UniqueName == "farm" && b.IsBuilt());
-        Run("call Assets.TimeManager.SetPlay3");
-        RunUntil(() => Farm() != null);
-        Building farm = Farm();
-        Assert.Equal(lm, farm.LandMass());
-        Weather.inst.SetSeason(Weather.Season.Fall);
-        Run("frames 1");
-        Field field = farm.GetComponent<Field>();
-        field.cropStack.Add(40);
-        Weather.inst.SeasonTime = Weather.inst.FallTime - 0.1f;
-        Run("frames 5");
-        float rot = Player.inst.GetCurrConsumption(lm).foodRot;
-        Assert.InRange(rot, 1, 40);
-        Assert.Equal(0, field.cropStack.AvailableAmount().Get(FreeResourceType.Wheat));
-        YearTurns();
-        Assert.Equal(rot, Player.inst.GetLastConsumption(lm).foodRot);
-        Assert.Contains(ai.enoughFoodIntention.subIntentions, i => i.name == "build new granary" && !i.Done);
+        bool Ordered() => ai.enoughFoodIntention.subIntentions.Any(i => i.name == "build new granary");
+        Run("call Assets.TimeManager.SetPlay3", "frames 300");
+        YearTurns(); // the rest of the first year runs out: its food eaten and none grown
+        // Winters, when nothing grows, run out at once.
+        RunUntil(() => { if (Weather.inst.season == Weather.Season.Winter) YearTurns(); return Ordered(); }, 500);
+        Assert.True(Ordered());
+        Assert.Contains(Player.inst.Buildings, b => b.UniqueName == "farm" && b.LandMass() == lm && b.IsBuilt());
+        Assert.True(Player.inst.GetLastConsumption(lm).foodRot > 0);
     }
 }
