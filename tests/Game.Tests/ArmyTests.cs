@@ -134,16 +134,10 @@ public class ArmyTests
         Point(keep.Center() + new Vector3(0f, 0f, -3f));
         for (int i = 0; i < 12; i++) Run("click");
         Assert.Contains("PopulationUI.workerTextUI: 70", Program.Screen());
-        void SeasonTurns()
-        {
-            Weather.inst.SetSeason(Weather.Season.Summer);
-            Weather.inst.SeasonTime = Weather.inst.SummerTime - 0.1f;
-            Run("frames 5");
-        }
-        SeasonTurns();
+        SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<DragonController>());
         Run("set CreativeModeOptions.difficultChangeDrop 2", "call CreativeModeOptions.HideOptions"); // Hard, in the options
-        SeasonTurns();
+        SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<DragonController>());
     }
 }

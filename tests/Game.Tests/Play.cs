@@ -37,6 +37,25 @@ public static class Play
         Run("key Backspace", "frames 30");
         return keep;
     }
+    // A new map of seed 1234 with one rival added on the new-map screen; the rival.
+    public static AIKingdom NewMapWithARival()
+    {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
+            "call MainMenuMode.OnClickedRegenSeed 1234");
+        RivalKingdomSettingsUI.inst.addRivalButton.onClick.Invoke();
+        Run("call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        return Assert.Single(AIBrainsContainer.inst.AIs);
+    }
+    // The last moments of the season, of that length, run out: the next season begins.
+    public static void SeasonEnds(Weather.Season season, float length)
+    {
+        Weather.inst.SetSeason(season);
+        Weather.inst.SeasonTime = length - 0.1f;
+        Run("frames 5");
+    }
+    // The last weeks of winter run out: spring, a new year.
+    public static void YearTurns() => SeasonEnds(Weather.Season.Winter, Weather.inst.WinterTimeEasy);
     public static void NewGameFromMenu()
     {
         Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",

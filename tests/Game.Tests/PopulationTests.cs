@@ -7,14 +7,6 @@ using static Play;
 // in the field rot at the season's turn, and a rival whose food rots orders a granary.
 public class PopulationTests
 {
-    // The last weeks of winter run out: spring, a new year.
-    static void YearTurns()
-    {
-        Weather.inst.SetSeason(Weather.Season.Winter);
-        Weather.inst.SeasonTime = Weather.inst.WinterTimeEasy - 0.1f;
-        Run("frames 5");
-    }
-
     // The kingdom log's rows.
     static string Log() => string.Join("\n", KingdomLog.inst.Content.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text));
 
@@ -63,12 +55,7 @@ public class PopulationTests
     [Fact]
     public void CropLeftInAFieldRotsAndTheRivalWhoseFoodRottedOrdersAGranary()
     {
-        Program.Start();
-        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
-            "call MainMenuMode.OnClickedRegenSeed 1234");
-        RivalKingdomSettingsUI.inst.addRivalButton.onClick.Invoke();
-        Run("call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
-        AIKingdom ai = Assert.Single(AIBrainsContainer.inst.AIs);
+        AIKingdom ai = NewMapWithARival();
         Assert.NotNull(Place("Town", "keep")); // the player's keep: the years turn
         int lm = ai.Layout.LandMass;
         bool Ordered() => ai.enoughFoodIntention.subIntentions.Any(i => i.name == "build new granary");

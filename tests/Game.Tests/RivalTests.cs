@@ -44,22 +44,11 @@ public class RivalTests
         foreach (Villager v in home.Residents.Take(2).ToList()) // two of its homes are free
             p.DestroyPerson(v);
         int before = p.TotalWorkersForLandMass(lm);
-        Weather.inst.SetSeason(Weather.Season.Winter);
-        Weather.inst.SeasonTime = Weather.inst.WinterTimeEasy - 0.1f; // the last weeks of winter run out: a new year
-        Run("frames 5");
+        YearTurns();
         Assert.True(p.TotalWorkersForLandMass(lm) > before);
         Assert.Equal(home.MaxResidents, home.Residents.Count);
     }
 
-    static AIKingdom NewMapWithARival()
-    {
-        Program.Start();
-        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
-            "call MainMenuMode.OnClickedRegenSeed 1234");
-        RivalKingdomSettingsUI.inst.addRivalButton.onClick.Invoke();
-        Run("call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
-        return Assert.Single(AIBrainsContainer.inst.AIs);
-    }
     static Building[] Houses() => Player.inst.Buildings.Where(b => b.CategoryName == "house").ToArray();
     static void RunUntil(System.Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Run("frames 90"); }
 }

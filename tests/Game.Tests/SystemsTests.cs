@@ -69,9 +69,7 @@ public class SystemsTests
             Run("click");
         }
         RunUntil(() => Loose().Length > 2);
-        Weather.inst.SetSeason(Weather.Season.Summer);
-        Weather.inst.SeasonTime = Weather.inst.SummerTime - 0.1f; // the last of summer runs out: fall, and its autosave
-        Run("frames 5");
+        SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime); // fall, and its autosave
         Assert.Equal(Weather.Season.Fall, Weather.inst.season);
         Assert.NotEmpty(Loose());
         Assert.Empty(Object.FindObjectsOfType<DeadVillager>());
