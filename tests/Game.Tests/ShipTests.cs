@@ -45,6 +45,7 @@ public class ShipTests
         Run("call TownNameUI.SetTownName cheat", "key M"); // the merchant's cheat key
         MerchantShip merchant = UnityEngine.Object.FindObjectsOfType<MerchantShip>().Single();
         RunUntil(merchant.ValidToSelect, 80); // waiting at the dock
+        Run("key Space"); // traded paused: no villager takes the dock's wood, nothing else moves the gold meanwhile
         ResourceAmount wood = ResourceAmount.Make(FreeResourceType.Tree, 10);
         dock.GetComponent<Stockpile>().Deposit(ref wood);
         Point(merchant.GetComponentInChildren<InWorldExclamation>().transform.position);
@@ -52,7 +53,6 @@ public class ShipTests
         Assert.True(GameUI.inst.merchantUI.gameObject.activeSelf);
         Assert.DoesNotContain(Program.Screen(), t => t.StartsWith("MerchantUI.progressText")); // docked: the trade, not the way
 
-        Run("key Space"); // traded paused: nothing else moves the gold or the goods meanwhile
         LandmassOwner owner = Player.inst.PlayerLandmassOwner;
         (owner.MaxGoldStorage, owner.Gold) = (100, 50); // the gold a treasury would hold
         MerchantShip.ShipData ship = merchant.GetShipData();
