@@ -9,8 +9,8 @@ using UnityEngine;
 /// <summary>
 /// A farm: while summer lasts its farmers work it and the crop grows (the building's yield, by
 /// soil fertility, a staffed windmill nearby and master farmers). When summer ends the crop goes
-/// on the field's pile and the farmers carry it to storage; what lies there at the next season's
-/// turn rots.
+/// on the field's pile and the farmers carry it to storage; what lies there when summer comes again
+/// rots.
 /// </summary>
 public class Field : Tickable, IResourceProvider
 {
@@ -125,11 +125,12 @@ public class Field : Tickable, IResourceProvider
             return;
         bool summer = Weather.inst.season == Weather.Season.Summer, wasSummer = season == Weather.Season.Summer;
         b.PauseYield = !summer || !CanGrow();
-        if (Weather.inst.season != season)
-            Rot();
         season = Weather.inst.season;
         if (summer && !wasSummer)
+        {
+            Rot();
             RefreshBonuses();
+        }
         else if (!summer && wasSummer)
             Harvest();
     }
@@ -153,7 +154,7 @@ public class Field : Tickable, IResourceProvider
                 (b.jobs[i] as HarvesterJob).Harvest();
     }
 
-    /// <summary>At the season's turn the crop nobody has claimed rots in the field; the player's food advisor tells of it.</summary>
+    /// <summary>When summer comes the crop nobody has claimed rots in the field; the player's food advisor tells of it.</summary>
     void Rot()
     {
         int rot = cropStack.AvailableAmount().Get(FreeResourceType.Wheat);

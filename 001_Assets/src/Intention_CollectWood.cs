@@ -1,8 +1,9 @@
 using Assets.Code;
 
 /// <summary>
-/// Keeps the wood the kingdom asks for coming: while the landmass stores less than the goal, up to
-/// three wooded tiles near the kingdom centre are cleared at a time (a new one every 5 seconds).
+/// Keeps the wood the kingdom asks for coming: while the landmass stores less than the goal, with the
+/// felled logs still lying on its ground, up to three wooded tiles near the kingdom centre are
+/// cleared at a time (a new one every 5 seconds).
 /// </summary>
 public class Intention_CollectWood : AIIntention
 {
@@ -24,12 +25,24 @@ public class Intention_CollectWood : AIIntention
                 DestroyIntention(subIntentions[i]);
         }
         if (timer.Update(dt) && subIntentions.Count < MaxTiles
-            && ManagerReference.Kingdom.CurrentResources.Get(FreeResourceType.Tree) < goal)
+            && ManagerReference.Kingdom.CurrentResources.Get(FreeResourceType.Tree) + LooseLogs() < goal)
         {
             Cell tile = World.inst.FindMatchingSurroundingCell(KingdomCenter, false, 30,
                 c => c.landMassIdx == LandMass && c.TreeAmount > 0 && !c.Busy);
             if (tile != null)
                 AddSubIntention<Intention_ChopTileWood>("chop tile wood").Init(tile);
         }
+    }
+
+    private int LooseLogs()
+    {
+        int n = 0;
+        for (int i = 0; i < Assets.FreeResource.freeResources.Count; i++)
+        {
+            Assets.FreeResource r = Assets.FreeResource.freeResources.data[i];
+            if (r.type == FreeResourceType.Tree && r.landMassIdx == LandMass && r.Holder == null)
+                n++;
+        }
+        return n;
     }
 }

@@ -41,6 +41,9 @@ public class HomesAndFarmsTests
         int crop = field.cropStack.Count();
         Assert.NotEqual(0, crop);
         Assert.Equal(crop, Player.inst.GetCurrProduction(lm).foodFarm);
+        Weather.inst.SetSeason(Weather.Season.Winter); // fall's end: the crop lies on in the field till summer
+        Run("frames 1");
+        Assert.Equal(0, Player.inst.GetCurrConsumption(lm).foodRot);
         float before = Food(lm);
         RunUntil(() => Food(lm) == before + crop);
         Assert.Equal(before + crop, Food(lm));

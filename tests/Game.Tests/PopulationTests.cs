@@ -50,8 +50,8 @@ public class PopulationTests
         Assert.Contains("People want to come, but there are not enough homes.", Log());
     }
 
-    // A rival's own food intention sets out farms once its first year's food ran short; their crop, more than the farmers
-    // carry off before winter, rots in the fields, and at the year's turn the rival orders a granary.
+    // A rival's own food intention sets out farms once its first year's food ran short; their crop, more than its keep
+    // holds, rots in the fields when summer comes, and at the year's turn the rival orders a granary.
     [Fact]
     public void CropLeftInAFieldRotsAndTheRivalWhoseFoodRottedOrdersAGranary()
     {

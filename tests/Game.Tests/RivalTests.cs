@@ -3,7 +3,8 @@ using Xunit;
 using static Play;
 
 // Issue 10: rival AI kingdoms. A rival added on the new-map screen takes a landmass of its own, places its keep there and
-// then grows its town on it. Issue 33: newcomers settle in a rival's free homes at the year's turn.
+// then grows its town on it. Issue 33: newcomers settle in a rival's free homes at the year's turn; its keep's carriers
+// keep working beside its farms.
 public class RivalTests
 {
     [Fact]
@@ -47,6 +48,30 @@ public class RivalTests
         YearTurns();
         Assert.True(p.TotalWorkersForLandMass(lm) > before);
         Assert.Equal(home.MaxResidents, home.Residents.Count);
+    }
+
+    // A rival's keep carriers are its only ones: they keep their hands when its farms want more hands than it has.
+    [Fact]
+    public void ARivalsKeepCarriersKeepTheirHandsWhenItsFarmsWantMoreThanItHas()
+    {
+        AIKingdom ai = NewMapWithARival();
+        int lm = ai.Layout.LandMass;
+        Building keep = Player.inst.Buildings[0];
+        RunUntil(keep.IsBuilt);
+        keep.GetComponent<Keep>().woodStack.Add(40);
+        int Farms() => Player.inst.Buildings.Count(b => b.UniqueName == "farm" && b.IsBuilt());
+        Run("call Assets.TimeManager.SetPlay3");
+        for (int n = 0; n < 10 && Farms() < 6; n++) // its food intention sets out farms, as many as it finds room for
+        {
+            ai.enoughFoodIntention.AddSubIntention<Intention_BuildBuilding>("build new farm").Init("farm", AIBuildingBlockType.Food, ai.Layout.KingdomStart);
+            RunUntil(() => ai.enoughFoodIntention.subIntentions.All(i => i.Done));
+        }
+        Run("frames 300");
+        Assert.True(JobSystem.inst.jobs.data[lm].data[(int)JobCategory.Farms].Count > Player.inst.TotalWorkersForLandMass(lm));
+        var carriers = Enumerable.Range(0, (int)JobCategory.NumCategories).SelectMany(c => JobSystem.inst.jobs.data[lm].data[c])
+            .Where(j => j.employer == (IEmployer)keep).ToList();
+        Assert.Equal(2, carriers.Count);
+        Assert.All(carriers, j => Assert.True(j.HasEmployee()));
     }
 
     static Building[] Houses() => Player.inst.Buildings.Where(b => b.CategoryName == "house").ToArray();
