@@ -72,9 +72,8 @@ public class ArmyTests
         RunUntil(() => !ogre.IsBeingCarried(), 150);
         Run("frames 60");
         Assert.Same(b, ogre.GetMoveTarget());
-        float far = Vector3.Distance(ogre.transform.position, b.Center());
-        Run("frames 600"); // nearer by then, or at it (a landing may be close by), or the barracks smashed
-        Assert.True(!b || Vector3.Distance(ogre.transform.position, b.Center()) < Mathf.Max(far - 3f, 3f));
+        RunUntil(() => !b || b.Life < b.MaxLife, 150); // there it smashes at the barracks
+        Assert.True(!b || b.Life < b.MaxLife);
         Assert.True(RaiderSystem.inst.IsRaidInProgress());
     }
 
