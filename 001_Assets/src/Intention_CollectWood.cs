@@ -36,11 +36,12 @@ public class Intention_CollectWood : AIIntention
 
     private int LooseLogs()
     {
+        // Logs lying loose are the landmass's wood providers that are free resources (not stores).
+        ArrayExt<Assets.Code.Interface.IResourceProvider> wood = FreeResourceManager.inst.GetResourceListFor(FreeResourceType.Tree, LandMass);
         int n = 0;
-        for (int i = 0; i < Assets.FreeResource.freeResources.Count; i++)
+        for (int i = 0; i < wood.Count; i++)
         {
-            Assets.FreeResource r = Assets.FreeResource.freeResources.data[i];
-            if (r.type == FreeResourceType.Tree && r.landMassIdx == LandMass && r.Holder == null)
+            if (wood.data[i] is Assets.FreeResource)
                 n++;
         }
         return n;
