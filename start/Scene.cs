@@ -551,6 +551,7 @@ public static class Scene
         StreamerUI streamer = Get<StreamerUI>();
         streamer.gameObject.AddComponent<TwitchIRC>();
         streamer.VoteOptionPrefab = Prefab<VotableUI>("VoteOption").gameObject;
+        streamer.VoteOptionPrefab.AddComponent<Toggle>().isOn = true; // on, as each option starts enabled
         streamer.VoteHeadingPrefab = Prefab<VoteHeadingUI>("VoteHeading").gameObject;
         streamer.activeVotePrefab.AddComponent<ActiveVoteUI>();
         Get<PopulationUI>().gameObject.AddComponent<SlideAnim>();

@@ -42,9 +42,9 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType) ?? (Component)Fill(type);
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault() ?? (T)Fill(typeof(T));
-        // A blank placeholder (the missing scene's stand-in) holds, blank and wired, whatever stand-in component (engine, UI,
-        // libraries) the code looks for on it; a component of the game's own it lacks, as in the engine, is null.
-        object Fill(Type type) => blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly == typeof(Host).Assembly ? Host.WireNew(AddComponent(type)) : null;
+        // A blank placeholder (the missing scene's stand-in) holds, blank, whatever stand-in component (engine, UI, libraries)
+        // the code looks for on it; a component of the game's own it lacks, as in the engine, is null.
+        object Fill(Type type) => blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly == typeof(Host).Assembly ? AddComponent(type) : null;
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(comps.OfType<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault() ?? (T)Fill(typeof(T));

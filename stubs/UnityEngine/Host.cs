@@ -98,9 +98,6 @@ namespace UnityEngine
                 if (c.GetType().Assembly != typeof(Host).Assembly) Wire(c, made, todo, 0, c);
             }
         }
-        // A component added later to a blank placeholder: its fields wired as the scene's were.
-        internal static Component WireNew(Component c) { var todo = new Queue<Component>(new[] { c }); var made = new Dictionary<Type, Object>();
-            while (todo.Count > 0) { Component n = todo.Dequeue(); Wire(n, made, todo, 0, n); } return c; }
         static void Wire(object target, Dictionary<Type, Object> made, Queue<Component> todo, int depth, Component owner)
         {
             foreach (FieldInfo f in Clone.Serialized(target.GetType()))

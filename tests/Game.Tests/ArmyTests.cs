@@ -123,9 +123,10 @@ public class ArmyTests
     }
 
     // Creative mode (dragon attacks on) with 70 people, 60 of them set down with the villager brush: the season turns without
-    // a dragon on Easy; on Hard, chosen in the creative options, a dragon comes at the next season's turn.
+    // a dragon on Easy; on Hard, chosen in the creative options, none while "Dragon attacks" is pressed off, and once it is
+    // pressed on again a dragon comes at the next season's turn.
     [Fact]
-    public void OnHardWithEnoughPeopleADragonComesAtTheSeasonsTurnOnEasyNone()
+    public void OnHardWithEnoughPeopleADragonComesAtTheSeasonsTurnOnEasyOrWithTheOptionOffNone()
     {
         NewCreativeGame();
         Building keep = KeepBuilt();
@@ -135,7 +136,11 @@ public class ArmyTests
         Assert.Contains("PopulationUI.workerTextUI: 70", Program.Screen());
         SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<DragonController>());
-        Run("set CreativeModeOptions.difficultChangeDrop 2", "call CreativeModeOptions.HideOptions"); // Hard, in the options
+        Run("set CreativeModeOptions.difficultChangeDrop 2", "press Dragon attacks", "frames 1", "call CreativeModeOptions.HideOptions"); // Hard, in the options
+        Assert.False(Player.inst.IsCreativeModeOptionOn(Player.CreativeOptions.DragonAttacks));
+        SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<DragonController>());
+        Run("call CreativeModeOptions.OnToggleOptions", "press Dragon attacks", "frames 1", "call CreativeModeOptions.HideOptions");
         SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<DragonController>());
     }
