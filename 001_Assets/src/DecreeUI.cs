@@ -74,7 +74,7 @@ public class DecreeUI : UIWindowBase
     {
         JobCategory c = categories[card];
         int filled = 0, total = 0;
-        if (landMass < JobSystem.inst.jobs.Count && (int)c < JobSystem.inst.jobs.data[landMass].Count)
+        if (landMass >= 0 && landMass < JobSystem.inst.jobs.Count && (int)c < JobSystem.inst.jobs.data[landMass].Count)
             foreach (Job j in JobSystem.inst.jobs.data[landMass].data[(int)c])
             {
                 total++;

@@ -13,7 +13,8 @@ public class PressTests
     }
 
     // The job-priority screen (key J): a card dragged to the top of the list of the jobs worked puts its jobs first; one
-    // dragged onto the list of those switched off makes its jobs unlawful.
+    // dragged onto the list of those switched off makes its jobs unlawful. Dragged back and the screen closed, a house's
+    // building jobs are taken without a fault, and the screen opened again counts them.
     [Fact]
     public void DraggingJobCardsReordersThePrioritiesAndSwitchesAJobKindOff()
     {
@@ -32,6 +33,18 @@ public class PressTests
         Assert.Equal(p.GetJobPriorityOrder(lm).Length - 1, p.GetJobEnabledFlags(lm).Count(on => on));
         Assert.False(p.IsJobLegalInTheNameOfTheKing(builder));
         Assert.StartsWith("drag Builders", Program.Screen().Single(s => s.EndsWith("(1210 1015)")));
+
+        Run($"drag {Card("Builders")} 710 1025", "key J");
+        Place("Town", "smallhouse"); // its builders' jobs come with the screen closed
+        var faults = new System.IO.StringWriter(); // a frame's fault goes to standard error
+        System.IO.TextWriter err = System.Console.Error;
+        System.Console.SetError(faults);
+        try { Run("frames 300"); }
+        finally { System.Console.SetError(err); }
+        Assert.Equal("", faults.ToString());
+        Run("key J", "frames 10");
+        int builders = JobSystem.inst.jobs.data[lm].data[(int)JobCategory.Builders].Count;
+        Assert.Equal($"Builders {builders}/{builders}", Card("Builders"));
     }
 
     // A great library's research (ResearchUI): pressing a research's row buys it for its cost in gold, once the gold is there.
