@@ -1022,10 +1022,13 @@ public class Player : MonoBehaviour
             creativeOptions[i] = (CreativeOptions)i != CreativeOptions.BuildForFree;
     }
 
-    /// <summary>Outside creative mode every option keeps its default: all on but building for free.</summary>
+    /// <summary>Outside creative mode every option keeps its default: all on but building for free, and, Peaceful being a
+    /// game without threats, dragon and viking attacks there.</summary>
     public bool IsCreativeModeOptionOn(CreativeOptions option)
     {
-        return creativeMode ? creativeOptions[(int)option] : option != CreativeOptions.BuildForFree;
+        if (creativeMode)
+            return creativeOptions[(int)option];
+        return option != CreativeOptions.BuildForFree && !(difficulty == Difficulty.Peaceful && (option == CreativeOptions.DragonAttacks || option == CreativeOptions.VikingAttacks));
     }
 
     /// <summary>Returns whether the option changed.</summary>

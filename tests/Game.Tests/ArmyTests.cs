@@ -122,12 +122,20 @@ public class ArmyTests
         Assert.Contains("Vikings are invading!", Log());
     }
 
-    // Creative mode (dragon attacks on) with 70 people, 60 of them set down with the villager brush: the season turns without
-    // a dragon on Easy; on Hard, chosen in the creative options, none while "Dragon attacks" is pressed off, and once it is
-    // pressed on again a dragon comes at the next season's turn.
+    // A Peaceful game with 70 people brings no dragon at the season's turn. Creative mode (dragon attacks on) with 70 people,
+    // 60 of them set down with the villager brush: the season turns without a dragon on Easy; on Hard, chosen in the creative
+    // options, none while "Dragon attacks" is pressed off, and once it is pressed on again a dragon comes at the next season's turn.
     [Fact]
-    public void OnHardWithEnoughPeopleADragonComesAtTheSeasonsTurnOnEasyOrWithTheOptionOffNone()
+    public void OnHardWithEnoughPeopleADragonComesAtTheSeasonsTurnOnPeacefulEasyOrWithTheOptionOffNone()
     {
+        Program.Start();
+        Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedPeacefulMode", "call MainMenuMode.OnClickedRegenSeed 1234",
+            "call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
+        Building home = KeepBuilt();
+        for (int i = 0; i < 60; i++) Player.inst.AddVillager(home.Center());
+        SeasonEnds(Weather.Season.Summer, Weather.inst.SummerTime);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<DragonController>());
+
         NewCreativeGame();
         Building keep = KeepBuilt();
         Run("call CreativeModeOptions.OnToggleOptions", "call CreativeModeOptions.SetBrushModeVillager");
