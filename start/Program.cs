@@ -99,11 +99,12 @@ public static class Program
         ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.endDragHandler);
     }
     // set NAME VALUE: the shown slider moved to VALUE, the dropdown's option VALUE (its text, else its index) picked, or the
-    // input field clicked, VALUE typed in place of its text and Return pressed; each raising its own events.
+    // input field clicked, VALUE typed in place of its text and Return pressed; each raising its own events; a control the
+    // pointer cannot use (disabled or not interactable) left as it is.
     static void Set(string[] w)
     {
         for (int i = w.Length - 1; i > 0; i--)
-            if (Shown(string.Join(" ", w.Take(i)), Settables()) is Selectable s)
+            if (Shown(string.Join(" ", w.Take(i)), Settables()) is Selectable s && Usable(s))
             {
                 string v = string.Join(" ", w.Skip(i));
                 int o = Options(s) is string[] opts ? Array.IndexOf(opts, v) is int k && k >= 0 ? k : int.Parse(v) : 0;
@@ -134,8 +135,10 @@ public static class Program
     // A dropdown's options as shown: each its text (rich text tags dropped), else its image's name; null for another control.
     static string[] Options(Selectable s) => (s is Dropdown d ? d.options.Select(o => (o.text, o.image)) : s is TMPro.TMP_Dropdown t ? t.options.Select(o => (o.text, o.image)) : null)
         ?.Select(o => string.IsNullOrEmpty(o.text) ? o.image?.name : System.Text.RegularExpressions.Regex.Replace(o.text, "<[^>]*>", "")).ToArray();
+    // A control the pointer can use: enabled and interactable.
+    static bool Usable(Selectable s) => s.IsActive() && s.IsInteractable();
     static IEnumerable<EventTrigger> Draggables() => Object.FindObjectsOfType<EventTrigger>().Where(t => t.triggers.Any(e => e.eventID == EventTriggerType.BeginDrag));
-    static IEnumerable<Component> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => s is Button || s is Toggle)
+    static IEnumerable<Component> Controls() => Object.FindObjectsOfType<Selectable>().Where(s => (s is Button || s is Toggle) && Usable(s))
         .Concat<Component>(Object.FindObjectsOfType<VRTK.VRTK_ControllerEvents>().SelectMany(e => e.GetComponentsInChildren<EventTrigger>()));
 
     // The one of these shown components named NAME: the field NAME ("Type.field") of a live object, else the one whose
@@ -162,10 +165,11 @@ public static class Program
         : s is TMPro.TMP_InputField t ? t.text : Options(s).ElementAtOrDefault(s is Dropdown d ? d.value : ((TMPro.TMP_Dropdown)s).value);
 
     /// <summary>The renderer's stand-in: the panels (GameObject fields named *UI) the active scene objects show, as
-    /// "Object.field", the texts they show, as "Object.field: text", the buttons and toggles shown, as "press NAME"
-    /// (a toggle with its state), the sliders, dropdowns and input fields shown, as "set NAME (value)" (a dropdown's options after
-    /// "of"), the UI objects that can be dragged, as "drag NAME (X Y)", and the VR objects the right controller can use, as
-    /// "use NAME (X Y)"; a name shown before numbered "NAME#2", ….</summary>
+    /// "Object.field", the texts they show, as "Object.field: text", the buttons and toggles shown that the pointer can use, as
+    /// "press NAME" (a toggle with its state), the sliders, dropdowns and input fields shown, as "set NAME (value)" (a dropdown's
+    /// options after "of"), or "NAME: value" where the pointer cannot use them, the UI objects that can be dragged, as
+    /// "drag NAME (X Y)", and the VR objects the right controller can use, as "use NAME (X Y)"; a name shown before numbered
+    /// "NAME#2", ….</summary>
     public static string[] Screen()
     {
         var fields = Fields().ToArray();
@@ -178,11 +182,11 @@ public static class Program
             var seen = new Dictionary<string, int>();
             return shown.Select(c => (c, n: Name(c))).Select(x => (x.c, (seen[x.n] = seen.GetValueOrDefault(x.n) + 1) > 1 ? x.n + "#" + seen[x.n] : x.n)).ToArray();
         }
-        return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeSelf ? x.name : null)
+        return fields.Select(x => (x.name, ui: x.name.EndsWith("UI"), x.v)).Select(x => x.v is GameObject g ? (x.ui && g.activeInHierarchy ? x.name : null)
             : x.v is Component c && c.gameObject.activeInHierarchy && (c is TMPro.TMP_Text || c is Text)
             ? (c is TMPro.TMP_Text t ? t.text : ((Text)c).text) is string text && text != "" ? x.name + ": " + text : null : null)
             .Concat(Named(Controls()).Select(x => "press " + x.n + (x.c is Toggle t ? t.isOn ? " (on)" : " (off)" : "")))
-            .Concat(Named(Settables()).Select(x => $"set {x.n} ({Value(x.c)})" + (Options(x.c) is string[] o && o.Length > 0 ? " of " + string.Join(" | ", o) : "")))
+            .Concat(Named(Settables()).Select(x => !Usable(x.c) ? $"{x.n}: {Value(x.c)}" : $"set {x.n} ({Value(x.c)})" + (Options(x.c) is string[] o && o.Length > 0 ? " of " + string.Join(" | ", o) : "")))
             .Concat(Named(Draggables()).Select(x => $"drag {x.n} ({x.c.transform.position.x:0} {x.c.transform.position.y:0})"))
             .Concat(Object.FindObjectsOfType<VRTK.VRTK_InteractableObject>().Select(i => (n: Texts(i.gameObject).FirstOrDefault(), p: Camera.main.WorldToScreenPoint(i.transform.position)))
                 .Select(i => i.n != null && i.p.z > 0 ? $"use {i.n} ({i.p.x:0} {i.p.y:0})" : null))

@@ -45,6 +45,15 @@ public static class Scene
             StreamerUI streamer = Get<StreamerUI>(); // the voting panel, shown in streamer mode only
             ui.VotingFeature = streamer.gameObject;
             streamer.activeVoteContainer = List(streamer, "ActiveVotes", out streamer.activeVotePrefab);
+            // Its channel field (the input field the code finds under it), whose end of edit calls SetUsername; its interval and
+            // vote-count dropdowns, each option the index SetIntervalOption or SetVoteCountOption reads.
+            Part<TMPro.TMP_InputField>(streamer.transform, "twitchHandleInputField").onEndEdit.AddPersistentListener(streamer, nameof(StreamerUI.SetUsername));
+            foreach (var (drop, names, call) in new[] { (streamer.intervalDropdown = Part<TMPro.TMP_Dropdown>(streamer.transform, "intervalDropdown"), new[] { "00:30", "01:00", "01:30", "02:00", "03:00", "04:00", "05:00", "10:00" }, nameof(StreamerUI.SetIntervalOption)),
+                (streamer.voteCountDropdown = Part<TMPro.TMP_Dropdown>(streamer.transform, "voteCountDropdown"), new[] { "2", "3", "4", "5", "6" }, nameof(StreamerUI.SetVoteCountOption)) })
+            {
+                drop.AddOptions(names.ToList());
+                drop.onValueChanged.AddPersistentListener(streamer, call);
+            }
             StatusEffectsManager effects = Get<StatusEffectsManager>();
             effects.activeEffectContainer = List(effects, "ActiveEffects", out effects.activeEffectPrefab);
             Get<Player>().buildingContainer = new GameObject("buildingContainer"); // a scene object: buildings under it live
@@ -69,8 +78,15 @@ public static class Scene
             rivals.allRivalMapColors = new[] { Color.red, Color.blue, Color.yellow, Color.magenta, Color.cyan };
             rivals.allRivalBanners = rivals.allRivalNames.Select(n => (Texture)new Texture2D(1, 1)).ToArray();
             Transform layout = new GameObject("Rival Loadout Layout").transform; layout.SetParent(rivals.transform, false);
-            rivals.rivalItems = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false); return g.GetComponent<RivalItemUI>(); }).ToArray();
-            new GameObject("Add").transform.SetParent(layout, false);
+            rivals.rivalItems = Enumerable.Range(0, 4).Select(i =>
+            { // each with its personality's dropdown: the AIPersonality names, at Normal
+                var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false);
+                var drop = g.GetComponent<RivalItemUI>().personalityDropdown = Part<TMPro.TMP_Dropdown>(g.transform, "personalityDropdown");
+                drop.AddOptions(Enum.GetNames(typeof(AIPersonality)).ToList());
+                drop.value = (int)AIPersonality.Normal;
+                return g.GetComponent<RivalItemUI>();
+            }).ToArray();
+            (rivals.addRivalUI = new GameObject("Add")).transform.SetParent(layout, false); // holds the add button, hidden at four rivals
             MenuScreens(state.GetComponent<MainMenuMode>(), ui);
             VRRig();
             Inspecting(canvas);
@@ -120,7 +136,7 @@ public static class Scene
 
     // The witch's panel, with a spell entry a spell (its button; its name, cost and cooldown texts), and the witch hut
     // with its missions (Resources/WitchMissions.txt); the barracks' and the archer school's panels; the banner's
-    // voter colour.
+    // voter colour and dismiss button.
     static void WitchAndBarracksPanels(GameUI ui, Canvas canvas)
     {
         ui.witchUI = Panel(canvas, "WitchUI", typeof(WitchUI)).GetComponent<WitchUI>();
@@ -143,7 +159,9 @@ public static class Scene
         Get<World>().witchHutPrefab = hut;
         (ui.barracksUI = Panel(canvas, "BarracksUI", typeof(BarracksUI)).GetComponent<BarracksUI>()).activatingBuildingUniqueName = "barracks";
         (ui.archerUI = Panel(canvas, "ArcherUI", typeof(BarracksUI)).GetComponent<BarracksUI>()).activatingBuildingUniqueName = "archerschool";
-        Get<EffectBanner>().bannerVoterColor = Color.white;
+        EffectBanner banner = Get<EffectBanner>();
+        banner.bannerVoterColor = Color.white;
+        (banner.dismissButton = Part<Button>(banner.transform, "dismissButton")).interactable = false; // until a banner shows
     }
 
     // The screens without a static inst, on the panels the game shows (inactive until shown), and the one creative options panel.
@@ -301,6 +319,7 @@ public static class Scene
         worker.customButton = custom.gameObject;
         (worker.customButtonTitle, worker.customButtonText) = (Part<TMPro.TextMeshProUGUI>(custom.transform, "Title"), Part<TMPro.TextMeshProUGUI>(custom.transform, "Text"));
         worker.customButtonImage = Part<Image>(custom.transform, "Image");
+        (worker.titleText = Part<TMPro.TMP_InputField>(worker.transform, "titleText")).interactable = false; // the building's title: edited once its edit button is pressed
         var villager = Host.MakeAsset(new GameObject("Villager", typeof(Villager), typeof(SphereCollider)));
         Host.MakeBlank(Children(villager, 1)[0]);
         SphereCollider hit = villager.GetComponent<SphereCollider>();
@@ -409,6 +428,7 @@ public static class Scene
     static void SaveScreens(MainMenuMode menu, Transform canvas)
     {
         (menu.mainMenuUI = new GameObject("mainMenuUI")).transform.SetParent(canvas, false); // the menus' panel
+        menu.pauseMenuUI = Panel(menu.mainMenuUI.transform, "pauseMenuUI"); // hidden with the menus as the game plays again
         var list = new GameObject("SaveLoadUI", typeof(Assets.Code.UI.SaveLoadUI)).GetComponent<Assets.Code.UI.SaveLoadUI>();
         list.transform.SetParent(menu.mainMenuUI.transform, false);
         var row = Host.MakeAsset(new GameObject("SaveLoadOption", typeof(Button), typeof(Assets.Code.UI.SaveLoadOption))).GetComponent<Assets.Code.UI.SaveLoadOption>();

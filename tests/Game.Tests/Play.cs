@@ -37,13 +37,13 @@ public static class Play
         Run("key Backspace", "frames 30");
         return keep;
     }
-    // A new map of seed 1234 with one rival added on the new-map screen; the rival.
-    public static AIKingdom NewMapWithARival()
+    // A new map of seed 1234 with one rival added on the new-map screen (then the given commands there); the rival.
+    public static AIKingdom NewMapWithARival(params string[] onNewMap)
     {
         Program.Start();
         Run("call MainMenuMode.OnClickedNew", "call MainMenuMode.OnClickedStandardMode", "call MainMenuMode.OnClickedEasyMode",
-            "call MainMenuMode.OnClickedRegenSeed 1234");
-        RivalKingdomSettingsUI.inst.addRivalButton.onClick.Invoke();
+            "call MainMenuMode.OnClickedRegenSeed 1234", "press RivalKingdomSettingsUI.addRivalButton");
+        Run(onNewMap);
         Run("call MainMenuMode.OnClickedStartMap", "call MainMenuMode.OnClickedAcceptNameBanner", "frames 90");
         return Assert.Single(AIBrainsContainer.inst.AIs);
     }

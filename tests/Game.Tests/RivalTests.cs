@@ -2,15 +2,16 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-// Issue 10: rival AI kingdoms. A rival added on the new-map screen takes a landmass of its own, places its keep there and
-// then grows its town on it. Issue 33: newcomers settle in a rival's free homes at the year's turn; its keep's carriers
+// Issue 10: rival AI kingdoms. A rival added on the new-map screen (issue 48: made aggressive there) takes a landmass of its
+// own, places its keep there and then grows its town on it. Issue 33: newcomers settle in a rival's free homes at the year's turn; its keep's carriers
 // keep working beside its farms.
 public class RivalTests
 {
     [Fact]
     public void ARivalAddedOnTheNewMapScreenPlacesItsKeepThenMoreBuildingsOnItsOwnLandmass()
     {
-        AIKingdom ai = NewMapWithARival();
+        AIKingdom ai = NewMapWithARival("set RivalItemUI.personalityDropdown Aggressive");
+        Assert.Equal(AIPersonality.Aggressive, typeof(AIKingdom).GetField("personality", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ai));
         int lm = ai.Layout.LandMass;
         Assert.Same(ai.LandmassOwner, World.GetLandmassOwner(lm));
         Assert.Equal(RivalKingdomSettingsUI.inst.allRivalNames[RivalKingdomSettingsUI.inst.rivalItems[0].rivalCode], Player.inst.LandMassNames[lm]);

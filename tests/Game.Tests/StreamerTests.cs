@@ -62,7 +62,8 @@ public class StreamerTests
         }
     }
 
-    // A new game with its keep built, in streamer mode, the channel TestStreamer joined, only the given effects votable.
+    // A new game with its keep built, in streamer mode, only the given effects votable; on the voting panel (issue 48) the
+    // interval 30 s, two options a vote and the channel TestStreamer set, and that channel joined.
     static Building StreamerGame(Listeners net, params Type[] effects)
     {
         TwitchBonus.VotablesOnly.Clear(); // as in a fresh process: every scene built in this one added the layout again
@@ -71,8 +72,8 @@ public class StreamerTests
         RunUntil(keep.IsBuilt);
         Run("call SettingsMenuUI.StreamerModeChecked true");
         foreach (Votable v in TwitchBonus.VotablesOnly) v.playerEnabled = effects.Contains(v.Implementation);
-        StreamerUI.inst.SetIntervalOption(0);
-        StreamerUI.inst.SetUsername("TestStreamer");
+        Run("set StreamerUI.intervalDropdown 00:30", "set StreamerUI.voteCountDropdown 2", "set StreamerUI.twitchHandleInputField TestStreamer");
+        Assert.Equal(30f, StreamerUI.inst.voteTimer.Duration);
         RunUntil(() => net.Sent("JOIN #teststreamer"), 20);
         Assert.True(net.Sent("NICK "));
         return keep;
@@ -100,8 +101,8 @@ public class StreamerTests
     public void EachViewerCountsOnceForTheirLastVote()
     {
         using var net = new Listeners();
-        StreamerGame(net, typeof(Assets.StreamerEffect_ResourceGiftWood), typeof(Assets.StreamerEffect_ResourceGiftStone));
-        Assert.Equal(2, StreamerUI.inst.activelyVotableUI.Count);
+        StreamerGame(net, typeof(Assets.StreamerEffect_ResourceGiftWood), typeof(Assets.StreamerEffect_ResourceGiftStone), typeof(Assets.StreamerEffect_ResourceGiftIron));
+        Assert.Equal(2, StreamerUI.inst.activelyVotableUI.Count); // of the three, as many as the vote count set
         ActiveVoteUI a = StreamerUI.inst.activelyVotableUI[0], b = StreamerUI.inst.activelyVotableUI[1];
         foreach (var (viewer, text) in new[] { ("ann", "A"), ("ann", "A"), ("bob", "B"), ("cal", "A"), ("cal", "B"), ("dan", "A"), ("dan", "0"), ("eve", "vote A"), ("zed", "B") })
             net.Say(viewer, text.Replace("A", a.GetIndex().ToString()).Replace("B", b.GetIndex().ToString()));
