@@ -78,6 +78,7 @@ public static class Scene
             BuildingPanels(ui, canvas.transform, state.GetComponent<PlayingMode>().GameUIParent.transform);
             SaveScreens(state.GetComponent<MainMenuMode>(), canvas.transform);
             GameParts(ui);
+            Research();
             // What else the missing scene held on these objects stands in blank (see Host.MakeBlank).
             foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>()) Host.MakeBlank(t.gameObject);
         });
@@ -424,6 +425,22 @@ public static class Scene
         (send.option = UnityEngine.Object.Instantiate(row)).transform.SetParent(send.transform, false); // a row as the list's
         (menu.SendSaveUI = send).gameObject.SetActive(false);
         menu.LoadErrorSendSave = Panel(menu.mainMenuUI.transform, "LoadErrorSendSave", typeof(Assets.Code.UI.Confirmation)).GetComponent<Assets.Code.UI.Confirmation>();
+    }
+    // The great library's research screen: its list with the row it copies for each upgrade (the upgrade's name, its buy
+    // button, its cost, its done mark), and the current research (its name, years, progress and cancel) in its own container.
+    static void Research()
+    {
+        ResearchUI research = Get<ResearchUI>();
+        research.optionContainer = new GameObject("optionContainer").transform;
+        research.optionContainer.SetParent(research.transform, false);
+        Transform row = research.upgradeOptionPrefab = new GameObject("upgradeOption").transform;
+        row.SetParent(research.optionContainer, false);
+        foreach (var (name, t) in new[] { ("Name", typeof(TMPro.TextMeshProUGUI)), ("Buy", typeof(Button)), ("Cost", typeof(TMPro.TextMeshProUGUI)), ("Done", typeof(Image)) })
+            new GameObject(name, t).transform.SetParent(row, false);
+        Transform current = research.currentResearchContainer = new GameObject("currentResearchContainer").transform;
+        current.SetParent(research.transform, false);
+        (research.currResearchName, research.yearsRemain) = (Part<TMPro.TextMeshProUGUI>(current, "currResearchName"), Part<TMPro.TextMeshProUGUI>(current, "yearsRemain"));
+        (research.researchProgress, research.cancelCurrentResearchButton) = (Part<Slider>(current, "researchProgress"), Part<Button>(current, "cancelCurrentResearchButton"));
     }
     // The cell highlighter: a Selector with its four bottom and four top corner pieces.
     static GameObject SelectorPrefab()

@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Researches one upgrade at a time (ResearchUI buys it for GetCost gold): staffed and open, the
-/// research takes researchYears years, then the kingdom has the upgrade.
+/// research takes researchYears years, then the kingdom has the upgrade. Its worker panel's own button opens ResearchUI.
 /// </summary>
-public class GreatLibrary : Tickable
+public class GreatLibrary : Tickable, IWorkerUIDisplay
 {
     [Serializable]
     public class GreatLibrarySaveData : SaveClass<GreatLibrary, GreatLibrarySaveData>
@@ -57,6 +57,14 @@ public class GreatLibrary : Tickable
         return progress;
     }
 
+    public bool ShowCustomButton() => true;
+    public bool ShowOpenClose() => true;
+    public bool ShowDemolish() => true;
+    public string CustomButtonTitle() => I2.Loc.LocalizationManager.GetTranslation(I2.Loc.ScriptTerms.GreatLibraryResearchButton);
+    public string CustomButtonText() => string.Empty;
+    public Sprite CustomButtonImage() => null;
+    public void CustomButtonClicked() => ResearchUI.Show();
+
     public void CancelResearch()
     {
         research = Player.UpgradeType.None;
@@ -73,6 +81,7 @@ public class GreatLibrary : Tickable
         {
             Player.inst.AddUpgrade(research);
             CancelResearch();
+            ResearchUI.UpdateForNewSelection(); // a research screen open on it shows the upgrade done
         }
     }
 }

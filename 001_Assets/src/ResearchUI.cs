@@ -152,7 +152,8 @@ public class ResearchUI : MonoBehaviour {
 		Transform t = Instantiate(upgradeOptionPrefab);
 		t.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(0, 0, 0);
 		t.SetParent(optionContainer, false);
-		t.GetComponentInChildren<Button>().onClick.AddListener(() =>
+		// The rows are made while the panel may be hidden (GameUI refreshes it on each selection): its inactive buy button counts.
+		t.GetComponentInChildren<Button>(true).onClick.AddListener(() =>
 		{
 			Building b = GameUI.inst.GetBuildingSelected();
 			if (b) {

@@ -48,10 +48,10 @@ public class PressTests
         Point(library.Center());
         Run("click", "call ResearchUI.Show", "call CreativeModeOptions.AddGold");
         GreatLibrary research = library.GetComponent<GreatLibrary>();
-        Assert.Contains("press Better Bread Ovens", Program.Screen());
-        Run("press Better Bread Ovens"); // 250 gold is short of its cost
+        Assert.Contains("press Buy", Program.Screen());
+        Run("press Buy"); // Better Bread Ovens: 250 gold is short of its cost
         Assert.Equal(Player.UpgradeType.None, research.research);
-        Run("call CreativeModeOptions.AddGold", "press Better Bread Ovens");
+        Run("call CreativeModeOptions.AddGold", "press Buy");
         Assert.Equal(Player.UpgradeType.BetterBreadOvens, research.research);
         Assert.Equal(500 - research.GetCost(Player.UpgradeType.BetterBreadOvens), Player.inst.PlayerLandmassOwner.Gold);
     }
