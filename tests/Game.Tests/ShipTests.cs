@@ -41,13 +41,16 @@ public class ShipTests
     {
         Keep();
         Building dock = PlaceAt("dock", 67, 68).Item1; // on the shore
-        dock.CompleteBuild();
+        RunUntil(dock.IsBuilt, 150);
+        // The dock's order form (its rows: wood, stone, …) asks for 20 wood and 10 stone: its workers bring them from the keep.
+        Point(dock.Center());
+        Run("click", "set Child1 20", "set Child1#2 10");
+        RunUntil(() => Stock(dock).Get(FreeResourceType.Tree) == 20 && Stock(dock).Get(FreeResourceType.Stone) == 10, 300);
+        Assert.Equal((20, 10), (Stock(dock).Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Stone)));
         Run("call TownNameUI.SetTownName cheat", "key M"); // the merchant's cheat key
         MerchantShip merchant = UnityEngine.Object.FindObjectsOfType<MerchantShip>().Single();
         RunUntil(merchant.ValidToSelect, 80); // waiting at the dock
-        Run("key Space"); // traded paused: no villager takes the dock's wood, nothing else moves the gold meanwhile
-        ResourceAmount wood = ResourceAmount.Make(FreeResourceType.Tree, 10);
-        dock.GetComponent<Stockpile>().Deposit(ref wood);
+        Run("key Space"); // traded paused: no villager moves the dock's wood, nothing else moves the gold meanwhile
         Point(merchant.GetComponentInChildren<InWorldExclamation>().transform.position);
         Run("click", "frames 1"); // the mark over the ship opens its window
         Assert.True(GameUI.inst.merchantUI.gameObject.activeSelf);
@@ -61,7 +64,7 @@ public class ShipTests
         // The dock's 10 wood sold (the sell tab's rows: wheat, then wood, …).
         Run("press Sell", "set ResourceLineItemUI.orderAmt#2 10", "press CompleteTransaction");
         Assert.Equal(sold, owner.Gold);
-        Assert.Equal(0, Stock(dock).Get(FreeResourceType.Tree));
+        Assert.Equal(10, Stock(dock).Get(FreeResourceType.Tree));
         // The buy tab's rows: the wood, then the ship's own goods. Each row is cut to what the gold buys, but 5 wood and
         // as many of its goods as the gold buys are more than the gold together: the purchase is refused.
         Run("press Buy", "set ResourceLineItemUI.orderAmt 5", "set ResourceLineItemUI.orderAmt#2 99", "press CompleteTransaction");
@@ -70,15 +73,15 @@ public class ShipTests
         // The 5 wood alone: they go from the hold into the dock.
         Run("set ResourceLineItemUI.orderAmt#2 0", "press CompleteTransaction");
         Assert.Equal(sold - 5 * ship.buyFromPrice.Get(FreeResourceType.Tree), owner.Gold);
-        Assert.Equal((5, 5), (merchant.GetShipData().hold.Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Tree)));
+        Assert.Equal((5, 15), (merchant.GetShipData().hold.Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Tree)));
     }
 
-    // A destination added in the ship's window (its Nth row): the dock picked, a row of goods added, wood picked, Load or
-    // Unload, and 10 typed.
+    // A destination added in the ship's window (its Nth row): the dock picked, a row of goods added, stone picked, Load or
+    // Unload, and 5 typed.
     static void Order(Building dock, int n, string loadUnload)
     {
         Run("call ShipUI.OnClickedAddDestination", $"set ShipDestinationUI.destinationDrop#{n} {Player.inst.GetBuildingList("dock").data.ToList().IndexOf(dock)}",
-            $"press +#{n}", $"set ResourceEntryUI.resourceDrop#{n} Tree", $"set ResourceEntryUI.loadUnloadDrop#{n} {loadUnload}", $"set ResourceEntryUI.valueTxt#{n} 10");
+            $"press +#{n}", $"set ResourceEntryUI.resourceDrop#{n} Stone", $"set ResourceEntryUI.loadUnloadDrop#{n} {loadUnload}", $"set ResourceEntryUI.valueTxt#{n} 5");
     }
 
     [Fact]
@@ -104,22 +107,20 @@ public class ShipTests
 
         // A dock at home, an outpost and a dock on the island to the west.
         Building home = PlaceAt("dock", 67, 68).Item1;
-        home.CompleteBuild();
         PlaceAt("outpost", 18, 62, "Town").Item1.CompleteBuild();
         Building far = PlaceAt("dock", 24, 68).Item1;
         far.CompleteBuild();
         Assert.NotEqual(home.LandMass(), far.LandMass());
-        ResourceAmount wood = ResourceAmount.Make(FreeResourceType.Tree, 10);
-        home.GetComponent<Stockpile>().Deposit(ref wood);
-        // The mark over the ship opens its window: load 10 wood at home, unload them at the far dock.
+        // The home dock, built, takes in the keep's stone by its workers.
+        RunUntil(() => Stock(home).Get(FreeResourceType.Stone) >= 5, 250);
+        // The mark over the ship opens its window: load 5 stone at home, unload them at the far dock.
         Point(ship.GetComponentInChildren<InWorldExclamation>().transform.position);
         Run("click");
         Assert.True(GameUI.inst.shipUI.gameObject.activeSelf);
         Order(home, 1, "Load");
         Order(far, 2, "Unload");
-        RunUntil(() => Stock(far).Get(FreeResourceType.Tree) > 0, 40);
-        Assert.Equal(10, Stock(far).Get(FreeResourceType.Tree));
-        Assert.Equal(0, Stock(home).Get(FreeResourceType.Tree));
+        RunUntil(() => Stock(far).Get(FreeResourceType.Stone) > 0, 40);
+        Assert.Equal(5, Stock(far).Get(FreeResourceType.Stone));
         Assert.InRange(ship.transform.position.x, 24, 30);
     }
 }
