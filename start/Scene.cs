@@ -81,10 +81,11 @@ public static class Scene
             rivals.rivalItems = Enumerable.Range(0, 4).Select(i =>
             { // each with its personality's dropdown: the AIPersonality names, at Normal
                 var g = new GameObject("Rival" + i, typeof(RivalItemUI)); g.transform.SetParent(layout, false); g.SetActive(false);
-                var drop = g.GetComponent<RivalItemUI>().personalityDropdown = Part<TMPro.TMP_Dropdown>(g.transform, "personalityDropdown");
+                RivalItemUI item = g.GetComponent<RivalItemUI>();
+                var drop = item.personalityDropdown = Part<TMPro.TMP_Dropdown>(g.transform, "personalityDropdown");
                 drop.AddOptions(Enum.GetNames(typeof(AIPersonality)).ToList());
                 drop.value = (int)AIPersonality.Normal;
-                return g.GetComponent<RivalItemUI>();
+                return item;
             }).ToArray();
             (rivals.addRivalUI = new GameObject("Add")).transform.SetParent(layout, false); // holds the add button, hidden at four rivals
             MenuScreens(state.GetComponent<MainMenuMode>(), ui);
@@ -451,14 +452,10 @@ public static class Scene
     static void Research()
     {
         ResearchUI research = Get<ResearchUI>();
-        research.optionContainer = new GameObject("optionContainer").transform;
-        research.optionContainer.SetParent(research.transform, false);
-        Transform row = research.upgradeOptionPrefab = new GameObject("upgradeOption").transform;
-        row.SetParent(research.optionContainer, false);
-        foreach (var (name, t) in new[] { ("Name", typeof(TMPro.TextMeshProUGUI)), ("Buy", typeof(Button)), ("Cost", typeof(TMPro.TextMeshProUGUI)), ("Done", typeof(Image)) })
-            new GameObject(name, t).transform.SetParent(row, false);
-        Transform current = research.currentResearchContainer = new GameObject("currentResearchContainer").transform;
-        current.SetParent(research.transform, false);
+        research.optionContainer = Part<RectTransform>(research.transform, "optionContainer");
+        Transform row = research.upgradeOptionPrefab = Part<RectTransform>(research.optionContainer, "upgradeOption");
+        Part<TMPro.TextMeshProUGUI>(row, "Name"); Part<Button>(row, "Buy"); Part<TMPro.TextMeshProUGUI>(row, "Cost"); Part<Image>(row, "Done");
+        Transform current = research.currentResearchContainer = Part<RectTransform>(research.transform, "currentResearchContainer");
         (research.currResearchName, research.yearsRemain) = (Part<TMPro.TextMeshProUGUI>(current, "currResearchName"), Part<TMPro.TextMeshProUGUI>(current, "yearsRemain"));
         (research.researchProgress, research.cancelCurrentResearchButton) = (Part<Slider>(current, "researchProgress"), Part<Button>(current, "cancelCurrentResearchButton"));
     }
