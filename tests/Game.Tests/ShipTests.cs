@@ -45,12 +45,24 @@ public class ShipTests
         // The dock's order form (its rows: wood, stone, …) asks for 20 wood and 10 stone: its workers bring them from the keep.
         Point(dock.Center());
         Run("click", "set Child1 20", "set Child1#2 10");
-        RunUntil(() => Stock(dock).Get(FreeResourceType.Tree) == 20 && Stock(dock).Get(FreeResourceType.Stone) == 10, 300);
-        Assert.Equal((20, 10), (Stock(dock).Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Stone)));
+        // Each checked every frame: the dock's loaders each take what it holds beyond the order back out (together at times
+        // more than that), so its stock moves about the order and may not stand at both amounts in the same frame.
+        (bool wood20, bool stone10) = (false, false);
+        for (int f = 0; f < 9000 && !(wood20 && stone10); f++)
+        {
+            Run("frames 1");
+            (wood20, stone10) = (wood20 || Stock(dock).Get(FreeResourceType.Tree) == 20, stone10 || Stock(dock).Get(FreeResourceType.Stone) == 10);
+        }
+        Assert.True(wood20 && stone10);
         Run("call TownNameUI.SetTownName cheat", "key M"); // the merchant's cheat key
-        MerchantShip merchant = UnityEngine.Object.FindObjectsOfType<MerchantShip>().Single();
+        // The one coming to the dock or waiting there (one that came by itself meanwhile may be leaving).
+        MerchantShip merchant = UnityEngine.Object.FindObjectsOfType<MerchantShip>().Single(m => m.GetShipData().status is MerchantShip.Status.SailingToDock or MerchantShip.Status.Waiting);
         RunUntil(merchant.ValidToSelect, 80); // waiting at the dock
         Run("key Space"); // traded paused: no villager moves the dock's wood, nothing else moves the gold meanwhile
+        // Paused, the dock's loaders still claim (each within 30 frames) what it holds beyond the order, which the dock then
+        // no longer offers; what it offers once they have is what the trade starts from.
+        Run("frames 30");
+        int wood = Stock(dock).Get(FreeResourceType.Tree);
         Point(merchant.GetComponentInChildren<InWorldExclamation>().transform.position);
         Run("click", "frames 1"); // the mark over the ship opens its window
         Assert.True(GameUI.inst.merchantUI.gameObject.activeSelf);
@@ -61,10 +73,10 @@ public class ShipTests
         MerchantShip.ShipData ship = merchant.GetShipData();
         FreeResourceType kind = Enumerable.Range(0, 9).Select(i => (FreeResourceType)i).Single(t => ship.hold.Get(t) > 0);
         int held = ship.hold.Get(kind), sold = 50 + 10 * ship.sellToPrice.Get(FreeResourceType.Tree);
-        // The dock's 10 wood sold (the sell tab's rows: wheat, then wood, …).
+        // 10 of the dock's wood sold (the sell tab's rows: wheat, then wood, …).
         Run("press Sell", "set ResourceLineItemUI.orderAmt#2 10", "press CompleteTransaction");
         Assert.Equal(sold, owner.Gold);
-        Assert.Equal(10, Stock(dock).Get(FreeResourceType.Tree));
+        Assert.Equal(wood - 10, Stock(dock).Get(FreeResourceType.Tree));
         // The buy tab's rows: the wood, then the ship's own goods. Each row is cut to what the gold buys, but 5 wood and
         // as many of its goods as the gold buys are more than the gold together: the purchase is refused.
         Run("press Buy", "set ResourceLineItemUI.orderAmt 5", "set ResourceLineItemUI.orderAmt#2 99", "press CompleteTransaction");
@@ -73,7 +85,7 @@ public class ShipTests
         // The 5 wood alone: they go from the hold into the dock.
         Run("set ResourceLineItemUI.orderAmt#2 0", "press CompleteTransaction");
         Assert.Equal(sold - 5 * ship.buyFromPrice.Get(FreeResourceType.Tree), owner.Gold);
-        Assert.Equal((5, 15), (merchant.GetShipData().hold.Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Tree)));
+        Assert.Equal((5, wood - 5), (merchant.GetShipData().hold.Get(FreeResourceType.Tree), Stock(dock).Get(FreeResourceType.Tree)));
     }
 
     // A destination added in the ship's window (its Nth row): the dock picked, a row of goods added, stone picked, Load or
