@@ -218,6 +218,10 @@ public class AILayout
 				for (int x = -1; x < layoutBlock.sizeX + 1; x++)
 				{
 					AICell cell = GetCell(X + x, Z + z);
+					if (cell == null)
+					{
+						continue;
+					}
 					if (x == -1 || z == -1 || 
 						x == layoutBlock.sizeX  || z == layoutBlock.sizeZ)
 					{
@@ -307,9 +311,9 @@ public class AILayout
 		}
 
 		Building building = null;
-		PlaceBuilding(location, uniqueName, out building);
+		Cell placedCell = PlaceBuilding(location, uniqueName, out building);
 
-		if (building != null)
+		if (placedCell != null)
 		{
 			// Only a successfully placed building marks its slot as constructed, so a failed
 			// attempt leaves the slot reusable.
@@ -594,6 +598,10 @@ public class AILayout
 					for (int xO = -3; xO <= 3; xO++)
 					{
 						AICell aiCell = GetCell(cell.x + xO, cell.z + zO);
+						if (aiCell == null)
+						{
+							continue;
+						}
 						if (aiCell.GetWorldCell().Type == ResourceType.None || aiCell.GetWorldCell().TreeAmount > 0)
 						{
 							float dist = Vector3.Distance(startCell.Position, new Vector3(aiCell.x, 0, aiCell.z));
