@@ -24,6 +24,7 @@ public class AnimatedTimeline : MonoBehaviour {
     {
         linkText.gameObject.SetActive(false);
         submitButton.interactable = true;
+        processComplete = false;
     }
 
     public void clickStatus()
