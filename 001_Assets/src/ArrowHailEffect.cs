@@ -51,13 +51,13 @@ public class ArrowHailEffect : MonoBehaviour {
 
 	/// <summary>
 	/// Launch speed needed to cover horizontal distance X from height Y at the given angle under
-	/// the given gravity. The angle goes straight into Cos and Tan, which take radians.
+	/// the given gravity. The angle is given in degrees and converted to radians for Cos and Tan.
 	/// </summary>
 	static float CalcInitVel( float targetDist, float yDelta, float launchAngle, float gravity) {
 		// Using the lifted equations and algebra
 		float X = targetDist;
 		float Y = yDelta;
-		float theta = launchAngle;
+		float theta = launchAngle * Mathf.Deg2Rad;
 
 		float velx = X * Mathf.Sqrt(gravity) * (1f/ Mathf.Cos(theta));
 		// Abs keeps the square root defined when the sum goes negative.
