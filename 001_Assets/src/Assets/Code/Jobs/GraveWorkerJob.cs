@@ -371,8 +371,14 @@ namespace Assets.Code.Jobs
                             // reports full cemeteries if none is left.
                             if (dropoffTarget.OpenGraves() > 0)
                             {
-                                DeadVillager dv = employee.DeadBodyCarryMount.transform.GetChild(0).GetComponent<DeadVillager>();
-                                dropoffTarget.BuryPerson(dv);
+                                // Every body carried is buried while graves are open; BuryPerson refuses
+                                // the rest.
+                                Transform carryMount = employee.DeadBodyCarryMount.transform;
+                                for (int i = 0; i < carryMount.childCount; i++)
+                                {
+                                    DeadVillager dv = carryMount.GetChild(i).GetComponent<DeadVillager>();
+                                    dropoffTarget.BuryPerson(dv);
+                                }
                                 employee.DestroyHeldResources();
                                 TransitionToSearching();
                                 dropoffTarget = null;
