@@ -90,7 +90,7 @@ namespace Assets.Code
                     // top and bottom
                     {
                         int nz = minZ;
-                        for (int nx = minX; nx < maxX; nx++)
+                        for (int nx = minX; nx <= maxX; nx++)
                         {
                             if (cellData[nz * gridWidth + nx].Type != ResourceType.Water)
                             {
@@ -99,7 +99,7 @@ namespace Assets.Code
                         }
                         //bottom
                         nz = maxZ;
-                        for (int nx = minX; nx < maxX; nx++)
+                        for (int nx = minX; nx <= maxX; nx++)
                         {
                             if (cellData[nz * gridWidth + nx].Type != ResourceType.Water)
                             {
@@ -110,7 +110,7 @@ namespace Assets.Code
                     //left and right but not top and bottom corners
                     {
                         int nx = minX;
-                        for (int nz = minZ + 1; nz < maxZ - 1; nz++)
+                        for (int nz = minZ + 1; nz < maxZ; nz++)
                         {
                             if (cellData[nz * gridWidth + nx].Type != ResourceType.Water)
                             {
@@ -119,7 +119,7 @@ namespace Assets.Code
                         }
                         //right
                         nx = maxX;
-                        for (int nz = minZ + 1; nz < maxZ - 1; nz++)
+                        for (int nz = minZ + 1; nz < maxZ; nz++)
                         {
                             if (cellData[nz * gridWidth + nx].Type != ResourceType.Water)
                             {
@@ -162,7 +162,7 @@ namespace Assets.Code
                     // top and bottom
                     {
                         int nz = minZ;
-                        for (int nx = minX; nx < maxX; nx++)
+                        for (int nx = minX; nx <= maxX; nx++)
                         {
                             if (World.inst.GetCellData( nx, nz).saltWater)
                             {
@@ -171,7 +171,7 @@ namespace Assets.Code
                         }
                         //bottom
                         nz = maxZ;
-                        for (int nx = minX; nx < maxX; nx++)
+                        for (int nx = minX; nx <= maxX; nx++)
                         {
                             if (World.inst.GetCellData(nx, nz).saltWater)
                             {
@@ -182,7 +182,7 @@ namespace Assets.Code
                     //left and right but not top and bottom corners
                     {
                         int nx = minX;
-                        for (int nz = minZ + 1; nz < maxZ - 1; nz++)
+                        for (int nz = minZ + 1; nz < maxZ; nz++)
                         {
                             if (World.inst.GetCellData(nx, nz).saltWater)
                             {
@@ -191,7 +191,7 @@ namespace Assets.Code
                         }
                         //right
                         nx = maxX;
-                        for (int nz = minZ + 1; nz < maxZ - 1; nz++)
+                        for (int nz = minZ + 1; nz < maxZ; nz++)
                         {
                             if (World.inst.GetCellData(nx, nz).saltWater)
                             {
