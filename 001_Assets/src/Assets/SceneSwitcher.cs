@@ -56,7 +56,11 @@ namespace Assets
       }
 
       if (blinkTime > blinkDuration)
+      {
+        asyncOperation = null;
         Destroy(gameObject);
+        return;
+      }
       blinkTime += Time.unscaledDeltaTime;
       // While the new world is not ready, the fade is pinned at its midpoint, fully opaque, hiding
       // the loading scene.
