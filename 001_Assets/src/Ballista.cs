@@ -153,6 +153,7 @@ public class Ballista : WagePayer, IOutputInfo {
 			pd.suppressFiring = true;
 			return;
 		}
+		pd.AttackTime = GetTimeBetweenShots();
 
 		IProjectileHitable target = pd.attackTarget;
 		// Equals(null) also catches Unity objects that have been destroyed but are still
