@@ -348,7 +348,8 @@ public class Barracks : Tickable, IEmployer, IOutputInfo, Assets.Interface.IReso
                 // Progress scales with staffing, so zero workers means no progress. It also uses
                 // frame time rather than the dt passed in. With TimeToTrainSolider at 5 and full
                 // staff, one recruit takes 5 seconds.
-                trainPercent = Mathf.MoveTowards(trainPercent, 1, (Time.deltaTime / TimeToTrainSolider) * b.GetWorkerPercent() * (Assets.StreamerEffects.Flag_BetterBarracksTraining?2:1));
+                if (peopleInBarracks > 0)
+                    trainPercent = Mathf.MoveTowards(trainPercent, 1, (Time.deltaTime / TimeToTrainSolider) * b.GetWorkerPercent() * (Assets.StreamerEffects.Flag_BetterBarracksTraining?2:1));
                 percentageIncreasedLastFrame = (Math.Abs(trainPercent - previousPercent) > 0.000001f);
 
                 if (trainPercent >= 1)

@@ -11,7 +11,7 @@ public class ArmyTests
 {
     static UnitSystem.Army Raider() => Enumerable.Range(0, UnitSystem.inst.ArmyCount()).Select(UnitSystem.inst.GetAmry).FirstOrDefault(a => a.teamId == 1);
 
-    // A new game with its keep built and a barracks placed, paid from the keep's stock, and finished.
+    // A new game with its keep built and a barracks placed, paid from the keep's stock, and built by its builders.
     static Building Barracks()
     {
         NewGame();
@@ -21,7 +21,7 @@ public class ArmyTests
         Run("frames 2");
         Building b = Place("Castle", "barracks");
         Run("click 1"); // done placing
-        b.CompleteBuild();
+        RunUntil(b.IsBuilt, 150);
         return b;
     }
 
@@ -32,8 +32,9 @@ public class ArmyTests
         LandmassOwner owner = World.GetLandmassOwner(b.LandMass());
         owner.MaxGoldStorage = owner.Gold = 100; // the gold a throne room would hold
         b.GetComponent<Barracks>().resourcesStored.Add(ResourceAmount.Make(FreeResourceType.Armament, global::Barracks.SquadSize));
+        for (int i = 0; i < 20; i++) Player.inst.AddVillager(b.Center()); // the squad's conscripts, who walk in
         b.GetComponent<Barracks>().AddTraining();
-        RunUntil(() => UnitSystem.inst.GetPlayerArmies() > 0, 120);
+        RunUntil(() => UnitSystem.inst.GetPlayerArmies() > 0, 150);
         UnitSystem.Army army = UnitSystem.inst.GetAmry(0);
         Assert.Equal(UnitSystem.MaxUnits, army.group.units.Count);
         Assert.Equal(100 - global::Barracks.SquadSize * 2, owner.Gold);
