@@ -294,6 +294,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		/// validates the job count against WorkersForFullYield.
 		/// </summary>
 		public Building UnpackStage2(Building b) {
+			int stockpileIdx = 0;
 			for (int i = 0; i < components.Count; i++) {
 				if (components[i] is Dock.DockSaveData) {
 					(components[i] as Dock.DockSaveData).Unpack(b.GetComponent<Dock>());
@@ -313,7 +314,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 				} else if (components[i] is Forester.ForesterSaveData) {
 					(components[i] as Forester.ForesterSaveData).Unpack(b.GetComponent<Forester>());
 				} else if (components[i] is Stockpile.StockpileSaveData) {
-					(components[i] as Stockpile.StockpileSaveData).Unpack(b.GetComponent<Stockpile>());
+					(components[i] as Stockpile.StockpileSaveData).Unpack(b.GetComponents<Stockpile>()[stockpileIdx++]);
 				} else if (components[i] is Keep.KeepSaveData) {
 					(components[i] as Keep.KeepSaveData).Unpack(b.GetComponent<Keep>());
 				} else if (components[i] is Pier.PierSaveData) {
@@ -955,8 +956,8 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		{
 			if (value != open)
 			{
-				// The broadcast is chosen by the value before the change is applied.
-				if (open)
+				// The broadcast is chosen by the new value, before the change is applied.
+				if (value)
 				{
 					Player.inst.BroadcastBuildingOpen(this);
 				}
