@@ -52,9 +52,9 @@ public class Catapult : MonoBehaviour
         {
             Building building = target;
             Vector3 dir = building.Center() - transform.position;
-            // Atan2 returns radians while 90 is added as degrees, and the sum is then multiplied
-            // by Rad2Deg; with dir along +x the angle is 90 rad before conversion.
-            float angle = -Mathf.Atan2(dir.z, dir.x) + 90f;
+            // Atan2 returns radians, so the 90 degree offset is added in radians and the sum is
+            // then multiplied by Rad2Deg.
+            float angle = -Mathf.Atan2(dir.z, dir.x) + 90f * Mathf.Deg2Rad;
             transform.rotation = Quaternion.Euler(0, angle * Mathf.Rad2Deg, 0);
         }
 
