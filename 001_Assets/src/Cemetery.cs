@@ -320,10 +320,10 @@ public class Cemetery : Tickable, IWorkerUIDisplay, IOutputInfo
             }
             if(gravePoss != null)
             {
-                for (int i = 0; i < obj.gravesRenderInstance.Length; i++)
+                for (int i = 0; i < obj.gravesRenderInstance.Length && i < gravePoss.Length; i++)
                 {
-                    // Assumes gravePoss and graveRots have at least as many entries as the current
-                    // slot count.
+                    // Applies only the overlap of saved transforms and current slots; extra slots
+                    // keep their set-up transforms.
                     obj.gravesRenderInstance[i].UpdateTRS(gravePoss[i], graveRots[i], new Vector3(1,1,1));
                 }
             }
