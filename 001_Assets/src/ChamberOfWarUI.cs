@@ -46,7 +46,9 @@ public class ChamberOfWarUI : MonoBehaviour
         if (GameUI.inst.SelectedBuildingIs(chamberOfWarHash))
         {
             selectedChamberOfWar = GameUI.inst.GetBuildingSelected().GetComponent<ChamberOfWar>();
+            hazardPayToggle.onValueChanged.RemoveListener(OnHazardButtonToggled);
             hazardPayToggle.isOn = Player.inst.hazardPay;
+            hazardPayToggle.onValueChanged.AddListener(OnHazardButtonToggled);
         }
     }
 
