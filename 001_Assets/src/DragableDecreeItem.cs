@@ -82,7 +82,7 @@ public class DragableDecreeItem : MonoBehaviour
         // Moved three levels up so the list layout does not position the card while it is being
         // dragged; worldPositionStays keeps it visually in place.
         transform.SetParent(transform.parent.parent.parent, true);
-        follower.transform.SetParent(transform.parent.parent.parent, true);
+        follower.transform.SetParent(transform.parent, true);
         // Keeps the cursor's grab point on the card so it does not jump to its pivot.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(GetComponent<RectTransform>(), eventData.position, eventData.pressEventCamera, out grabOffset);
 
