@@ -507,6 +507,7 @@ public class Dragon : MonoBehaviour, IProjectileHitable
 			d.flyStrength = strengthScaler;
 			
 			d.Create(d.hp, d.flyStrength);
+			d.maxHp = maxHp;
 			
 			d.transform.position = position;
 			d.transform.rotation = rotation;
