@@ -233,13 +233,12 @@ public class DragonController : MonoBehaviour
         // check transition to other states if not dead.
         if (state != DragonState.Dead)
         {
-            // Once the exit timer fires it is disabled and the state is set directly, not through
-            // ChangeToState, so Leaving's setup (breath off, warning, exit point) does not run on
-            // this path.
+            // Once the exit timer fires it is disabled and the state changes through
+            // ChangeToState, so Leaving's setup (breath off, warning, exit point) runs on this path.
             if (state != DragonState.Leaving && timelyExitInsuranceTimer.Update(Time.deltaTime))
             {
                 timelyExitInsuranceTimer.Enabled = false;
-                state = DragonState.Leaving;
+                ChangeToState(DragonState.Leaving);
             }
 
             // This check runs every frame and can override Leaving. A retreat started here is
@@ -304,6 +303,11 @@ public class DragonController : MonoBehaviour
 
     private void ChangeToState(DragonState newState)
     {
+        // The state is set before the switch. If a case chains into another state
+        // (CircleStatue to the next action, a burn with no target to Leaving), that later
+        // state is kept.
+        this.state = newState;
+
         switch (newState)
         {
             case DragonState.CircleStatue:
@@ -387,11 +391,6 @@ public class DragonController : MonoBehaviour
                 deathTimer.Duration = deathPreSinkWait;
                 break;
         }
-
-        // The state is set after the switch. If a case has already chained into another state
-        // (CircleStatue to the next action, a burn with no target to Leaving), this line
-        // overwrites that with newState.
-        this.state = newState;
     }
 
     public DragonState GetState()
