@@ -264,6 +264,7 @@ public class DragonSpawn : MonoBehaviour, ICamTrackable
     }
     public void SpawnMamaDragon(Vector3 start)
     {
+        dragonsSpawnedForAttack++;
         bool isHard = Player.inst.difficulty == Player.Difficulty.Hard;
 
 
@@ -303,7 +304,7 @@ public class DragonSpawn : MonoBehaviour, ICamTrackable
 
     public void SpawnBabyDragon(Vector3 start)
     {
-        // Mamas are not counted here, so only babies decide whether an attack was fully cleared.
+        // Mamas and babies are both counted, so every dragon decides whether an attack was fully cleared.
         dragonsSpawnedForAttack++;
 
         bool isHard = Player.inst.difficulty == Player.Difficulty.Hard;
