@@ -308,7 +308,7 @@ public class MerchantUI : UIWindowBase
 		for (int j = 0; j < this.sellContent.childCount; j++)
 		{
 			ResourceLineItemUI component3 = this.sellContent.GetChild(j).GetComponent<ResourceLineItemUI>();
-			Dock currentDock2 = this.ship.GetCurrentDock();
+			Dock currentDock2 = this.ship ? this.ship.GetCurrentDock() : null;
 			if (currentDock2)
 			{
 				// Passes the dock's current stock to each sell row, so stock changes while the
