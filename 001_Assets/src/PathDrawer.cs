@@ -70,6 +70,12 @@ public class PathDrawer : MonoBehaviour
                 Mathff.SetTRS(ref marks[i + pi.start + 1], path[i] + new Vector3(0f, heightOffset, 0f), q, markerScale);
             }
 
+            // The final slot holds the last point's marker and an empty segment.
+            var lastPos = path[path.Count - 1] + new Vector3(0f, heightOffset, 0f);
+            var lastQ = Quaternion.LookRotation(path.Count > 1 ? path[path.Count - 1] - path[path.Count - 2] : fdir, new Vector3(0.0f, 1.0f, 0.0f));
+            Mathff.SetTRS(ref points[pi.start + path.Count], lastPos, lastQ, Vector3.zero);
+            Mathff.SetTRS(ref marks[pi.start + path.Count], lastPos, lastQ, markerScale);
+
             currStart = pi.end;
         }
     }
