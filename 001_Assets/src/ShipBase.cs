@@ -259,6 +259,7 @@ public class ShipBase : Tickable, ICamTrackable, IProjectileHitable
             else
             {
                 pathIdx = 0;
+                path.Clear();
                 path.Add(endPos);
             }
         }
