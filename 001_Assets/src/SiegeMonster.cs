@@ -316,7 +316,7 @@ public class SiegeMonster : MonoBehaviour, IProjectileHitable, ISelectable, IMov
         if (status == Status.Seeking)
         {
             // update position
-            if (!arrived && path.Count > 0) {
+            if (!arrived && path.Count > 0 && pathIdx < path.Count) {
 
                 Vector3 dstPoint = path[pathIdx];
                 float moveAmount = Speed * dt * speedMul;
