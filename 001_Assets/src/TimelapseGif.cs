@@ -131,6 +131,9 @@ public class TimelapseGif : MonoBehaviour
     {
         if (thread != null)
             thread.Abort();
+        thread = null;
+        addingFrames = false;
+        closed = true;
         gifStream.Close();
     }
 
@@ -146,15 +149,15 @@ public class TimelapseGif : MonoBehaviour
         {
             imageQueue.Enqueue(img);
             framesRemaining = imageQueue.Count;
-        }
 
-        // The worker clears addingFrames when the queue runs dry, so the next frame starts a new
-        // thread.
-        if (!addingFrames)
-        {
-            addingFrames = true;
-            thread = new Thread(AddFramesThread);
-            thread.Start();
+            // The worker clears addingFrames when the queue runs dry, so the next frame starts a new
+            // thread.
+            if (!addingFrames)
+            {
+                addingFrames = true;
+                thread = new Thread(AddFramesThread);
+                thread.Start();
+            }
         }
     }
 
@@ -171,6 +174,13 @@ public class TimelapseGif : MonoBehaviour
                 {
                     img = imageQueue.Dequeue();
                 }
+                else
+                {
+                    addingFrames = false;
+                    if (thread == Thread.CurrentThread)
+                        thread = null;
+                    break;
+                }
             }
 
             // framesRemaining was read under the lock, so the loop ends only when the queue was
@@ -182,8 +192,6 @@ public class TimelapseGif : MonoBehaviour
             // Tracks the encoded length so the main thread can poll the size while encoding runs.
             gifSize = (int)gifStream.Length;
         }
-        addingFrames = false;
-        thread = null;
     }
 
     /// <summary>
