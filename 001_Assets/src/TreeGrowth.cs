@@ -126,8 +126,8 @@ public class TreeGrowth : MonoBehaviour
 		tickX = Mathf.Clamp(tickX, 0, World.inst.GridWidth - 1);
 		tickZ = Mathf.Clamp(tickZ, 0, World.inst.GridHeight - 1);
 
-		// Trees only spread when the weather is not clear; during clear weather the budget still
-		// builds up.
+		// Trees only spread when the weather is not clear; during clear weather the budget is
+		// dropped.
 		if (Weather.inst.currentWeather != Weather.WeatherType.Clear)
 		{
 			while (cellsPerTick > 0)
@@ -146,6 +146,10 @@ public class TreeGrowth : MonoBehaviour
 					tickZ = 0;
 				}
 			}
+		}
+		else
+		{
+			cellsPerTick = 0;
 		}
 	}
 
