@@ -54,8 +54,8 @@ public class TroopTransportShip : MonoBehaviour, ISelectable, IMoveableUnit, IMo
 	}
 
 	/// <summary>
-	/// Any order clears unloading. A land destination re-arms it, and since loadTarget is never
-	/// null, that happens even when the hold is empty.
+	/// Any order clears unloading. A land destination re-arms it unless the target is a unit queued
+	/// for pickup, and since loadTarget is never null, that happens even when the hold is empty.
 	/// </summary>
 	void IMoveableUnit.MoveTo(IMoveTarget target) {
 
@@ -67,7 +67,8 @@ public class TroopTransportShip : MonoBehaviour, ISelectable, IMoveableUnit, IMo
 		shipBase.MoveTo(target, true);
 		doUnload = false;
 		var c = World.inst.GetCellDataClamped(target.GetPos());
-		if (c.Type != ResourceType.Water) {
+		if (c.Type != ResourceType.Water &&
+			!(target is IMoveableUnit m && PendingCarry(m))) {
 			if (loadTarget != null) {
 				this.unloadTargetPos = c.Center;
 				doUnload = true;

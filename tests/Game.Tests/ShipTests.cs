@@ -6,7 +6,8 @@ using Xunit;
 using static Play;
 
 // Issue 30: the merchant ship comes to a dock at the shore and trades through its window; piers and a transport ship
-// stand on water, and the ship carries goods from the home dock to a dock on another landmass.
+// stand on water, and the ship carries goods from the home dock to a dock on another landmass; a troop ship takes an
+// army aboard from the shore.
 public class ShipTests
 {
     // A new game on the map of seed 1234 with its keep built and wood and stone to build with; the shore is a few cells
@@ -134,5 +135,27 @@ public class ShipTests
         RunUntil(() => Stock(far).Get(FreeResourceType.Stone) > 0, 40);
         Assert.Equal(5, Stock(far).Get(FreeResourceType.Stone));
         Assert.InRange(ship.transform.position.x, 24, 30);
+    }
+
+    // A troop ship launched off the shore, selected and sent (a right click) to an army on the shore, takes it aboard and
+    // keeps it there.
+    [Fact]
+    public void TroopShipTakesAnArmyAboardFromTheShore()
+    {
+        Keep();
+        PlaceAt("trooptransportship", 65, 70).Item1.CompleteBuild();
+        Run("frames 2");
+        TroopTransportShip ship = UnityEngine.Object.FindObjectsOfType<TroopTransportShip>().Single();
+        UnitSystem.Army army = UnitSystem.inst.MakeArmy(World.inst.GetCellData(67, 69).Center, 0, 0, UnitSystem.ArmyType.Default);
+        for (int i = 0; i < UnitSystem.MaxUnits; i++) UnitSystem.inst.AddUnit(army);
+        Run("frames 30");
+        Point(ship.transform.position);
+        Run("click");
+        Vector3 at = Camera.main.WorldToScreenPoint(army.GetPos());
+        Run($"mouse {at.x} {at.y}", "click 1");
+        RunUntil(() => ship.Arrived() && ship.CarryCount() > 0, 20);
+        Run("frames 30");
+        Assert.True(army.IsBeingCarried());
+        Assert.Equal(1, ship.CarryCount());
     }
 }
