@@ -48,6 +48,11 @@ public class VR : MonoBehaviour
 	    }
     }
 
+    void OnDestroy()
+    {
+        OnVRMode -= StartVR;
+    }
+
 	/// <summary>
 	/// Fades to the color, calls the action after fadeOut seconds, then fades back in over fadeIn
 	/// seconds.
