@@ -225,6 +225,7 @@ public class WavePlacer : MonoBehaviour
 
         wavePrefabX.gameObject.SetActive(false);
         wavePrefabZ.gameObject.SetActive(false);
+        wavesOn = true;
     }
 
 	private void Update()
