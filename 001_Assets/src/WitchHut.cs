@@ -439,6 +439,12 @@ public class WitchHut : MonoBehaviour
                 }
             }
 
+        // Gold is checked before the other resources are removed, so a gold shortfall returns
+        // false without spending anything.
+        var gold = mission.GetResourceCost().Get(FreeResourceType.Gold);
+        if (gold > World.GetLandmassOwner(landMass).Gold)
+            found = false;
+
         if (found)
             {
             for (int i = 0; i < 9; i++)
@@ -464,13 +470,7 @@ public class WitchHut : MonoBehaviour
                     }
                 }
 
-            // Gold is checked only after the other resources have been removed, so a gold
-            // shortfall returns false with those resources already spent.
-            var gold = mission.GetResourceCost().Get(FreeResourceType.Gold);
-            if (gold > World.GetLandmassOwner(landMass).Gold)
-                found = false;
-            else
-                World.GetLandmassOwner(landMass).Gold -= gold;
+            World.GetLandmassOwner(landMass).Gold -= gold;
             }
 
         return found;
