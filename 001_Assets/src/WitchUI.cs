@@ -326,6 +326,10 @@ public class WitchUI : MonoBehaviour
 
     public void Update()
     {
+        if (witch == null)
+        {
+            return;
+        }
         RefreshSpellStatus();
         RefreshMissionDisplay();
     }
