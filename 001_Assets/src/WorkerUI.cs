@@ -321,9 +321,9 @@ public class WorkerUI: UIWindowBase {
             // Demolition also needs the world's permission, whatever the display component allows.
             showTrash = showTrash && World.inst.CanDemoBuilding(building);//can't demo certain structures (fish trap if not in ocean)
             bool showWorkerCount = false;
-            // Keeps, outposts and buildings that need no workers show no villager list and no
-            // open/close toggle.
-            if (isKeep || isOutpost || !hasWorkers) {
+            // Keeps, outposts and buildings other than houses that need no workers show no
+            // villager list and no open/close toggle.
+            if (isKeep || isOutpost || (!hasWorkers && !isHome)) {
                 showVillagerList = false;
                 showOpenClose = false;
             } else if (isHome) {

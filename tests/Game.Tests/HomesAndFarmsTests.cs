@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 8: villagers move into a built home; a worked field yields food into storage. Issue 40: trees marked with the
+// Issue 8: villagers move into a built home, which shows them on its panel; a worked field yields food into storage. Issue 40: trees marked with the
 // chop cursor are felled into the keep's wood; a forester plants trees.
 public class HomesAndFarmsTests
 {
@@ -24,6 +24,10 @@ public class HomesAndFarmsTests
         Assert.Equal(Math.Min(home.MaxResidents, homeless), home.Residents.Count);
         Assert.All(home.Residents, v => Assert.Same(home, v.Residence));
         Assert.Equal(homeless - home.Residents.Count, Player.inst.Homeless.Count);
+        // Selected, the house shows its residents on its panel.
+        Point(house.Center());
+        Run("click", "frames 5");
+        Assert.Contains($"WorkerUI.personDesc: Residents: {home.Residents.Count} / {home.MaxResidents}", Program.Screen());
     }
 
     [Fact]
