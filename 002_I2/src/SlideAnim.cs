@@ -50,6 +50,7 @@ public class SlideAnim : MonoBehaviour
                 TrackTime = 0;
                 break;
         }
+        ApplyAtTime(TrackTime);
         Update();
     }
 
