@@ -20,6 +20,11 @@ public class VRCanvasOrder : MonoBehaviour
         VR.OnVRMode += OnVRMode;
     }
 
+    void OnDestroy()
+    {
+        VR.OnVRMode -= OnVRMode;
+    }
+
     private void OnVRMode()
     {
         GameUI ui = Resources.FindObjectsOfTypeAll<GameUI>()[0];
