@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 9: a barracks trains a squad into an army; viking raids land, fight the player's army and are counted. Issue 40:
-// dragons come on Hard with enough people; a wolf den keeps houses off; the cheat raid waits for a building.
+// A barracks trains a squad into an army; viking raids land, fight the player's army and are counted.
+// Dragons come on Hard with enough people; a wolf den keeps houses off; the cheat raid waits for a building.
 public class ArmyTests
 {
     static UnitSystem.Army Raider() => Enumerable.Range(0, UnitSystem.inst.ArmyCount()).Select(UnitSystem.inst.GetAmry).FirstOrDefault(a => a.teamId == 1);

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 29: a barracks, selected, shows its panel; its train button trains villagers into an army that takes orders.
+// A barracks, selected, shows its panel; its train button trains villagers into an army that takes orders.
 public class BarracksTests
 {
     [Fact]

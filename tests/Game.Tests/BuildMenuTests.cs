@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 11: the build menu; a building picked from it is refused over water, with its reason shown.
+// The build menu; a building picked from it is refused over water, with its reason shown.
 public class BuildMenuTests
 {
     [Fact]

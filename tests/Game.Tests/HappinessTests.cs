@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 22: a happiness building cheers the homes in its radius while it stands; taxes are set with TaxRateUI's buttons.
+// A happiness building cheers the homes in its radius while it stands; taxes are set with TaxRateUI's buttons.
 public class HappinessTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 8: villagers move into a built home, which shows them on its panel; a worked field yields food into storage. Issue 40: trees marked with the
+// Villagers move into a built home, which shows them on its panel; a worked field yields food into storage. Trees marked with the
 // chop cursor are felled into the keep's wood; a forester plants trees.
 public class HomesAndFarmsTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 36: the keep rises a level for each great room, in any order; it and the town square fly the picked banner; a throne room holds gold.
+// The keep rises a level for each great room, in any order; it and the town square fly the picked banner; a throne room holds gold.
 public class KeepTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using Assets.Code;
 using Xunit;
 using static Play;
 
-// Issue 6: the kingdom's registry. The keep brings the starting stock onto its landmass; a home the player places,
+// The kingdom's registry. The keep brings the starting stock onto its landmass; a home the player places,
 // sees built and demolishes reaches the listeners and the per-landmass lists, and its residents end homeless.
 public class KingdomTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 14: from the main menu to a new game, the keep placed, the first villagers arrive.
+// From the main menu to a new game, the keep placed, the first villagers arrive.
 public class PlayTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-// Issues 23 and 28: people come at a year's turn while homes are free; the cemetery keeper buries the dead; crops left
+// People come at a year's turn while homes are free; the cemetery keeper buries the dead; crops left
 // in the field rot at the season's turn, and a rival whose food rots orders a granary.
 public class PopulationTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-// Issue 20: the buttons and cards of the screens, pressed and dragged through the start's commands.
+// The buttons and cards of the screens, pressed and dragged through the start's commands.
 public class PressTests
 {
     // A card of the job-priority screen by its category, named as the screen shows it ("Builders 3/3").

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 46: a great library's research screen, opened by its worker panel's button.
+// A great library's research screen, opened by its worker panel's button.
 public class ResearchTests
 {
     // The library's Research button opens the screen, a row for each upgrade with its cost; the upgrade bought is shown with

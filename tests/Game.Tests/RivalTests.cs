@@ -2,8 +2,8 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-// Issue 10: rival AI kingdoms. A rival added on the new-map screen (issue 48: made aggressive there) takes a landmass of its
-// own, places its keep there and then grows its town on it. Issue 33: newcomers settle in a rival's free homes at the year's turn; its keep's carriers
+// Rival AI kingdoms. A rival added on the new-map screen (made aggressive there) takes a landmass of its
+// own, places its keep there and then grows its town on it. Newcomers settle in a rival's free homes at the year's turn; its keep's carriers
 // keep working beside its farms.
 public class RivalTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-// Issue 21: towns saved through the pause menu's save screen are its rows, newest first; a row loads its town, another is deleted.
+// Towns saved through the pause menu's save screen are its rows, newest first; a row loads its town, another is deleted.
 public class SaveScreenTests
 {
     static void SaveAs(string town)

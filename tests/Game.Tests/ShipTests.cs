@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 30: the merchant ship comes to a dock at the shore and trades through its window; piers and a transport ship
+// The merchant ship comes to a dock at the shore and trades through its window; piers and a transport ship
 // stand on water, and the ship carries goods from the home dock to a dock on another landmass; a troop ship takes an
 // army aboard from the shore.
 public class ShipTests

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Play;
 
-// Issue 26: castle pieces stacked on a cell stand each on top of the ones below (StackHeight, a quarter unit each).
+// Castle pieces stacked on a cell stand each on top of the ones below (StackHeight, a quarter unit each).
 public class StackingTests
 {
     [Fact]

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using Xunit;
 using static Play;
 
-// Issue 12: streamer mode, viewers vote in chat on 127.0.0.1 and the winning effect changes the game.
+// Streamer mode, viewers vote in chat on 127.0.0.1 and the winning effect changes the game.
 public class StreamerTests
 {
     // A chat server and a web host on 127.0.0.1 for one test, each taking one client at a time; both stop by
@@ -62,7 +62,7 @@ public class StreamerTests
         }
     }
 
-    // A new game with its keep built, in streamer mode, only the given effects votable; on the voting panel (issue 48) the
+    // A new game with its keep built, in streamer mode, only the given effects votable; on the voting panel the
     // interval 30 s, two options a vote and the channel TestStreamer set, and that channel joined.
     static Building StreamerGame(Listeners net, params Type[] effects)
     {

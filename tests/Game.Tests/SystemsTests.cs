@@ -4,9 +4,9 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 7: a year of game time turns the seasons; a villager's foot path goes around water. Issue 40: the speed keys and
+// A year of game time turns the seasons; a villager's foot path goes around water. The speed keys and
 // toggles set the game's pace, paused it stands still; the water system waters a bathhouse; villagers put out a fire.
-// Issue 33: loose goods stay goods through an autosave.
+// Loose goods stay goods through an autosave.
 public class SystemsTests
 {
     // The game's autosave is set to every season.
@@ -54,7 +54,7 @@ public class SystemsTests
         Assert.Equal(0.75f, Pace("call MainMenuMode.OnClickedReturnToGame"), 3);
     }
 
-    // Issue 33: logs of trees chopped by the keep lie loose through a season's autosave and are still logs, not bodies.
+    // Logs of trees chopped by the keep lie loose through a season's autosave and are still logs, not bodies.
     [Fact]
     public void ASeasonsAutosaveLeavesLooseGoodsGoods()
     {

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Xunit;
 using static Play;
 
-// Issue 24: the town's timelapse is recorded on game time, shown on the share screen and uploaded to the image host.
+// The town's timelapse is recorded on game time, shown on the share screen and uploaded to the image host.
 public class TimelapseTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issues 27, 38: entering VR with the stand-in headset converts the game, and it goes on running in VR; the right
+// Entering VR with the stand-in headset converts the game, and it goes on running in VR; the right
 // controller's hand uses the build menu's cards and the touchpad places or drops the building held.
 public class VRTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 17: each inspector field its own placeholder (a dialog's two buttons, a panel's texts); villagers can be clicked.
+// Each inspector field its own placeholder (a dialog's two buttons, a panel's texts); villagers can be clicked.
 public class WiringTests
 {
     // The creative new map cleared to deep water fails MapEdit.Validate: No on the confirmation stays, Yes goes on.
@@ -44,7 +44,7 @@ public class WiringTests
         Assert.Contains(screen, s => s.StartsWith("PersonUI.ageText: ") && s.EndsWith(" years old"));
     }
 
-    // Issue 34: a click on a building under construction opens its construction panel; one on a built stockpile its order
+    // A click on a building under construction opens its construction panel; one on a built stockpile its order
     // form, with its stock and room, and no longer the construction panel; the resource bar shows the stock.
     [Fact]
     public void ConstructionSiteAndStockpileOpenTheirPanels()

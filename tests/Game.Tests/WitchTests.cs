@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 25: the witch hut's panel casts her spells for gold; the crop-yield vote makes fields yield more.
+// The witch hut's panel casts her spells for gold; the crop-yield vote makes fields yield more.
 public class WitchTests
 {
     static WitchHut Hut() => UnityEngine.Object.FindObjectsOfType<WitchHut>().Single();

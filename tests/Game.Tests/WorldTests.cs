@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-// Issue 5: World's map from the main menu's seed; its placement rule (CanPlace, Place) and the player's demolition.
+// World's map from the main menu's seed; its placement rule (CanPlace, Place) and the player's demolition.
 public class WorldTests
 {
     static string Map() => string.Join(",", World.inst.GetCellsData().Select(c => $"{c.Type} {c.TreeAmount} {c.fertile} {c.landMassIdx}"));
