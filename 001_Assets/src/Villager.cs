@@ -754,12 +754,12 @@ public class Villager : PooledObject, IResourceCarrier, ICamTrackable, IProjecti
             {
                 // Radians to degrees. The sign is flipped to match the Y-rotation direction used
                 // by SetRotationY. Turning is capped at 360 degrees per second.
-                float rot = -Mathf.Atan2(desiredDirection.z, desiredDirection.x) * 57.29579f;
+                float rot = -Mathf.Atan2(desiredDirection.z, desiredDirection.x) * Mathf.Rad2Deg;
                 currAngle = Mathf.MoveTowardsAngle(currAngle, rot, currAngleSpeed);
 
                 cell = World.inst.GetCellDataClamped(pos);
                 // Degrees back to radians.
-                Mathff.SetRotationY(ref scratchQuat, currAngle * 0.017453289f);
+                Mathff.SetRotationY(ref scratchQuat, currAngle * Mathf.Deg2Rad);
                 xform.SetPositionAndRotation(pos, scratchQuat);
             }
         }
