@@ -61,8 +61,7 @@ public class AIKingdom : MonoBehaviour
         // What is left after earlier reservations this frame, with any negative resource raised to
         // zero so one overdrawn resource cannot hide the others.
         var frameCompare = CurrentResources - frameRequestedResources;
-        // 9 is the count of FreeResourceType values checked here.
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             if (frameCompare.Get((FreeResourceType)i) < 0)
                 frameCompare.Set(i, 0);
@@ -76,7 +75,7 @@ public class AIKingdom : MonoBehaviour
         // Adding after the check means a caller's own request never counts against itself in this
         // call.
         frameRequestedResources.Add(amount);
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             FreeResourceType type = (FreeResourceType)i;
             if (amount.Get(type) == 0)

@@ -372,7 +372,7 @@ public abstract class ProducerBasePlural : Tickable, Assets.Code.Interface.IReso
         int dropped = 0;
         // Each non-empty type drops as its own auto stack on a grid four wide, 0.25 apart: the
         // fifth drop goes to (0, 0, 0.25).
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             if (Resources.Amount.Get((FreeResourceType)i) > 0)
             {

@@ -150,7 +150,7 @@ public class Baker : Tickable, IResourceStorage, IOutputInfo, IResourceProvider 
 
 	bool IResourceStorage.HasResources(ResourceAmount amount) {
 		// Should only contain wheat
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
 			var t = (FreeResourceType)i;
 			if (t == FreeResourceType.Wheat) {
 				if (breadCount < amount.Get(t)) {

@@ -799,7 +799,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		hasYield = false;
 		// Checks the first 9 FreeResourceType values, the same range AddBuildResource walks. Yield
 		// only ticks when hasYield is true.
-		for (int k = 0; k < 9; k++)
+		for (int k = 0; k < (int)FreeResourceType.NumTypes; k++)
 		{
 			if (Yield.Get((FreeResourceType)k) > 0)
 			{
@@ -1268,7 +1268,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		ResourceAmount collectedForBuild = CollectedForBuild;
 		int num = 0;
 		resourceProgress = 0f;
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 		{
 			FreeResourceType freeResourceType = (FreeResourceType)i;
 			if (cost.Get(freeResourceType) > 0 && freeResourceType != FreeResourceType.Gold)

@@ -153,9 +153,8 @@ public class CharcoalMaker : Tickable, IResourceProvider, IOutputInfo, IResource
 
     bool IResourceStorage.HasResources(ResourceAmount amount)
     {
-        // Holds only charcoal. Any request for another type with a positive amount fails. Assumes
-        // the resource type values start at 0 and end below 9.
-        for (int i = 0; i < 9; i++)
+        // Holds only charcoal. Any request for another type with a positive amount fails.
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             FreeResourceType freeResourceType = (FreeResourceType)i;
             if (freeResourceType == FreeResourceType.Charcoal)

@@ -159,7 +159,7 @@ public class Dock : Tickable, IOutputInfo
 
         var ra = new Assets.Code.ResourceAmount();
         // Desires 50 of each of the first nine resource indices, then excludes dead villagers.
-        for (int i = 0; i < 9; ++i)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; ++i)
         {
             ra.Set(i, 50);
         }

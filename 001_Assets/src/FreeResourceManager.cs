@@ -30,7 +30,7 @@ public class FreeResourceManager : MonoBehaviour {
 		public ArrayExt<ResourceProviderRegistry> providerRegistry = new ArrayExt<ResourceProviderRegistry>(9);
 
 		public ResourceRegionCache() {
-			for (int i = 0; i < 9; i ++) {
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i ++) {
 				var registry = new ResourceProviderRegistry();
 				registry.type = (FreeResourceType)i;
 				providerRegistry.Add(registry);
@@ -65,7 +65,7 @@ public class FreeResourceManager : MonoBehaviour {
 		public ArrayExt<IResourceStorage> storages = new ArrayExt<IResourceStorage>(50);
 
 		public LandMassRegistry() {
-			for (int i = 0; i < 9; i ++) {
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i ++) {
 				var registry = new ResourceProviderRegistry();
 				registry.type = (FreeResourceType)i;
 				providerRegistry.Add(registry);

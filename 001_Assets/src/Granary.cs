@@ -158,7 +158,7 @@ public class Granary : MonoBehaviour, IResourceStorage, IResourceProvider, IReso
 
     public bool HasResources(ResourceAmount amount)
     {
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
             if (amount.Get((FreeResourceType)i) > (i == (int)FreeResourceType.Wheat ? Unclaimed() : 0))
                 return false;
         return true;

@@ -599,9 +599,8 @@ public class Keep : MonoBehaviour, IOutputInfo, IResourceStorage, IResourceProvi
 
     bool IResourceStorage.HasResources(ResourceAmount amount)
     {
-        // Any request for a type other than these three fails. This assumes FreeResourceType
-        // values 0 to 8 cover every type.
-        for(int i = 0; i < 9; i++)
+        // Any request for a type other than these three fails.
+        for(int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             FreeResourceType t = (FreeResourceType)i;
             if (t == FreeResourceType.Stone || t == FreeResourceType.Tree || t == FreeResourceType.Wheat)

@@ -129,7 +129,7 @@ public class Market : Tickable, IOutputInfo, IWorkerUIDisplay, IEmployer, IResou
 	{
 		// Drops all stored goods as piles at the building's centre so demolishing does not destroy
 		// them.
-		for (int t = 0; t < 9; t++)
+		for (int t = 0; t < (int)FreeResourceType.NumTypes; t++)
 		{
 			FreeResourceType type = (FreeResourceType)t;
 			int amt = resourcesStored.Get(type);
@@ -143,7 +143,7 @@ public class Market : Tickable, IOutputInfo, IWorkerUIDisplay, IEmployer, IResou
 	string Explaination()
 	{
 		string s = string.Empty;
-		for (int t = 0; t < 9; t++)
+		for (int t = 0; t < (int)FreeResourceType.NumTypes; t++)
 		{
 			FreeResourceType type = (FreeResourceType)t;
 			// Shows the unclaimed amount against capacity, for types with a nonzero max only.
@@ -263,7 +263,7 @@ public class Market : Tickable, IOutputInfo, IWorkerUIDisplay, IEmployer, IResou
 	{
 		// ResourceAmount is a struct, so this edits a copy and leaves the stored amount as it is.
 		ResourceAmount r = resourcesStored;
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			r.Add((FreeResourceType)i, -(peopleClaiming[i].Count));
 		return r;
 	}
@@ -286,7 +286,7 @@ public class Market : Tickable, IOutputInfo, IWorkerUIDisplay, IEmployer, IResou
 	}
 	public bool HasResources(ResourceAmount amount)
 	{
-		for (int t = 0; t < 9; t++)
+		for (int t = 0; t < (int)FreeResourceType.NumTypes; t++)
 		{
 			FreeResourceType type = (FreeResourceType)t;
 			if (resourcesStored.Get(type) - peopleClaiming[t].Count < amount.Get(type))

@@ -78,7 +78,7 @@ public class MerchantShip : Tickable, ISelectable
 		// index.
 		FreeResourceType mostScarce = FreeResourceType.Wheat;
 		int minResAmount = int.MaxValue;
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 		{
 			FreeResourceType type = (FreeResourceType)i;
 			if (type == FreeResourceType.Gold)
@@ -97,7 +97,7 @@ public class MerchantShip : Tickable, ISelectable
 		amount = Mathff.Clamp(amount, 25, 225);
 		hold.Add(ResourceAmount.Make(mostScarce, amount));
 
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 		{
 			FreeResourceType type = (FreeResourceType)i;
 			if (type == FreeResourceType.Gold)
@@ -112,7 +112,7 @@ public class MerchantShip : Tickable, ISelectable
 			}
 		}
 
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 		{
 			FreeResourceType type = (FreeResourceType)i;
 

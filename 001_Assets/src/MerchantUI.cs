@@ -74,7 +74,7 @@ public class MerchantUI : UIWindowBase
 				this.ship.RemoveFromHold(resourceAmount);
 				currentDock.loadingStorageComponent.Deposit(ref resourceAmount);
 				// Covers FreeResourceType values 0 through 8.
-				for (int j = 0; j < 9; j++)
+				for (int j = 0; j < (int)FreeResourceType.NumTypes; j++)
 				{
 					// Stacks hold at most 30 each, so 75 units spawn stacks of 30, 30 and 15.
 					for (int k = resourceAmount.Get((FreeResourceType)j); k > 0; k -= 30)
@@ -136,7 +136,7 @@ public class MerchantUI : UIWindowBase
 		{
 			UnityEngine.Object.Destroy(this.buyContent.GetChild(i).gameObject);
 		}
-		for (int j = 0; j < 9; j++)
+		for (int j = 0; j < (int)FreeResourceType.NumTypes; j++)
 		{
 			FreeResourceType rtype = (FreeResourceType)j;
 			// Dead villagers are never offered for sale by the ship.
@@ -168,7 +168,7 @@ public class MerchantUI : UIWindowBase
 			{
 				UnityEngine.Object.Destroy(this.sellContent.GetChild(i).gameObject);
 			}
-			for (int j = 0; j < 9; j++)
+			for (int j = 0; j < (int)FreeResourceType.NumTypes; j++)
 			{
 				FreeResourceType rtype = (FreeResourceType)j;
 				if (rtype != FreeResourceType.Gold)

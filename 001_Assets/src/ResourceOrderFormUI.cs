@@ -38,8 +38,8 @@ public class ResourceOrderFormUI : MonoBehaviour {
 
     private void Awake()
     {
-        // Covers resource types 0 to 8; the same 9 is used in every loop below.
-        for (int i = 0; i < 9; i++)
+        // Covers every resource type, as every loop below does.
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
         {
             // Gold gets no row: its slot stays null, as a missing texture's does.
             if (i == (int)FreeResourceType.Gold)
@@ -102,7 +102,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
                 lockIconTitle.gameObject.SetActive(orderables[j].ShowLockNonSurplus());
 
                 orderable = orderables[j];
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
                 {
                     if (resourceOrders[i] != null)
                     {
@@ -157,7 +157,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
             IResourceStorage rs = orderable as IResourceStorage;
             if (rs != null)
             {
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
                 {
                     if (resourceOrders[i] != null)
                     {
@@ -181,7 +181,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
                         }
                     }
                     int current = 0;
-                    for (int i = 0; i < 9; ++i)
+                    for (int i = 0; i < (int)FreeResourceType.NumTypes; ++i)
                         current += sp.stored.Get((FreeResourceType)i);
 
                     // Stored goods can exceed the computed maximum; the shown count is capped to
@@ -199,7 +199,7 @@ public class ResourceOrderFormUI : MonoBehaviour {
         if (ShouldShow() && orderable != null)
         {
             ResourceAmount ra = new ResourceAmount();
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
             {
                 if (resourceOrders[i] != null)
                 {

@@ -295,7 +295,7 @@ public class Ship : Tickable, ISelectable
         var available = new ResourceAmount();
         // Unload at most what the hold has and the order asks for, for each of the first nine
         // FreeResourceType values.
-        for (int i = 0; i < 9; ++i)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; ++i)
         {
             FreeResourceType type = (FreeResourceType)i;
             available.Set(type, Mathff.Min(hold.Get(type), toUnload.Get(type)));
@@ -319,7 +319,7 @@ public class Ship : Tickable, ISelectable
 
         available = new ResourceAmount();
         // Load only the dock's public stock, capped by the order's toLoad amount.
-        for (int i = 0; i < 9; ++i)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; ++i)
         {
             FreeResourceType type = (FreeResourceType)i;
             available.Set(type, Mathff.Min(storage.Get(type), toLoad.Get(type)));

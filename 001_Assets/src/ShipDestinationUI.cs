@@ -113,7 +113,7 @@ public class ShipDestinationUI : MonoBehaviour
 	{
 		// Types 0..8 are scanned. Types 4 and up map to dropdown index i - 1, so type 3 and type 4
 		// both select option 3. A resource with both load and unload amounts gets two entries.
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 		{
 			FreeResourceType curr = (FreeResourceType)i;
 

@@ -255,7 +255,7 @@ public class ShipUI : UIWindowBase
 				// Hold lines are filled from child index 1 because child 0 is not a line. Only
 				// resource types with a positive amount get a line, so with three such types
 				// children 1 to 3 are shown.
-				for (int i = 0; i < 9; ++i)
+				for (int i = 0; i < (int)FreeResourceType.NumTypes; ++i)
 				{
 					int amount = shipScript.hold.Get((FreeResourceType)i);
 					if (amount > 0)
@@ -287,7 +287,7 @@ public class ShipUI : UIWindowBase
 				}
 
 				int currCount = 0;
-				for (int i = 0; i < 9; ++i)
+				for (int i = 0; i < (int)FreeResourceType.NumTypes; ++i)
 				{
 					currCount += shipScript.stockpile.stored.Get((FreeResourceType)i);
 				}

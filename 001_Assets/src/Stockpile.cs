@@ -188,7 +188,7 @@ public class Stockpile :
         for (int i = 0; i < stackDatas.Length; i++) {
             // Setting Type to None inside the inner loop is repeated for every type, but the
             // result is the same as setting it once per slot.
-            for (int ft = 0; ft < 9; ft++) {
+            for (int ft = 0; ft < (int)FreeResourceType.NumTypes; ft++) {
                 if (stackDatas[i].stack[ft] != null) {
                     stackDatas[i].stack[ft].Remove(stackDatas[i].stack[ft].Count());
                 }
@@ -216,7 +216,7 @@ public class Stockpile :
         var n = 0;
             foreach (Transform t in StackPositions) {
             var stackData = new StockpileStackData();
-            for (int i = 0; i < 9; i++) {
+            for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
                 if (stackPrefabs[i]) {
                     // Every type's stack is instantiated under each slot position, so all of them
                     // share the slot's centre.
@@ -292,7 +292,7 @@ public class Stockpile :
     /// resources for the caller.
     /// </summary>
     public void Deposit(ref Assets.Code.ResourceAmount resources) {
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             var t = (FreeResourceType)i;
             for (int stackId = 0; stackId < stackDatas.Length && resources.Get(t) > 0; stackId++) {
                 var stockpileStackData = stackDatas[stackId];
@@ -314,7 +314,7 @@ public class Stockpile :
     /// Empties slots from the last index down, so slots filled first by Deposit are drained last.
     /// </summary>
     void Collect(Assets.Code.ResourceAmount resources) {
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             var t = (FreeResourceType)i;
             for (int stackId = stackDatas.Length - 1; stackId >= 0 && resources.Get(t) > 0; stackId--) {
                 var stockpileStackData = stackDatas[stackId];
@@ -333,7 +333,7 @@ public class Stockpile :
     }
 
     public void CalcSpaceRemaining() {
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             var t = (FreeResourceType)i;
             // stored is rebuilt from scratch here, so the running adds in Deposit and Collect only
             // matter until this runs.
@@ -354,7 +354,7 @@ public class Stockpile :
 
     public Assets.Code.ResourceAmount SpaceAvailable() {
         var amount = new Assets.Code.ResourceAmount();
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             var t = (FreeResourceType)i;
             // Capped by the desired amount as well as physical room. With desired 900, stored 850
             // and available 200, the result is 50; it turns negative once stored exceeds desired.
@@ -369,7 +369,7 @@ public class Stockpile :
 
     Assets.Code.ResourceAmount Assets.Interface.IResourceStorage.MaxStorage() {
         var amount = new Assets.Code.ResourceAmount();
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             var t = (FreeResourceType)i;
             amount.Set(t, Mathff.Min(max.Get(t), desiredAmount.Get(t)));
         }
@@ -379,7 +379,7 @@ public class Stockpile :
     Assets.Code.ResourceAmount Assets.Interface.IResourceStorage.StoredPublicResources() {       
         ///the stored resources cannot be seen if they are already claimed               
         var totalClaims = stored;
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             totalClaims.Add( (FreeResourceType)i, -peopleClaiming[i].Count);
         }
         return totalClaims;
@@ -398,7 +398,7 @@ public class Stockpile :
     }
 
     bool Assets.Interface.IResourceStorage.HasResources(Assets.Code.ResourceAmount amount) {
-        for (int i = 0; i < 9; i++) {
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++) {
             var t = (FreeResourceType)i;
             // Claimed units count as unavailable. Each claim entry stands for one unit.
             if (stored.Get(t) - peopleClaiming[i].Count < amount.Get(t)) {

@@ -88,7 +88,7 @@ public class WitchHut : MonoBehaviour
         public Assets.Code.ResourceAmount GetResourceCost()
             {
             var cost = resources;
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
                 if (resources.Get((FreeResourceType)i) > 0)
                     cost.Add((FreeResourceType)i, Player.inst.Workers.Count / 20);
             return cost;
@@ -242,7 +242,7 @@ public class WitchHut : MonoBehaviour
         var landMass = World.inst.GetCellDataClamped(transform.position).landMassIdx;
         if (Player.inst.resourcesPerLandmass.Length > landMass && landMass >= 0)
             {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
                 {
                 int amt = Player.inst.resourcesPerLandmass[landMass].Get((FreeResourceType)i);
                 if (amt > maxResourcesEver.Get((FreeResourceType)i))
@@ -376,7 +376,7 @@ public class WitchHut : MonoBehaviour
 
             bool foundAllResources = true;
             var resources = missions[idx].GetResourceCost();
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
                 {
                 var amt = resources.Get((FreeResourceType)i);
                 if (amt > 0 && maxResourcesEver.Get((FreeResourceType)i) <= 0)
@@ -424,7 +424,7 @@ public class WitchHut : MonoBehaviour
         var missionCost = CurrMission().GetResourceCost();
 
         bool found = true;
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
             {
             var type = (FreeResourceType)i;
             var amt = missionCost.Get(type);
@@ -447,7 +447,7 @@ public class WitchHut : MonoBehaviour
 
         if (found)
             {
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
                 {
                 var type = (FreeResourceType)i;
                 var amt = missionCost.Get(type);

@@ -1019,7 +1019,7 @@ public class World : MonoBehaviour
     {
         if (reclaimResources)
         {
-            for (int t = 0; t < 9; t++)
+            for (int t = 0; t < (int)FreeResourceType.NumTypes; t++)
             {
                 int amt = b.CollectedForBuild.Get((FreeResourceType)t);
                 if (amt > 0 && t != (int)FreeResourceType.Gold)

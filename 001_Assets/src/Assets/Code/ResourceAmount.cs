@@ -162,7 +162,7 @@ namespace Assets.Code
 		/// </summary>
 		public static bool operator >=(ResourceAmount c1, ResourceAmount c2)
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (c1.Get(i) < c2.Get(i))
 				{
@@ -174,7 +174,7 @@ namespace Assets.Code
 
 		public static bool operator >(ResourceAmount c1, ResourceAmount c2)
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (c1.Get(i) <= c2.Get(i))
 				{
@@ -186,7 +186,7 @@ namespace Assets.Code
 
 		public static bool operator <=(ResourceAmount c1, ResourceAmount c2)
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (c1.Get(i) > c2.Get(i))
 				{
@@ -198,7 +198,7 @@ namespace Assets.Code
 
 		public static bool operator <(ResourceAmount c1, ResourceAmount c2)
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (c1.Get(i) >= c2.Get(i))
 				{
@@ -210,7 +210,7 @@ namespace Assets.Code
 
 		public static bool operator ==(ResourceAmount c1, ResourceAmount c2)
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (c1.Get(i) != c2.Get(i))
 				{
@@ -231,7 +231,7 @@ namespace Assets.Code
 		public static ResourceAmount operator *(ResourceAmount c, float s)
 		{
 			ResourceAmount resourceAmount = new ResourceAmount();
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				resourceAmount.Set(i, (int)((float)c.Get(i) * s));
 			}
@@ -241,7 +241,7 @@ namespace Assets.Code
 		public static ResourceAmount operator *(ResourceAmount c, ResourceAmount d)
 		{
 			ResourceAmount resourceAmount = new ResourceAmount();
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				resourceAmount.Set(i, c.Get(i) * d.Get(i));
 			}
@@ -251,7 +251,7 @@ namespace Assets.Code
 		public static ResourceAmount operator -(ResourceAmount c, ResourceAmount d)
 		{
 			ResourceAmount resourceAmount = new ResourceAmount();
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				resourceAmount.Set(i, c.Get(i) - d.Get(i));
 			}
@@ -261,7 +261,7 @@ namespace Assets.Code
 		public static ResourceAmount operator +(ResourceAmount c, ResourceAmount d)
 		{
 			ResourceAmount resourceAmount = new ResourceAmount();
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				resourceAmount.Set(i, c.Get(i) + d.Get(i));
 			}
@@ -275,7 +275,7 @@ namespace Assets.Code
 		public bool TrySubtract(ResourceAmount r)
 		{
 			bool insufficient = false;
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				// Requiring r > 0 lets an already negative count pass when nothing of that type is
 				// asked for.
@@ -286,7 +286,7 @@ namespace Assets.Code
 			}
 			if (!insufficient)
 			{
-				for (int j = 0; j < 9; j++)
+				for (int j = 0; j < (int)FreeResourceType.NumTypes; j++)
 				{
 					Add(j, -r.Get(j));
 				}
@@ -300,7 +300,7 @@ namespace Assets.Code
 		/// </summary>
 		public bool IsEmpty()
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (Get(i) > 0)
 				{
@@ -312,7 +312,7 @@ namespace Assets.Code
 
 		public void Clear()
 		{
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				Set(i, 0);
 			}
@@ -332,7 +332,7 @@ namespace Assets.Code
 		public string ToString(string delimiter = " ")
 		{
 			string text = string.Empty;
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				if (Get(i) > 0)
 				{
@@ -350,7 +350,7 @@ namespace Assets.Code
 		public string NeedCost(ResourceAmount have, string delimiter = " ")
 		{
 			string text = string.Empty;
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				int need = Get(i);
 				if (need > 0)
@@ -430,7 +430,7 @@ namespace Assets.Code
 		public static string ExplainAmounts(ResourceAmount resourcesStored, ResourceAmount resourceStorageMax)
 		{
 			string text = string.Empty;
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				FreeResourceType type = (FreeResourceType)i;
 				int stored = resourcesStored.Get(type);
@@ -481,7 +481,7 @@ namespace Assets.Code
 			this.Capacity = Capacity;
 			Amount = new ResourceAmount();
 			resourceClaims = new List<List<Villager>>(9);
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				resourceClaims.Add(new List<Villager>());
 			}

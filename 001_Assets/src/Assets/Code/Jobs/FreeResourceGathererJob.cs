@@ -166,7 +166,7 @@ namespace Assets.Code.Jobs
 			ResourceAmount resourceAmount = employerStorage.SpaceAvailable();
 			this.scratchProviders.Clear();
 			this.scratchTypes.Clear();
-			for (int i = 0; i < 9; i++)
+			for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 			{
 				FreeResourceType freeResourceType = (FreeResourceType)i;
 				if (constraint == FreeResourceType.None || freeResourceType == constraint)
