@@ -319,7 +319,7 @@ public class DragonController : MonoBehaviour
                     {
                         hoverTimer.Duration = circleDuration;
                         targetOfInterest = statues.RandomElement();
-                        dragon.MoveInCircleAround(((Building)targetOfInterest).GetComponent<Building>().Center(), 2);
+                        dragon.MoveInCircleAround(((Building)targetOfInterest).Center(), 2);
                     }
                     else
                     {
