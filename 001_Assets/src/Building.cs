@@ -294,6 +294,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		/// validates the job count against WorkersForFullYield.
 		/// </summary>
 		public Building UnpackStage2(Building b) {
+			int stockpileIdx = 0;
 			for (int i = 0; i < components.Count; i++) {
 				if (components[i] is Dock.DockSaveData) {
 					(components[i] as Dock.DockSaveData).Unpack(b.GetComponent<Dock>());
@@ -313,7 +314,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 				} else if (components[i] is Forester.ForesterSaveData) {
 					(components[i] as Forester.ForesterSaveData).Unpack(b.GetComponent<Forester>());
 				} else if (components[i] is Stockpile.StockpileSaveData) {
-					(components[i] as Stockpile.StockpileSaveData).Unpack(b.GetComponent<Stockpile>());
+					(components[i] as Stockpile.StockpileSaveData).Unpack(b.GetComponents<Stockpile>()[stockpileIdx++]);
 				} else if (components[i] is Keep.KeepSaveData) {
 					(components[i] as Keep.KeepSaveData).Unpack(b.GetComponent<Keep>());
 				} else if (components[i] is Pier.PierSaveData) {
@@ -798,7 +799,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		hasYield = false;
 		// Checks the first 9 FreeResourceType values, the same range AddBuildResource walks. Yield
 		// only ticks when hasYield is true.
-		for (int k = 0; k < 9; k++)
+		for (int k = 0; k < (int)FreeResourceType.NumTypes; k++)
 		{
 			if (Yield.Get((FreeResourceType)k) > 0)
 			{
@@ -955,8 +956,8 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		{
 			if (value != open)
 			{
-				// The broadcast is chosen by the value before the change is applied.
-				if (open)
+				// The broadcast is chosen by the new value, before the change is applied.
+				if (value)
 				{
 					Player.inst.BroadcastBuildingOpen(this);
 				}
@@ -1267,7 +1268,7 @@ public class Building : Tickable, IEmployer, IMoveTarget
 		ResourceAmount collectedForBuild = CollectedForBuild;
 		int num = 0;
 		resourceProgress = 0f;
-		for (int i = 0; i < 9; i++)
+		for (int i = 0; i < (int)FreeResourceType.NumTypes; i++)
 		{
 			FreeResourceType freeResourceType = (FreeResourceType)i;
 			if (cost.Get(freeResourceType) > 0 && freeResourceType != FreeResourceType.Gold)
