@@ -183,11 +183,6 @@ public class TimelapseGif : MonoBehaviour
                 }
             }
 
-            // framesRemaining was read under the lock, so the loop ends only when the queue was
-            // empty.
-            if (framesRemaining == 0)
-                break;
-
             gifEncoder.AddFrame(img);
             // Tracks the encoded length so the main thread can poll the size while encoding runs.
             gifSize = (int)gifStream.Length;
