@@ -157,13 +157,6 @@ public class WitchUI : MonoBehaviour
 
     public void RefreshMissionDisplay()
     {
-        // Update calls this every frame, including before any hut has been selected, so a missing
-        // witch must be tolerated.
-        if (witch == null)
-        {
-            return;
-        }
-
         int landMass = World.inst.GetCellData( witch.transform.position ).landMassIdx;
         var resourceStore = new Assets.Code.ResourceAmount();
         // A landmass index of -1 keeps the empty ResourceAmount, so the cost text is built against
@@ -326,6 +319,8 @@ public class WitchUI : MonoBehaviour
 
     public void Update()
     {
+        // Runs every frame, including before any hut has been selected, so a missing witch must
+        // be tolerated.
         if (witch == null)
         {
             return;
