@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.IO;
 
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Assets.Code;
 using I2.Loc;
@@ -42,6 +44,31 @@ public class LoadSave
     public static string LastLoadDirectory;
 
     static System.Threading.ParameterizedThreadStart fw;
+
+    /// <summary>
+    /// A save may come from someone else (OpenSave), so only what saves are made of may be created
+    /// from one: the game's and the engine's own types, plain values and lists of them.
+    /// </summary>
+    class SaveDataBinder : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            System.Type type = System.Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsSaveType(type))
+                throw new SerializationException("Unexpected type in save file: " + typeName);
+            return type;
+        }
+
+        static bool IsSaveType(System.Type type)
+        {
+            if (type.IsArray)
+                return IsSaveType(type.GetElementType());
+            if (type.IsConstructedGenericType)
+                return System.Array.TrueForAll(type.GetGenericArguments(), IsSaveType) && IsSaveType(type.GetGenericTypeDefinition());
+            return type == typeof(List<>) || type.Assembly == typeof(LoadSave).Assembly || type.Assembly == typeof(Vector3).Assembly
+                || type.IsPrimitive || type == typeof(string) || type == typeof(object) || type == typeof(System.Guid) || type == typeof(System.DateTime);
+        }
+    }
     
     public static void Init() {
         CachedPersistentDataPath = Application.persistentDataPath;
@@ -233,6 +260,7 @@ public class LoadSave
         WorldSummaryData summary = null;
         if (File.Exists(path + "/summary")) {
             var bf = new BinaryFormatter();
+            bf.Binder = new SaveDataBinder();
             Stream stream = null;
             try
             {
@@ -347,6 +375,7 @@ public class LoadSave
         }
 
         var bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
         var stream = new FileStream(path, FileMode.Open);
         try
         {
