@@ -74,8 +74,8 @@ public class EffectBanner : MonoBehaviour
     }
 
     /// <summary>
-    /// The speed is saved and the game paused before the null check, so even an empty banner leaves
-    /// the game paused until DismissBanner restores the saved speed.
+    /// The speed is saved and the game paused before the null check; an empty banner shows nothing
+    /// to dismiss, so it puts the saved speed back at once.
     /// </summary>
     void ShowBanner(Votable votable, string voterName, bool resetVotes)
     {
@@ -101,6 +101,7 @@ public class EffectBanner : MonoBehaviour
         if (votable == null)
         {
             // Something is wrong, don't show banner
+            TimeManager.inst.SetSpeed(prevGameSpeed);
             return;
         }
 
