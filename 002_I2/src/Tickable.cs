@@ -116,8 +116,6 @@ public class Tickable : MonoBehaviour
         for(int i = 0, size = deferRemovalList.Count; i < size; i++)
         {
             deferRemovalList.data[i].RemoveFromTickables();
-            // This also stops any later OnEnable from registering this instance again.
-            deferRemovalList.data[i].disableBuiltInTickable = true; // To prevent the call to RemoveFromTickables in OnDisable
         }
         deferRemovalList.Clear();
     }
