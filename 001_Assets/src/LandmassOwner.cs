@@ -67,12 +67,12 @@ public class LandmassOwner : MonoBehaviour
     }
 
     public void TakeOwnership(int landmass) {
-        ownedLandMasses.Add(landmass);
-
         if (World.LandMassOwnerLookup.ContainsKey(landmass)) {
             World.LandMassOwnerLookup[landmass].ownedLandMasses.Remove(landmass);
             World.LandMassOwnerLookup.Remove(landmass);
         }
+
+        ownedLandMasses.Add(landmass);
 
         World.LandMassOwnerLookup[landmass] = this;
     }
