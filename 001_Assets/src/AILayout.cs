@@ -264,7 +264,7 @@ public class AILayout
 					int stoneRequestRemaining = 2;
 					for (int i = 0; i < 4; i++)
 					{
-						if (scratchCells[i].Type == ResourceType.None && stoneRequestRemaining > 0)
+						if (scratchCells[i] != null && scratchCells[i].Type == ResourceType.None && stoneRequestRemaining > 0)
 						{
 							PlaceBlock(scratchCells[i].x, scratchCells[i].z, new AL_QuarryStamp());
 							stoneRequestRemaining--;
@@ -276,7 +276,7 @@ public class AILayout
 					int ironRequestRemaining = 2;
 					for (int i = 0; i < 4; i++)
 					{
-						if (scratchCells[i].Type == ResourceType.None && ironRequestRemaining > 0)
+						if (scratchCells[i] != null && scratchCells[i].Type == ResourceType.None && ironRequestRemaining > 0)
 						{
 							PlaceBlock(scratchCells[i].x, scratchCells[i].z, new AL_IronmineStamp());
 							ironRequestRemaining--;
