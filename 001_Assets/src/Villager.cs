@@ -930,7 +930,9 @@ public class Villager : PooledObject, IResourceCarrier, ICamTrackable, IProjecti
         {
             if (spawned)
             {
-                newPos = validCell.Center;
+                World.inst.RemoveFromVillagerGrid(this, this.cell ?? cell);
+                transform.position = pos = validCell.Center;
+                World.inst.AddToVillagerGrid(this);
             }
 
             if (landMass != validCell.landMassIdx)

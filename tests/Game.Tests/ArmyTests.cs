@@ -102,6 +102,7 @@ public class ArmyTests
 
     // On Hard (no wolf dens on Easy) the town renamed "cheat" turns the cheat keys on. The raid key brings no raid before
     // there is a building; with the keep, a house held beside a wolf den is refused with the rule shown, and the key's raid comes.
+    // The villager key over deep water brings the villager onto the nearest land.
     [Fact]
     public void AHouseBesideAWolfDenIsRefusedAndTheCheatRaidWaitsForABuilding()
     {
@@ -121,6 +122,15 @@ public class ArmyTests
         Assert.Equal(new[] { keep }, Player.inst.Buildings.ToArray());
         Run("key K", "frames 30");
         Assert.Contains("Vikings are invading!", Log());
+        World w = World.inst;
+        Cell water = Enumerable.Range(0, w.GridWidth * w.GridHeight).Select(i => w.GetCellData(i % w.GridWidth, i / w.GridWidth))
+            .Where(c => c.landMassIdx == -1 && w.FindMatchingSurroundingCell(c, false, 4, n => n.landMassIdx != -1) != null)
+            .OrderBy(c => (c.Center - keep.Center()).sqrMagnitude).First();
+        Cam.inst.SetDesiredTrackingPos(water.Center);
+        Run("frames 60");
+        Point(water.Center);
+        Run("key Minus");
+        Assert.NotEqual(-1, w.GetCellData(Player.inst.Workers.data[Player.inst.Workers.Count - 1].pos).landMassIdx);
     }
 
     // A Peaceful game with 70 people brings no dragon at the season's turn. Creative mode (dragon attacks on) with 70 people,
